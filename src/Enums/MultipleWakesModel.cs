@@ -1,0 +1,14 @@
+using System;
+
+namespace SystemFrameworks.Enums
+{
+    /// <summary>
+    /// These members are numbered 0 and 1 by order, so reordering them changes stored values.
+    /// </summary>
+    [Serializable]
+    public enum MultipleWakesModel
+    {
+        LinearSum,
+        SumOfSquares
+    }
+}

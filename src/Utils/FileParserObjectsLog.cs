@@ -1,0 +1,57 @@
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace SystemFrameworks.Utils
+{
+    public class FileParserObjectsLog
+    {
+        protected FileParserObjectsLog() { }
+
+        /// <summary>
+        /// Returns true with the most recent "z (sea)" height found before the matching ID_text
+        /// line, or -1 when none came before it. Returns false when there is no match or a line
+        /// cannot be parsed.
+        /// </summary>
+        public static bool ReadHeightFromObjectLog(string logFile, string IDText, out double zPos)
+        {
+            StreamReader SR = new StreamReader(logFile, true);
+
+            string idText = null;
+            zPos = -1;
+            try
+            {
+                idText = SR.ReadLine();
+                while (idText != null)
+                {
+                    if (idText.StartsWith("z (sea)"))
+                    {
+                        string[] splittedZ = idText.Split('=');
+                        // Throws when the line has no '=', and the catch below then returns false.
+                        zPos = float.Parse(splittedZ[1], CultureInfo.InvariantCulture);
+                    }
+                    // The path from root object and down must correspond with the IDText for the object
+                    else if (idText.StartsWith("ID_text"))
+                    {
+                        string[] splitted = idText.Split('=');
+                        if (splitted[1].Trim() == IDText)
+                        {
+                            SR.Close();
+                            return true;
+                        }
+                    }
+
+                    idText = SR.ReadLine();
+                }
+
+                SR.Close();
+                return false;
+            }
+            catch (Exception)
+            {
+                SR.Close();
+                return false;
+            }
+        }
+    }
+}
