@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using SystemFrameworks.Documentation;
 using SystemFrameworks.Editor;
 using SystemFrameworks.Utils;
 using SystemFrameworks.Enums;
@@ -9,8 +8,6 @@ using global::SystemFrameworks.DataSet;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.IO;
-using global::SystemFrameworks.UserInterface;
-using global::SystemFrameworks.Xml;
 
 namespace SystemFrameworks.DataObject
 {
@@ -100,7 +97,7 @@ namespace SystemFrameworks.DataObject
                 dsProjectParameters.DTM[0].XMin = 0;
                 dsProjectParameters.DTM[0].YMax = 0;
                 dsProjectParameters.DTM[0].YMin = 0;
-                string message = Resource.Translate("WindSimForm.OpenProject.GridGWSChanged");
+                string message = Resource.Translate("EvbeRenForm.OpenProject.GridGWSChanged");
                 if (GetUserNotifier() == null) MessageBox.Show(message, "Open project");
                 else ShowUserMessage("Open project", message);
 
@@ -734,7 +731,7 @@ namespace SystemFrameworks.DataObject
                     try
                     {
                         objFileName = ObjectProperties.CopyObjectFile_ReturnName(value,
-                            "ows", WindSimEnvironment.Value.ObjectsFolder,
+                            "ows", EvbeRenEnvironment.Value.ObjectsFolder,
                             this.projectProperties.LayoutFolder + "\\object");
                         this.ShowUserMessage("Information", "The file '" + objFileName + "' has been copied to your project folder '"+
                                 this.projectProperties.LayoutFolder + "\\object'.");
@@ -982,7 +979,7 @@ namespace SystemFrameworks.DataObject
                         NotifyPropertiesChangedProgramatically();
                         if (value == ForestTypeEnum.ForestFromRoughness)
                         {
-                            if (WindSimEnvironment.Value.ShowForestParametersMessageBox)
+                            if (EvbeRenEnvironment.Value.ShowForestParametersMessageBox)
                             {
                                 DialogResult result =
                         MessageBox.Show(
@@ -996,12 +993,12 @@ namespace SystemFrameworks.DataObject
                                 {
                                     try
                                     {
-                                        System.Diagnostics.Process.Start(WindSimEnvironment.Value.WindSimToolsFolder + "\\WindSim_LAI_value.xlsm");
-                                        System.Diagnostics.Process.Start(WindSimEnvironment.Value.WindSimToolsFolder + "\\WindSim_C2_value.xlsx");
+                                        System.Diagnostics.Process.Start(EvbeRenEnvironment.Value.EvbeRenToolsFolder + "\\EvbeRen_LAI_value.xlsm");
+                                        System.Diagnostics.Process.Start(EvbeRenEnvironment.Value.EvbeRenToolsFolder + "\\EvbeRen_C2_value.xlsx");
                                     }
                                     catch (Exception) { /*Doing nothing*/ }
                                 }
-                                else if (result == DialogResult.Cancel) WindSimEnvironment.Value.ShowForestParametersMessageBox = false; 
+                                else if (result == DialogResult.Cancel) EvbeRenEnvironment.Value.ShowForestParametersMessageBox = false; 
                             }
                         }
                     }

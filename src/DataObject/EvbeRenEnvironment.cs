@@ -220,7 +220,7 @@ namespace SystemFrameworks.DataObject
         }
         public string EvbeRenLogFolder
         {
-            get { return UserDataFolder + @"\WindSim_Log"; }
+            get { return UserDataFolder + @"\EvbeRen_Log"; }
         }
         public string EvbeRenTempFolder
         {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using SystemFrameworks.DataSet.ProjectParameters;
+using static SystemFrameworks.DataSet.ProjectParameters;
 
 namespace SystemFrameworks.DataObject
 {

@@ -273,8 +273,9 @@ namespace SystemFrameworks.DataObject
             // Get the Attributes for the property
             ReadOnlyAttribute attrib =
                 (ReadOnlyAttribute)descriptor.Attributes[typeof(ReadOnlyAttribute)];
-            // Get the FieldInfo for isReadOnly field
-            FieldInfo isReadOnly = attrib.GetType().GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Get the FieldInfo for isReadOnly field (Mono names it after the IsReadOnly property)
+            FieldInfo isReadOnly = attrib.GetType().GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance)
+                ?? attrib.GetType().GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
             // Assign value to that field
             isReadOnly.SetValue(attrib, readOnly);
         }

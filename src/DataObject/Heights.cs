@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
-using SystemFrameworks.DataSet.ResultsItemParameters;
 using EvbeRen.Complete.Common;
 
 namespace SystemFrameworks.DataObject

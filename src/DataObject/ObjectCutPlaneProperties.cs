@@ -1,7 +1,6 @@
 using System;
-using SystemFrameworks.DataSet.LayoutParameters;
+using static SystemFrameworks.DataSet.LayoutParameters;
 using SystemFrameworks.Enums;
-using SystemFrameworks.Tools;
 
 namespace SystemFrameworks.DataObject
 {

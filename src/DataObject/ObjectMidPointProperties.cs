@@ -6,7 +6,7 @@ using System.Resources;
 using SystemFrameworks;
 using SystemFrameworks.Enums;
 using SystemFrameworks.Editor;
-using SystemFrameworks.DataSet.LayoutParameters;
+using static SystemFrameworks.DataSet.LayoutParameters;
 using SystemFrameworks.Utils;
 
 
@@ -551,7 +551,7 @@ namespace SystemFrameworks.DataObject
             {
                 string dtmLogFile = this.projectProperties.Folder + Path.DirectorySeparatorChar + "dtm" + Path.DirectorySeparatorChar + "dtm.log";
                 FileParserDtmLog parserDtmLog = new FileParserDtmLog(dtmLogFile);
-                DtmLogData dldata = parserDtmLog.GetDtmLogData();
+                FileParserDtmLog.DtmLogData dldata = parserDtmLog.GetDtmLogData();
                 dtmMinHeight = dldata.MinHeight; 
             }
             catch (Exception e)

@@ -10,9 +10,7 @@ namespace SystemFrameworks.DataObject
   using Enums;
 
   using SystemFrameworks.DataSet;
-  using SystemFrameworks.DataSet.LayoutParametersTableAdapters;
   using SystemFrameworks.Editor;
-  using SystemToeRuby;
 
   using Utils;
   using Events;
@@ -409,12 +407,12 @@ namespace SystemFrameworks.DataObject
 
     /// <summary>
     /// Validates the obejctFileName variable, i.e. check that there is a file with this file name in the 
-    /// WindSim pgm folder; if not use the default file name.
+    /// EvbeRen pgm folder; if not use the default file name.
     /// </summary>
     private void ValidateObjectFile()
     {
 
-      string visFolderFormProgram = WindSimEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
+      string visFolderFormProgram = EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
       string visFolderForProject = projectProperties.LayoutFolder + @"\" + "object";
       string fileName = objectFileName;
 
@@ -615,7 +613,7 @@ namespace SystemFrameworks.DataObject
             string valueTmp = ModuleProperties.GetFileNameNoFolderOrSuffix(value);
             try
             {
-              valueTmp = CopyObjectFile_ReturnName(valueTmp, "in", WindSimEnvironment.Value.ObjectsFolder + @"\" + "Visualisation", projectProperties.LayoutFolder + @"\" + "object");
+              valueTmp = CopyObjectFile_ReturnName(valueTmp, "in", EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation", projectProperties.LayoutFolder + @"\" + "object");
             }
             catch (FileNotFoundException)
             {
@@ -1454,7 +1452,7 @@ namespace SystemFrameworks.DataObject
       // The writer is not in a using block. An exception in the loop leaves the file open until
       // finalisation.
       StreamWriter sw = new StreamWriter(projectProperties.LayoutFolder + @"\object\ExportOwsInfo.txt");
-      sw.WriteLine("WindSim version    :  510");
+      sw.WriteLine("EvbeRen version    :  510");
       sw.WriteLine("object_point       :  type         name                           coord        x-pos        y-pos        z-pos        rotor        visualisation                  visible      .pws/.wws                      istws        numberofsectors numberofbins rot.speed    facingwinddir");
       for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
       {

@@ -9,7 +9,6 @@ using SystemFrameworks.Utils;
 using SystemFrameworks.Editor;
 using System.Linq;
 using System.Xml.Schema;
-using EvbeRen.Complete.App;
 
 namespace SystemFrameworks.DataObject
 {
@@ -559,7 +558,7 @@ namespace SystemFrameworks.DataObject
         /// </summary>
         private void Initialize()
         {
-            pwsSourceFolder = EvbeRen.Complete.App.EvbeRenEnvironment.Value.PowerCurveFolder;
+            pwsSourceFolder = EvbeRenEnvironment.Value.PowerCurveFolder;
             pwsDestinationFolder = projectProperties.LayoutFolder + "\\object";
 
             // A turbine always has a power curve name. When none was loaded, the name falls back

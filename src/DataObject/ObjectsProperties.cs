@@ -14,7 +14,6 @@ namespace SystemFrameworks.DataObject
     using System.Data.SqlClient;
     using System.ComponentModel;
     using System.Diagnostics;
-    using Managers;
 
     public class ObjectsProperties:ModulePropertiesCollection, IModulePropertiesMonitor
     {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using SystemFrameworks.DataSet;
 using SystemFrameworks.Enums;
 using SystemFrameworks.Utils;
-using SystemFrameworks.View;
 
 
 namespace SystemFrameworks.DataObject
@@ -23,7 +22,7 @@ namespace SystemFrameworks.DataObject
 		private const string PLANES        = "PlanesCat";
 		private const string LEGEND        = "LegendCat";
 
-		private int				var		= (int)ResultsVarEnum.Speed;
+		private int				var		= (int)ResultsVarEnum.SpeedScalarX;
 		private int				type	= (int)ResultsTypeEnum.NotNormalised;
 		private double			norm	= 0;
 		private string   		heights = "";
@@ -224,7 +223,7 @@ namespace SystemFrameworks.DataObject
 					int[] h;
 					try
 					{
-						h = WindSim.Complete.Common.WsConvert.ToIntArray(value);
+						h = EvbeRen.Complete.Common.WsConvert.ToIntArray(value);
 					}
 					catch
 					{
@@ -263,7 +262,7 @@ namespace SystemFrameworks.DataObject
 					int[] s;
 					try
 					{
-						s = WindSim.Complete.Common.WsConvert.ToIntArray(value);
+						s = EvbeRen.Complete.Common.WsConvert.ToIntArray(value);
 					}
 					catch
 					{
@@ -392,7 +391,7 @@ namespace SystemFrameworks.DataObject
 				string fol = projectProperties.Folder + System.IO.Path.DirectorySeparatorChar + "windfield" + System.IO.Path.DirectorySeparatorChar;
 
 				// Sectors
-				int[] s = WindSim.Complete.Common.WsConvert.ToIntArray(sectors);
+				int[] s = EvbeRen.Complete.Common.WsConvert.ToIntArray(sectors);
 				string secRes = "";
 				string sep = "";
 				string nonExisting = "";
@@ -422,7 +421,7 @@ namespace SystemFrameworks.DataObject
 				
 				// Reparsing the kept entries drops the -1 markers; for an empty string the null
 				// check below guards the count.
-				s	= WindSim.Complete.Common.WsConvert.ToIntArray(secRes);
+				s	= EvbeRen.Complete.Common.WsConvert.ToIntArray(secRes);
 
 				// Check Maximum values
 				if (s!=null && s.GetLength(0) > MAXSECTORS)
@@ -466,7 +465,7 @@ namespace SystemFrameworks.DataObject
 			else
 			{
 				// Heights
-				int[] h = WindSim.Complete.Common.WsConvert.ToIntArray(heights);			
+				int[] h = EvbeRen.Complete.Common.WsConvert.ToIntArray(heights);			
 				int hMax = projectProperties.WindFieldProperties.HeightReducedDataBase;
 				
 				string hRes = "";
@@ -494,7 +493,7 @@ namespace SystemFrameworks.DataObject
 					sep = ";";
 				}
 				
-				h			= WindSim.Complete.Common.WsConvert.ToIntArray(hRes);
+				h			= EvbeRen.Complete.Common.WsConvert.ToIntArray(hRes);
 
 				// Check Maximum values
 				if (h.GetLength(0) > MAXHEIGHTS)
@@ -538,14 +537,14 @@ namespace SystemFrameworks.DataObject
 			LayoutParameters.NormalisedResultsItemRow itemRow = layoutParameters.NormalisedResultsItem.AddNormalisedResultsItemRow(GetChangedDateTime(), this.var, this.type, this.norm, legend.From, legend.To, GetHashCodeLastRun(), layoutParameters.NormalisedResults[0]);
 			int[] h;
 			// heights
-			h = WindSim.Complete.Common.WsConvert.ToIntArray(this.heights);
+			h = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.heights);
 			for (int i = 0; (h != null) && (i < h.GetLength(0)); i++)
 			{	
 				layoutParameters.NormalisedResultsHeight.AddNormalisedResultsHeightRow( h[i], itemRow);
 			}
 
 			// sectors
-			h = WindSim.Complete.Common.WsConvert.ToIntArray(this.sectors);
+			h = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.sectors);
 			for (int i = 0; (h != null) && (i < h.GetLength(0)); i++)
 			{	
 				layoutParameters.NormalisedResultsSector.AddNormalisedResultsSectorRow(h[i], itemRow);

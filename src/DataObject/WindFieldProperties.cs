@@ -10,14 +10,12 @@ using SystemFrameworks.Editor;
 using SystemFrameworks.Enums;
 using SystemFrameworks.Utils;
 using System.Globalization;
-using SystemFrameworks.Assets;
 using System.Drawing.Design;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
-using WindSim.GM.IO;
 using System.Text;
-using WindSim.License;
-using WindSim.Complete.Common;
+using EvbeRen.License;
+using EvbeRen.Complete.Common;
 
 namespace SystemFrameworks.DataObject
 {
@@ -64,7 +62,7 @@ namespace SystemFrameworks.DataObject
         protected const string ACTUATORDISC = "ActuatorDiscCat";
 
 		/// <summary>
-		/// Object for checking what WindSim editions this module can be run with and what the core limitations are.
+		/// Object for checking what EvbeRen editions this module can be run with and what the core limitations are.
 		/// </summary>
 		private Key _key = new Key();
 
@@ -125,7 +123,7 @@ namespace SystemFrameworks.DataObject
                 projectParameters.WindField[0].LastChanged = DateTime.Now;
             SetChangedDateTime(projectParameters.WindField[0].LastChanged);                        
             mesoProjectName = projectParameters.WindField[0].MesoProjectName;
-            this.mesoscaleDataFolder = projectParameters.WindField[0].IsMesoscaleDataFolderNull() ? WindSimEnvironment.Value.MesoscaleFolder + System.IO.Path.DirectorySeparatorChar : projectParameters.WindField[0].MesoscaleDataFolder;
+            this.mesoscaleDataFolder = projectParameters.WindField[0].IsMesoscaleDataFolderNull() ? EvbeRenEnvironment.Value.MesoscaleFolder + System.IO.Path.DirectorySeparatorChar : projectParameters.WindField[0].MesoscaleDataFolder;
             if (!projectParameters.WindField[0].IsSectorInputTypeNull())
                 SectorInputType = (SectorInputEnum)projectParameters.WindField[0].SectorInputType;
             else
@@ -882,7 +880,7 @@ namespace SystemFrameworks.DataObject
                         useMesoInput = true;
                         SetPropertyVisibilities(DoNesting);
                     }
-                    else if (doNesting == (int)DoNestingTypeEnum.NestingActivateWindSim)
+                    else if (doNesting == (int)DoNestingTypeEnum.NestingActivateEvbeRen)
                     {
                         useMesoInput = true;
                         SetPropertyVisibilities(DoNesting);
@@ -914,11 +912,11 @@ namespace SystemFrameworks.DataObject
                 if (value != mesoProjectName)
                 {
                     // A blank name is stored as empty with a warning. CheckIfIllegalSettings later
-                    // refuses to save when WindSim nesting is active with an empty name.
+                    // refuses to save when EvbeRen nesting is active with an empty name.
                     if (value.Trim().Length==0)
                     {
                         mesoProjectName = "";
-                        ShowUserMessage("Warning", "You must specify a valid WindSim project name or select the LogProfiles setting for the Boundary condition variable");
+                        ShowUserMessage("Warning", "You must specify a valid EvbeRen project name or select the LogProfiles setting for the Boundary condition variable");
                     }
                     else
                     {
@@ -2171,14 +2169,14 @@ namespace SystemFrameworks.DataObject
 
         private void SetPropertyVisibilities(DoNestingTypeEnum doNesting)
         {
-            SetPropertyVisibility("Sector", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateWindSim);
-            SetPropertyVisibility("SectorInputType", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateWindSim);
-            SetPropertyVisibility("SectorCount", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateWindSim); 
-            SetPropertyVisibility("MesoScaleProjectName", doNesting == DoNestingTypeEnum.NestingActivateWindSim);
+            SetPropertyVisibility("Sector", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateEvbeRen);
+            SetPropertyVisibility("SectorInputType", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateEvbeRen);
+            SetPropertyVisibility("SectorCount", doNesting == DoNestingTypeEnum.NestingDisregard || doNesting == DoNestingTypeEnum.NestingActivateEvbeRen); 
+            SetPropertyVisibility("MesoScaleProjectName", doNesting == DoNestingTypeEnum.NestingActivateEvbeRen);
             SetPropertyVisibility("MesoscaleDataFolder", doNesting == DoNestingTypeEnum.NestingActivateMesoscale);
             SetPropertyVisibility("Cases", doNesting == DoNestingTypeEnum.NestingActivateMesoscale);
-            SetPropertyVisibility("HeightBoundaryLayer", doNesting != DoNestingTypeEnum.NestingActivateWindSim);
-            SetPropertyVisibility("Velocity", doNesting != DoNestingTypeEnum.NestingActivateWindSim);
+            SetPropertyVisibility("HeightBoundaryLayer", doNesting != DoNestingTypeEnum.NestingActivateEvbeRen);
+            SetPropertyVisibility("Velocity", doNesting != DoNestingTypeEnum.NestingActivateEvbeRen);
         }
         
         private void SetPropertyVisibilities(TemperatureTypeEnum temperature)
@@ -2243,17 +2241,17 @@ namespace SystemFrameworks.DataObject
                               "initialization from mesoscale for the temperature while nesting is disregarded.");
                     break;
                 }
-                case DoNestingTypeEnum.NestingActivateWindSim:
+                case DoNestingTypeEnum.NestingActivateEvbeRen:
                 {
                     // Length is read before the null test, so a null Sector or Cases throws
                     // NullReferenceException rather than the settings message.
                     if ((mesoProjectName.Length == 0))
                         throw new System.ApplicationException("\nInvalid WindField settings: \nyou must specify " +
-                              "a valid WindSim project file if you want to use the mesoscale input on the boundary");
+                              "a valid EvbeRen project file if you want to use the mesoscale input on the boundary");
                     if (Temperature == TemperatureTypeEnum.TempInitFromMesoscale ||
                         Temperature == TemperatureTypeEnum.TempInitFromMoninObukhovLength)
                         throw new System.ApplicationException("\nInvalid WindField settings: \nwhile nesting is done from another " +
-                              "WindSim project you may only specify either \"Disregard temperature\" or \"Initialize from WindSim project\" " +
+                              "EvbeRen project you may only specify either \"Disregard temperature\" or \"Initialize from EvbeRen project\" " +
                               "for the temperature property.");
                     if ((Sector.Length == 0 || Sector == null))
                         throw new System.ApplicationException("\nInvalid WindField settings: \nthere should be at least one sector number added " +

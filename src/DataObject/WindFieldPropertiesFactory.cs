@@ -1,4 +1,4 @@
-using WindSim.Complete.Common;
+using EvbeRen.Complete.Common;
 using SystemFrameworks.DataSet;
 
 namespace SystemFrameworks.DataObject

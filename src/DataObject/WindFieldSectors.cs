@@ -1,5 +1,4 @@
 using EvbeRen.Complete.Common;
-using SystemFrameworks.Tools;
 using System;
 
 namespace SystemFrameworks.DataObject

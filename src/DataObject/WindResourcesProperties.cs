@@ -3,7 +3,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using WindSim.Complete.Common;
+using EvbeRen.Complete.Common;
 
 using SystemFrameworks;
 using SystemFrameworks.DataSet;
@@ -626,7 +626,7 @@ namespace SystemFrameworks.DataObject
             get { return legend; }
             set 
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Equal bounds pass, and 0..0 is the default legend.
                 if (value.From > value.To) //check data validity
@@ -970,7 +970,7 @@ namespace SystemFrameworks.DataObject
             // use a user-defined export area. Every range is rejected for them.
             if (viewLimits == null || projectProperties.UpgradedFromVersion < 700)
             {
-                ShowUserMessage("Warning", "This project has been upgraded from an older WindSim version or the information file "
+                ShowUserMessage("Warning", "This project has been upgraded from an older EvbeRen version or the information file "
                                            + "viewLimits.xml containing the terrain extension was deleted. "
                                            + "Therefore, this option cannot be executed. Use the type complete grid or refinement area instead.");
                 return false;
@@ -997,7 +997,7 @@ namespace SystemFrameworks.DataObject
         {
             if (viewLimits == null || projectProperties.UpgradedFromVersion < 700)
             {
-                ShowUserMessage("Warning", "This project has been upgraded from an older WindSim version or the information file "
+                ShowUserMessage("Warning", "This project has been upgraded from an older EvbeRen version or the information file "
                                            + "viewLimits.xml containing the terrain extension was deleted. "
                                            + "Therefore, this option cannot be executed. Use the type complete grid or refinement area instead.");
                 return false;
@@ -1380,7 +1380,7 @@ namespace SystemFrameworks.DataObject
             get { return wakeRange; }
             set
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Here min must be strictly below max, unlike the other ranges, where equal bounds
                 // are allowed.
@@ -1466,7 +1466,7 @@ namespace SystemFrameworks.DataObject
             get { return crossCheckingSpeedRef; }
             set
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Equal bounds are allowed. Rejected ranges keep the previous object.
                 if (value.From > value.To) //check data validity
@@ -1495,7 +1495,7 @@ namespace SystemFrameworks.DataObject
             get { return crossCheckingSpeedTarget; }
             set
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Equal bounds are allowed, which lets the 0..0 default pass.
                 if (value.From > value.To) //check data validity
@@ -1547,7 +1547,7 @@ namespace SystemFrameworks.DataObject
             get { return crossCheckingSpeedStDevRef; }
             set
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Same rule as the other cross-check ranges: From must not exceed To.
                 if (value.From > value.To) //check data validity
@@ -1576,7 +1576,7 @@ namespace SystemFrameworks.DataObject
             get { return crossCheckingSpeedStDevTarget; }
             set
             {
-                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell Windsim which object it resides in!
+                //Set the PropertyChangeDelegate to a private sub in Properties - since the FloatRange type cannot tell EvbeRen which object it resides in!
                 value.SetPropertyChangeDelegate(this.NotifyPropertiesChangedProgramatically);
                 // Same rule: equal bounds pass. The default is 14.5..15.5.
                 if (value.From > value.To) //check data validity

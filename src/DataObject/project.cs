@@ -5,7 +5,6 @@ using System.Collections;
 using SystemFrameworks.Utils;
 using System.ComponentModel;
 using SystemFrameworks.Interfaces;
-using SystemFrameworks.Reporting;
 using SystemFrameworks.Enums;
 using SystemFrameworks.DataSet;
 
@@ -94,7 +93,7 @@ namespace SystemFrameworks.DataObject
 				Directory.CreateDirectory(this.workingFolder);
 
 			// copy the environment file as well...
-			string source = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + Path.DirectorySeparatorChar
+			string source = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + Path.DirectorySeparatorChar
 				+ "EvbeRen" + Path.DirectorySeparatorChar + "900" + Path.DirectorySeparatorChar
 				+ "Environment.xml";
 			string target = this.workingFolder + Path.DirectorySeparatorChar + "Environment.xml";
@@ -873,7 +872,7 @@ namespace SystemFrameworks.DataObject
             }
             catch (Exception)
             {
-                _resourceFile = Environment.CurrentDirectory;
+                _resourceFile = System.Environment.CurrentDirectory;
             }
 			ReadResources();
 			Resource.thisOne = this;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using EvbeRen.GM.API;
-using EvbeRen.Complete.Common.Enums;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Editor;
 using System.Runtime.Serialization;

@@ -5,9 +5,9 @@ namespace SystemFrameworks.Events
     public delegate void ActiveProjectChangedEventHandler(
         object sender, ActiveProjectChanged e);
     /// <summary>
-    /// The event carries no data, so handlers must read the new active project themselves.
+    /// The name of the project that became active is in ProjectName (ActiveProjectChanged.cs).
     /// </summary>
-    public class ActiveProjectChanged : EventArgs
+    public partial class ActiveProjectChanged : EventArgs
     {     
     }
 }

@@ -5,7 +5,7 @@ namespace SystemFrameworks.Events
     /// <summary>
     /// Specific EventArgs implementations.
     /// </summary>
-    public class ActiveProjectChanged : EventArgs
+    public partial class ActiveProjectChanged : EventArgs
     {
         #region Members
 

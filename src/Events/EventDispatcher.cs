@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Enums;
-using SystemFrameworks.External;
 
 namespace SystemFrameworks.Events
 {
@@ -248,7 +247,7 @@ namespace SystemFrameworks.Events
     /// <summary>
     /// The status of task running has changed
     /// </summary>
-    public class ModuleTaskStatusChanged : EventArgs
+    public partial class ModuleTaskStatusChanged : EventArgs
     {
         #region INSTANCE VARIABLES
 
@@ -344,9 +343,8 @@ namespace SystemFrameworks.Events
     /// <summary>
     /// List of projects has been changed
     /// </summary>
-    public class ProjectListChanged : EventArgs
+    public partial class ProjectListChanged : EventArgs
     {
-        private string[] projects;
         private int indexActiveProject;
 
         /// <summary>
@@ -358,13 +356,8 @@ namespace SystemFrameworks.Events
         {
             // The array is stored as passed, so the raiser and all subscribers share it.
             // ActiveProjectIndex is not range-checked against it.
-            this.projects = projects;
+            this.ProjectList = projects;
             this.indexActiveProject = indexActiveProject;
-        }
-
-        public string[] ProjectList
-        {
-            get { return projects; }
         }
 
         public int ActiveProjectIndex

@@ -16,7 +16,7 @@ namespace SystemFrameworks.Events
         Start = 0, EndSuccess = 1, End = 2
     }
 
-    public class ModuleTaskStatusChanged : EventArgs
+    public partial class ModuleTaskStatusChanged : EventArgs
     {
         public ModuleTaskStatusType StatusType;
     }

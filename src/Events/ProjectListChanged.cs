@@ -4,7 +4,7 @@ namespace SystemFrameworks.Events
 {
     public delegate void ProjectListChangedEventHandler(
             object sender, ProjectListChanged e);
-    public class ProjectListChanged : EventArgs
+    public partial class ProjectListChanged : EventArgs
     {
         /// <summary>
         /// The array of project names being passed along with the event.
