@@ -65,8 +65,9 @@ namespace SystemFrameworks.Common {
                 if (!File.Exists(userSettingsFile))
                 {
                     // Seeds the user copy from the template next to the executable; a missing
-                    // template throws.
-                    File.Copy(evberenPath + "Environment.xml", userSettingsFile);
+                    // template throws. (Under Mono a domain's base folder may lack the trailing
+                    // separator, so the path is combined.)
+                    File.Copy(Path.Combine(evberenPath, "Environment.xml"), userSettingsFile);
                     envJustCreated = true;
                 }
 

@@ -73,5 +73,10 @@ namespace SystemFrameworks.DataObject
             // dictionaries.
             return base.Equals(obj);
         }
+
+        public override string ToString()
+        {
+            return from + "; " + to;
+        }
     }
 }

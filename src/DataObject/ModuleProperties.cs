@@ -91,10 +91,13 @@ namespace SystemFrameworks.DataObject
             foreach (PropertyDescriptor pd in pdc)
             {
                 object o = pd.GetValue(mp);
-                // Range objects are cloned so that later edits to the live object do not alter the
-                // saved snapshot.
+                // Range and projection objects are cloned so that later edits to the live object do
+                // not alter the saved snapshot.
                 if (o is FloatRange) o = ((FloatRange)o).Clone();
                 if (o is MinMax) o = ((MinMax)o).Clone();
+                if (o is WakeRotorDiameterRange) o = ((WakeRotorDiameterRange)o).Clone();
+                if (o is IeffWindRange) o = ((IeffWindRange)o).Clone();
+                if (o is Projection) o = ((Projection)o).Clone();
                 modulePropertyList[i++] = new ModulePropertyItem(pd.Name, o);
             }
             return modulePropertyList;

@@ -92,6 +92,11 @@ namespace SystemFrameworks.DataObject
 
 			else return base.Equals(obj);
 		}
+
+		public override string ToString()
+		{
+			return from + "; " + to;
+		}
 		#endregion
 	}
 }

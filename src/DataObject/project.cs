@@ -53,6 +53,7 @@ namespace SystemFrameworks.DataObject
 			ProjectType type, IModulePropertiesMonitor monitor, int upgradedFromVersion)
 			: this(licenseholder, customer, layoutName, projectFile, active, type, "", upgradedFromVersion)
 		{
+			this.monitor = monitor;
 		}
 
 		public ProjectProperties(string licenseholder, string customer, string layoutName, string projectFile, bool active, 
@@ -701,6 +702,11 @@ namespace SystemFrameworks.DataObject
 				return (((FloatRange)obj).From == this.from) && (((FloatRange)obj).To == this.to);
 			}
 			return base.Equals (obj);
+		}
+
+		public override string ToString()
+		{
+			return from + "; " + to;
 		}
 	}
 
