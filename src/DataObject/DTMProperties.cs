@@ -1155,18 +1155,22 @@ namespace SystemFrameworks.DataObject
             }
             else
             {
-                // The rebuilt ranges carry no validate delegate, unlike the ones made in the
+                // The rebuilt ranges get the same validate delegates as the ones made in the
                 // constructor.
-                xMinMax = new MinMax(fileParserGWS.ValidateX(xMinMax.Min), fileParserGWS.ValidateX(xMinMax.Max));
-                yMinMax = new MinMax(fileParserGWS.ValidateY(yMinMax.Min), fileParserGWS.ValidateY(yMinMax.Max));
+                xMinMax = new MinMax(fileParserGWS.ValidateX(xMinMax.Min), fileParserGWS.ValidateX(xMinMax.Max),
+                    new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                yMinMax = new MinMax(fileParserGWS.ValidateY(yMinMax.Min), fileParserGWS.ValidateY(yMinMax.Max),
+                    new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
 
                 // If clamping to the GWS extent leaves an empty or inverted range on either axis,
                 // both axes fall back to the full extent. For example, a stored X of 5000..6000
                 // against a terrain ending at 4000 clamps to 4000..4000 and is replaced.
                 if (xMinMax.Min >= xMinMax.Max || yMinMax.Min >= yMinMax.Max)
                 {
-                    xMinMax = new MinMax(fileParserGWS.XMin, fileParserGWS.XMax);
-                    yMinMax = new MinMax(fileParserGWS.YMin, fileParserGWS.YMax);
+                    xMinMax = new MinMax(fileParserGWS.XMin, fileParserGWS.XMax,
+                        new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                    yMinMax = new MinMax(fileParserGWS.YMin, fileParserGWS.YMax,
+                        new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
                 }
             }
 

@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using SystemFrameworks.DataObject;
+using SystemFrameworks.Enums;
+using Xunit;
+
+namespace SystemFrameworks.Tests
+{
+    /// <summary> The terrain (DTM) module of the sample project: load, edit, run check, save. </summary>
+    public class DTMPropertiesTests
+    {
+        /// <summary> A copy of the sample whose Sample.ws has the given (old, new) text pairs replaced. </summary>
+        internal static SampleProject Sample(params string[] replacements)
+        {
+            var sample = new SampleProject();
+            string text = File.ReadAllText(sample.ProjectFile);
+            for (int i = 0; i < replacements.Length; i += 2)
+                text = text.Replace(replacements[i], replacements[i + 1]);
+            File.WriteAllText(sample.ProjectFile, text);
+            return sample;
+        }
+
+        internal static void Set(object component, string property, string text)
+        {
+            PropertyDescriptor descriptor = TypeDescriptor.GetProperties(component)[property];
+            descriptor.SetValue(component, descriptor.Converter.ConvertFromString(text));
+        }
+
+        private static bool Visible(object component, string property)
+        {
+            // The PropertyGrid asks for the browsable properties only; hidden ones are left out.
+            return TypeDescriptor.GetProperties(component, new Attribute[] { BrowsableAttribute.Yes })[property] != null;
+        }
+
+        private static string Spot(SampleProject sample)
+        {
+            WindFieldProperties windField = sample.Project.WindFieldProperties;
+            return windField.MonitoringSpotValueXpos + " " + windField.MonitoringSpotValueYpos;
+        }
+
+        [Fact]
+        public void OpeningTheSampleLoadsTheTerrainSettings()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                Assert.Equal(CoordinateSystemDefinition.CoordinateSystem.Global, dtm.CoordinateSystem);
+                Assert.Equal("500000; 505000", dtm.XMinMax.ToString());
+                Assert.Equal("6000000; 6005000", dtm.YMinMax.ToString());
+                Assert.Equal("0.03", dtm.Roughness);
+                Assert.Equal(new object[] { 20, 0.1f, "0", 100000, 20f, 16 },
+                    new object[] { dtm.CellsZ, dtm.Distribution, dtm.Height, dtm.NodesMax, dtm.HorizontalResolutionValue, dtm.NumberSpacings });
+                Assert.Equal(RefinementTypeEnum.NoRefinement, dtm.RefinementType);
+                Assert.Equal("", dtm.GridRefinementFile);
+                Assert.Equal(SmoothingTypeEnum.NoSmoothing, dtm.SmoothingType);
+                Assert.Equal(ForestTypeEnum.ForestDisregard, dtm.ForestType);
+                Assert.Single(dtm.ForestCollection);
+                Assert.Equal("EPSG:32632", dtm.Projection.EPSGCode);
+                Assert.Equal(32, dtm.Projection.Zone);
+                Assert.Equal(int.MinValue, dtm.GetHashCodeLastRun());
+                Assert.False(dtm.HasChanges());
+                Assert.Empty(sample.Messages);
+            }
+        }
+
+        [Fact]
+        public void AStoredRangeIsClampedToTheGridAndKeepsItsChecks()
+        {
+            using (var sample = Sample("<XMin>0</XMin>", "<XMin>499000</XMin>", "<XMax>0</XMax>", "<XMax>503000</XMax>",
+                "<YMin>0</YMin>", "<YMin>6001000</YMin>", "<YMax>0</YMax>", "<YMax>6009000</YMax>").Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                Assert.Equal("500000; 503000", dtm.XMinMax.ToString());
+                Assert.Equal("6001000; 6005000", dtm.YMinMax.ToString());
+
+                // The loaded ranges are still checked against the grid and move the monitoring spot.
+                dtm.XMinMax.Max = 504000;
+                dtm.YMinMax.Max = 6003000;
+                Assert.Equal("502000 6002000", Spot(sample));
+                dtm.XMinMax.Min = 400000;
+                Assert.Equal("500000; 504000", dtm.XMinMax.ToString());
+                Assert.StartsWith("Warning: The allowed range as defined in the GWS file for this project is \nX from 500000 to 505000!", Assert.Single(sample.Messages));
+            }
+
+            // A stored range that lies wholly outside the grid gives way to the whole extent.
+            using (var sample = Sample("<XMin>0</XMin>", "<XMin>506000</XMin>", "<XMax>0</XMax>", "<XMax>507000</XMax>").Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                Assert.Equal("500000; 505000", dtm.XMinMax.ToString());
+                Assert.Equal("6000000; 6005000", dtm.YMinMax.ToString());
+                dtm.XMinMax.Min = 501000;
+                Assert.Equal("503000 6002500", Spot(sample));
+            }
+
+            // A grid.gws newer than the stored change time resets the stored range, and the
+            // user is told by a message box, as no notifier is set yet.
+            var old = Sample("<XMin>0</XMin>", "<XMin>501000</XMin>", "<XMax>0</XMax>", "<XMax>502000</XMax>",
+                "<NumberForests>", "<LastChanged>2001-01-01T00:00:00</LastChanged><NumberForests>");
+            using (var boxes = new MessageBoxes())
+            using (var sample = old.Open())
+            {
+                Assert.Equal("500000; 505000", sample.Project.DTMProperties.XMinMax.ToString());
+                Assert.Equal(new[] { Resource.Translate("EvbeRenForm.OpenProject.GridGWSChanged") }, boxes.Texts);
+            }
+        }
+
+        [Fact]
+        public void TheTerrainSettingsAreEditedAsInThePropertyGrid()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                Set(dtm, "XMinMax", "499000; 504000");
+                Set(dtm, "YMinMax", "6001000; 6003000");
+                Set(dtm, "Roughness", "0.05");
+                Set(dtm, "Height", "Automatic");
+                Set(dtm, "RefinementType", "Simple refinement");
+                Set(dtm, "HorizontalGridingType", "Horizontal resolution");
+                Set(dtm, "HorizontalResolutionValue", "25");
+                Set(dtm, "SmoothingType", "Gaussian smoothing");
+
+                Assert.Equal("500000; 504000", dtm.XMinMax.ToString());
+                Assert.Equal("6001000; 6003000", dtm.YMinMax.ToString());
+                Assert.Equal("502000 6002000", Spot(sample));
+                Assert.Equal("0.05", dtm.Roughness);
+                Assert.Equal(int.MaxValue, dtm.GetMaximumHeight());
+                Assert.Equal("501333; 502667", dtm.RefinementAreaXMinMax.ToString());
+                Assert.False(sample.Project.WindResourcesProperties.WindResourcesClassificationAreas);
+                Assert.Equal(new[] { 0.01f, 0f }, new[] { dtm.SmoothingLimit, dtm.SmoothingWeighting });
+                Assert.True(Visible(dtm, "HorizontalResolutionValue") && Visible(dtm, "SmoothingLimit"));
+                Assert.False(Visible(dtm, "NodesMax"));
+                Assert.True(dtm.HasChanges());
+                Assert.StartsWith("Warning: The allowed range", Assert.Single(sample.Messages));
+            }
+        }
+
+        [Fact]
+        public void InvalidValuesAreRefusedWithTheCodesMessage()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                dtm.RefinementType = RefinementTypeEnum.SimpleRefinement;
+                dtm.XMinMax = new MinMax(503000, 501000);
+                dtm.YMinMax = new MinMax(6003000, 6001000);
+                dtm.XMinMax.Min = 506000;
+                dtm.Roughness = "rough";
+                dtm.Roughness = "11";
+                dtm.Height = "high";
+                dtm.Distribution = 1.5f;
+                dtm.NumberSpacings = 0;
+                dtm.SmoothingType = SmoothingTypeEnum.BiLinearSmoothing;
+                dtm.SmoothingLimit = 2;
+                dtm.SmoothingWeighting = -1;
+                dtm.RefinementAreaXMinMax = new MinMax(502000, 501000);
+                dtm.RefinementAreaYMinMax = new MinMax(6002000, 6001000);
+                using (new MessageBoxes())
+                    dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
+                dtm.RefinementType = RefinementTypeEnum.ActuatorDisc;
+                dtm.ForestType = ForestTypeEnum.ForestDisregard;
+                dtm.RefinementType = RefinementTypeEnum.ActuatorDisc;
+                dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
+
+                Assert.Equal("500000; 505000", dtm.XMinMax.ToString());
+                Assert.Equal("6000000; 6005000", dtm.YMinMax.ToString());
+                Assert.Equal("0.03", dtm.Roughness);
+                Assert.Equal("0", dtm.Height);
+                Assert.Equal(0.1f, dtm.Distribution);
+                Assert.Equal(16, dtm.NumberSpacings);
+                Assert.Equal(new[] { 0.01f, 0f }, new[] { dtm.SmoothingLimit, dtm.SmoothingWeighting });
+                Assert.Equal("501666; 503334", dtm.RefinementAreaXMinMax.ToString());
+                Assert.Equal("6001666; 6003334", dtm.RefinementAreaYMinMax.ToString());
+                Assert.Equal(RefinementTypeEnum.ActuatorDisc, dtm.RefinementType);
+                Assert.Equal(ForestTypeEnum.ForestDisregard, dtm.ForestType);
+                string adAndForest = "Information: " + Resource.Translate("DTM.AdAndForestCanNotRunSimultaneously");
+                Assert.Equal(new[] {
+                    "Invalid input: Minimum value must be less than the maximum value!",
+                    "Invalid input: Minimum value must be less than the maximum value!",
+                    "Invalid input: Roughness must be within range [0,10]; Typical values are 0,01 to 0,1.",
+                    "Invalid input: Roughness must be within range [0,10]; Typical values are 0,01 to 0,1.",
+                    "Warning: Only positive integer values are allowed!",
+                    "Error: Distribution factor must be within range [0,1]",
+                    "Error: " + Resource.Translate("DTM.NumberSpacingsMustBeMoreThan0"),
+                    "Error: Limit  must be within range [0,1]",
+                    "Error: Weighting  must be within range [0,1]",
+                    "Invalid input: Minimum value must be less than the maximum value!",
+                    adAndForest, adAndForest }, sample.Messages);
+            }
+        }
+
+        [Fact]
+        public void ThePropertyVisibilitiesFollowTheChoices()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                string[] names = { "GridRefinementFile", "RefinementAreaXMinMax", "OWSFile", "Height", "CellsZ", "NodesMax",
+                    "HorizontalResolutionValue", "XMinMax", "RefinementType", "SmoothingLimit", "ForestCollection" };
+                Func<string> shown = () => string.Join(" ", names.Where(name => Visible(dtm, name)));
+                Assert.Equal("Height CellsZ NodesMax XMinMax RefinementType", shown());
+
+                dtm.RefinementType = RefinementTypeEnum.RefinementFile;
+                Assert.Equal("GridRefinementFile RefinementType", shown());
+                dtm.RefinementType = RefinementTypeEnum.SimpleRefinement;
+                dtm.HorizontalGridingType = HorizontalGridingTypeEnum.HorizontalResolution;
+                Assert.Equal("RefinementAreaXMinMax Height CellsZ HorizontalResolutionValue XMinMax RefinementType", shown());
+                dtm.RefinementType = RefinementTypeEnum.ActuatorDisc;
+                dtm.SmoothingType = SmoothingTypeEnum.BiLinearSmoothing;
+                Assert.Equal("OWSFile Height XMinMax RefinementType SmoothingLimit", shown());
+
+                // Automatic gridding forces no refinement and hides what the gridder sets.
+                dtm.AutomaticGridding = true;
+                using (new MessageBoxes())
+                    dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
+                Assert.Equal(RefinementTypeEnum.NoRefinement, dtm.RefinementType);
+                Assert.Equal("OWSFile NodesMax SmoothingLimit ForestCollection", shown());
+                Assert.False(Visible(dtm.ForestCollection[0], "ForestCellsZ"));
+                dtm.AutomaticGridding = false;
+                dtm.SmoothingType = SmoothingTypeEnum.NoSmoothing;
+                Assert.Equal(new[] { -999f, -999f }, new[] { dtm.SmoothingLimit, dtm.SmoothingWeighting });
+                Assert.Equal("Height CellsZ NodesMax XMinMax RefinementType ForestCollection", shown());
+                Assert.True(Visible(dtm.ForestCollection[0], "ForestCellsZ"));
+            }
+        }
+
+        [Fact]
+        public void TheRefinementFileIsCopiedIntoTheDtmFolder()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                string source = Path.Combine(sample.Folder, "refine.dat");
+                File.WriteAllText(source, "refinement");
+                dtm.GridRefinementFile = source;
+                Assert.Equal("refine.dat", dtm.GridRefinementFile);
+                Assert.Equal("refinement", File.ReadAllText(sample.File("dtm", "refine.dat")));
+
+                // Another file of the same name is not copied over the one in the dtm folder.
+                string other = Path.Combine(sample.Folder, "climatology", "refine.dat");
+                File.WriteAllText(other, "other");
+                dtm.GridRefinementFile = "";
+                dtm.GridRefinementFile = other;
+                Assert.Equal("", dtm.GridRefinementFile);
+                Assert.Equal("refinement", File.ReadAllText(sample.File("dtm", "refine.dat")));
+                dtm.GridRefinementFile = sample.File("dtm", "refine.dat");
+                dtm.GridRefinementFile = "bad name.dat";
+                Assert.Equal("refine.dat", dtm.GridRefinementFile);
+                Assert.Equal(new[] {
+                    "File copy: The blocking file has been copied to folder '" + sample.File("dtm") + "'",
+                    "Warning: Cannot copy file '" + other + "' to folder '" + sample.File("dtm") + "' because a file with the same name already exists",
+                    "Error: File name must not contain spaces! Please rename the file, for example replacing all spaces with '_'!" }, sample.Messages);
+            }
+        }
+
+        [Fact]
+        public void AllowToRunRefusesAMissingObjectFileOrForest()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                Assert.True(dtm.AllowToRun());
+                dtm.RefinementType = RefinementTypeEnum.ActuatorDisc;
+                Assert.False(dtm.AllowToRun());
+                dtm.RefinementType = RefinementTypeEnum.NoRefinement;
+                dtm.AutomaticGridding = true;
+                Assert.False(dtm.AllowToRun());
+                dtm.AutomaticGridding = false;
+                using (new MessageBoxes())
+                    dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
+                Assert.True(dtm.AllowToRun());
+                dtm.ForestCollection = new List<Forest>();
+                Assert.False(dtm.AllowToRun());
+
+                string objectMissing = "Information: " + Resource.Translate("DTM.ActuatorDiscObjectMissing");
+                Assert.Equal(new[] { objectMissing, objectMissing, "Information: " + Resource.Translate("DTM.ForestDetailsMissing") }, sample.Messages);
+            }
+        }
+    }
+}
