@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using SystemFrameworks.DataObject;
+using SystemFrameworks.DataSet;
 using SystemFrameworks.Enums;
 using Xunit;
 
@@ -276,6 +277,71 @@ namespace SystemFrameworks.Tests
 
                 string objectMissing = "Information: " + Resource.Translate("DTM.ActuatorDiscObjectMissing");
                 Assert.Equal(new[] { objectMissing, objectMissing, "Information: " + Resource.Translate("DTM.ForestDetailsMissing") }, sample.Messages);
+            }
+        }
+
+        [Fact]
+        public void SavedSettingsAreReadBackAfterReopening()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                dtm.XMinMax = new MinMax(501000, 504000);
+                dtm.Roughness = "0.05";
+                dtm.Height = "800";
+                dtm.CellsZ = 30;
+                dtm.RefinementType = RefinementTypeEnum.SimpleRefinement;
+                dtm.SmoothingType = SmoothingTypeEnum.GaussianSmoothing;
+                using (new MessageBoxes())
+                    dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
+                dtm.ForestCollection[0].ForestHeight = 30;
+                dtm.ForestCollection.Add(new Forest { ForestHeight = 10, ForestCellsZ = 5 });
+                sample.Caller.Save();
+
+                var parameters = sample.Caller.ProjectParameters;
+                Assert.Equal(new[] { 501000d, 504000d, 2 }, new[] { parameters.DTM[0].XMin, parameters.DTM[0].XMax, parameters.DTM[0].NumberForests });
+                Assert.Equal(new[] { 10f, 30f }, parameters.ForestList.Rows.Cast<ProjectParameters.ForestListRow>().Select(row => row.ForestHeight));
+                Assert.Equal(new[] { 800, 30, (int)RefinementTypeEnum.SimpleRefinement },
+                    new[] { parameters.CFD[0].Height, parameters.CFD[0].CellsZ, parameters.CFD[0].RefinementType });
+                Assert.Equal(502000, parameters.CFD[0].SimpleRefinementXMin);
+                Assert.False(dtm.HasChanges());
+
+                string saved = dtm.ToString();
+                sample.Open();
+                dtm = sample.Project.DTMProperties;
+                Assert.Equal(saved, dtm.ToString());
+                Assert.Equal(new[] { 10f, 30f }, dtm.ForestCollection.Select(forest => forest.ForestHeight));
+                Assert.Equal(5, dtm.ForestCollection[0].ForestCellsZ);
+            }
+        }
+
+        [Fact]
+        public void ARewrittenGridMovesTheRangeAndTellsTheUser()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                string grid = sample.File("dtm", "grid.gws");
+                File.WriteAllText(grid, File.ReadAllText(grid).Replace("505000", "503000").Replace("6005000", "6004000"));
+                dtm.GridGWSChanged();
+
+                Assert.Equal("500000; 503000", dtm.XMinMax.ToString());
+                Assert.Equal("6000000; 6004000", dtm.YMinMax.ToString());
+                Assert.Equal("501500 6002000", Spot(sample));
+                Assert.True(dtm.HasChanges());
+                Assert.Equal(new[] { "Info: The following changes were made in your property settings due to changes in the grid.gws file:" +
+                    "\n\nTerrain module \n   - The X range was changed from (500000; 505000) to (500000; 503000)" +
+                    "\n   - The Y range was changed from (6000000; 6005000) to (6000000; 6004000)" }, sample.Messages);
+
+                // The rewritten ranges are still checked against the grid.
+                dtm.XMinMax.Max = 504000;
+                Assert.Equal("500000; 503000", dtm.XMinMax.ToString());
+
+                // A second change within a second of the handled one is ignored.
+                File.WriteAllText(grid, File.ReadAllText(grid).Replace("503000", "502000"));
+                dtm.GridGWSChanged();
+                Assert.Equal("500000; 503000", dtm.XMinMax.ToString());
+                Assert.Equal(2, sample.Messages.Count);
             }
         }
     }
