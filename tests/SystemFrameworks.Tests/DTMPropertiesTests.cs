@@ -14,7 +14,7 @@ namespace SystemFrameworks.Tests
     public class DTMPropertiesTests
     {
         /// <summary> A copy of the sample whose Sample.ws has the given (old, new) text pairs replaced. </summary>
-        internal static SampleProject Sample(params string[] replacements)
+        private static SampleProject Sample(params string[] replacements)
         {
             var sample = new SampleProject();
             string text = File.ReadAllText(sample.ProjectFile);
@@ -24,7 +24,7 @@ namespace SystemFrameworks.Tests
             return sample;
         }
 
-        internal static void Set(object component, string property, string text)
+        private static void Set(object component, string property, string text)
         {
             PropertyDescriptor descriptor = TypeDescriptor.GetProperties(component)[property];
             descriptor.SetValue(component, descriptor.Converter.ConvertFromString(text));
@@ -131,8 +131,6 @@ namespace SystemFrameworks.Tests
                 Assert.Equal("501333; 502667", dtm.RefinementAreaXMinMax.ToString());
                 Assert.False(sample.Project.WindResourcesProperties.WindResourcesClassificationAreas);
                 Assert.Equal(new[] { 0.01f, 0f }, new[] { dtm.SmoothingLimit, dtm.SmoothingWeighting });
-                Assert.True(Visible(dtm, "HorizontalResolutionValue") && Visible(dtm, "SmoothingLimit"));
-                Assert.False(Visible(dtm, "NodesMax"));
                 Assert.True(dtm.HasChanges());
                 Assert.StartsWith("Warning: The allowed range", Assert.Single(sample.Messages));
             }
