@@ -322,30 +322,36 @@ namespace SystemFrameworks.DataObject
                 monitoringSpotValueCoord = SystemFrameworks.Enums.CoordinateSystemDefinition.GetCoordinateSystem(projectParameters.WindField[0].MonitoringSpotValueCoordSys);
  
             // Stored positions are strings parsed with the invariant culture, so a decimal point
-            // reads the same under every locale. A saved X outside the terrain X range is replaced
-            // by the rounded middle of that range. For example, a range of 1000..3001 gives 2000
-            // (2000.5 rounds to even).
+            // reads the same under every locale. A saved X outside the terrain X range, checked in
+            // the spot's own coordinate system, is replaced by the rounded middle of that range.
+            // For example, a global range of 1000..3001 gives 2000 (2000.5 rounds to even).
             if (!projectParameters.WindField[0].IsMonitoringSpotValueXposNull())
             {
                 float defXpos = float.Parse(projectParameters.WindField[0].MonitoringSpotValueXpos, NumberFormatInfo.InvariantInfo);
-                if ((defXpos<this.projectProperties.DTMProperties.XMinMax.Min) || (defXpos> this.projectProperties.DTMProperties.XMinMax.Max))
+                try
                 {
-                    monitoringSpotValueXpos = (float)System.Math.Round(this.projectProperties.DTMProperties.XMinMax.GetMiddle());
-                }
-                else
+                    CoordSysUtility.IsXPosValid(defXpos, monitoringSpotValueCoord, this.projectProperties.DTMProperties);
                     monitoringSpotValueXpos = defXpos;
+                }
+                catch (ApplicationException)
+                {
+                    monitoringSpotValueXpos = CoordSysUtility.CalculateMiddleXRange(monitoringSpotValueCoord, this.projectProperties.DTMProperties);
+                }
             }
             else
                 monitoringSpotValueXpos = (float)System.Math.Round(this.projectProperties.DTMProperties.XMinMax.GetMiddle());
             if (!projectParameters.WindField[0].IsMonitoringSpotValueYposNull())
             {
                 float defYpos = float.Parse(projectParameters.WindField[0].MonitoringSpotValueYpos, NumberFormatInfo.InvariantInfo);
-                if ((defYpos < this.projectProperties.DTMProperties.YMinMax.Min) || (defYpos > this.projectProperties.DTMProperties.YMinMax.Max))
+                try
                 {
-                    monitoringSpotValueYpos = (float)System.Math.Round(this.projectProperties.DTMProperties.YMinMax.GetMiddle());
-                }
-                else
+                    CoordSysUtility.IsYPosValid(defYpos, monitoringSpotValueCoord, this.projectProperties.DTMProperties);
                     monitoringSpotValueYpos = defYpos;
+                }
+                catch (ApplicationException)
+                {
+                    monitoringSpotValueYpos = CoordSysUtility.CalculateMiddleYRange(monitoringSpotValueCoord, this.projectProperties.DTMProperties);
+                }
             }
             else
                 monitoringSpotValueYpos = (float)System.Math.Round(this.projectProperties.DTMProperties.YMinMax.GetMiddle());
@@ -448,10 +454,15 @@ namespace SystemFrameworks.DataObject
             this.windspeedInReferenceHeight         = windFieldProperties.WindspeedInReferenceHeight;
             this._radialDistribution                = windFieldProperties.RadialDistribution;
             this._keSource                          = windFieldProperties.KeSource;
+            this._sectorInputType                   = windFieldProperties.SectorInputType;
+            this._sectorsCount                      = windFieldProperties.SectorCount;
+            this._convergenceValue                  = windFieldProperties.ConvergenceValue;
+            this._runInBatchMode                    = windFieldProperties.RunInBatchMode;
             SetHashCodeLastRun(windFieldProperties.GetHashCodeLastRun());
             SetModuleMonitor(windFieldProperties.GetModuleMonitor());
             SetModulePropertiesMonitor(windFieldProperties.GetModulePropertiesMonitor());
             SetUserNotifier(windFieldProperties.GetUserNotifier());            
+            ModulePropertiesReplacementMonitor = windFieldProperties.ModulePropertiesReplacementMonitor;
 
 			// The sector run state is not copied. A new object starts with a fresh
 			// WindFieldSectors.
