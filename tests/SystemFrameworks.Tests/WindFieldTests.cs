@@ -55,12 +55,6 @@ namespace SystemFrameworks.Tests
             }
         }
 
-        private static string Get(object module, string name)
-        {
-            PropertyDescriptor property = TypeDescriptor.GetProperties(module)[name];
-            return property.Converter.ConvertToString(property.GetValue(module));
-        }
-
         [Fact]
         public void LoadTakesEveryColumnAndPicksTheClassByMesoInput()
         {
@@ -129,7 +123,7 @@ namespace SystemFrameworks.Tests
 
                 w = sample.Open().Project.WindFieldProperties;
                 Assert.Equal(edited, w.ToString() + w.TemperatureGradient + w.RadialDistribution + w.KeSource);
-                Assert.Equal(new[] { "Local", "1000", "2500", "80" }, new[] { Get(w, "MonitoringSpotValueCoord"), w.MonitoringSpotValueXpos, w.MonitoringSpotValueYpos, w.MonitoringSpotValueZpos });
+                Assert.Equal(new[] { "Local", "1000", "2500", "80" }, new[] { w.MonitoringSpotValueCoord.ToString(), w.MonitoringSpotValueXpos, w.MonitoringSpotValueYpos, w.MonitoringSpotValueZpos });
             }
         }
 
@@ -197,10 +191,10 @@ namespace SystemFrameworks.Tests
         [Fact]
         public void EveryRequestForCoresIsRefusedByTheLicence()
         {
-            using (var sample = new SampleProject().Open())
+            using (var sample = Edit(new SampleProject(), "WindField", "ParallelCores", "3", "ParallelSimulationsPerCore", "4").Open())
             {
                 WindFieldProperties w = sample.Project.WindFieldProperties;
-                Assert.Equal(1, w.CoreUsage);
+                Assert.Equal(3, w.CoreUsage);
                 Assert.False(w.AllowToRun());
                 w.ParallelSectors = 2;
                 w.NumberOfCoresPerSector = 3;
@@ -208,10 +202,10 @@ namespace SystemFrameworks.Tests
                 Assert.False(w.ValidateParallelSectors(360));
                 Assert.False(w.ValidateNumberOfCoresPerSector(1));
                 w.Solver = SolverEnum.ParallelGCV;
-                Assert.Equal(2, w.CoreUsage);
+                Assert.Equal(12, w.CoreUsage);
                 Assert.False(w.ValidateCoreUsage());
 
-                Assert.Equal(new object[] { 1, (short)2 }, new object[] { w.ParallelSectors, w.NumberOfCoresPerSector });
+                Assert.Equal(new object[] { 3, (short)4 }, new object[] { w.ParallelSectors, w.NumberOfCoresPerSector });
                 Assert.Equal(new[] { Exceeded, Exceeded, Exceeded, TooLow, Exceeded, Exceeded, Exceeded }, sample.Messages);
             }
         }
@@ -253,6 +247,10 @@ namespace SystemFrameworks.Tests
                     Assert.StartsWith("The nesting project folder: " + sample.File("windfield"), boxes.Texts.Single());
                 }
                 Touch(sample, "windfield", "000.phi", "030.phi", "060.phi");
+                w.Sector = "0;30;60;90";
+                w.UseInputPreviousRun = true;
+                Assert.False(w.UseInputPreviousRun);
+                Assert.StartsWith("Warning: The current project has not produced wind data for the following sector angle:\n   90\n", sample.Messages.Single());
                 w.Sector = "0;30;60";
                 w.UseInputPreviousRun = true;
                 Assert.True(w.UseInputPreviousRun);
@@ -342,6 +340,9 @@ namespace SystemFrameworks.Tests
                 Assert.Equal(new int?[] { 3, null, 5, null }, new[] { w.GetNextSector(2), w.GetNextSector(3), w.GetNextSector(4), w.GetNextSector(5) });
                 Assert.Equal("Sector not found", Assert.Throws<ApplicationException>(() => sectors.GetCoreId(6)).Message);
                 Assert.Equal("Sector not found", Assert.Throws<ApplicationException>(() => sectors.GetLastSector(0)).Message);
+                // A shorter sector list lowers the parallel sectors to its length.
+                w.Sector = "90";
+                Assert.Equal(1, w.ParallelSectors);
             }
         }
     }
