@@ -337,6 +337,7 @@ namespace SystemFrameworks.DataObject
             objTerrainPlaneProperties.SetUserNotifier(GetUserNotifier());
             objTerrainPlaneProperties.ScalarVar = scalarVar;
             objTerrainPlaneProperties.VectorVar = "None";
+            objTerrainPlaneProperties.TurbineNo = "";
             objTerrainPlaneProperties.IsVisible = true;
 
             // Add items
