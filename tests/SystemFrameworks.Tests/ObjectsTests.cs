@@ -40,8 +40,8 @@ namespace SystemFrameworks.Tests
 
                 var mast = (ObjectClimatologyProperties)objects.GetItem(0);
                 Assert.Equal((501000.0, 80.0, 12, 30.0), (mast.XPos, mast.ZPos, mast.NumberofSectors, mast.NumberofBins));
-                Assert.Equal((8.0, 270.0, 4.0, 10, 502500.0, Coord.Global),
-                    (mast.NoiseWindSpeed, mast.NoiseWindDirection, mast.NoiseHeight, mast.NoiseWindSpeedHeight, mast.NoiseXPos, mast.NoiseCoordinateSystem));
+                Assert.Equal((0.0, 0.0, 8.0, 270.0, 4.0, 10, 502500.0, Coord.Global), (mast.BackgroundNoise, mast.AttenuationCoefficient,
+                    mast.NoiseWindSpeed, mast.NoiseWindDirection, mast.NoiseHeight, mast.NoiseWindSpeedHeight, mast.NoiseXPos, mast.NoiseCoordinateSystem));
             }
         }
 
@@ -319,25 +319,27 @@ namespace SystemFrameworks.Tests
         public void AllowToRunWantsEqualClimatologiesAndTransferredOnesInsideTheWindDatabase()
         {
             var sample = new SampleProject();
-            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 10, "Mast"));
+            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 10, "Mast") + Point(9, "MP", 3, 503500, 6003500, 10, "Mast"));
             using (sample.Open())
             using (var boxes = new MessageBoxes())
             {
                 ObjectsProperties objects = sample.Project.ObjectsProperties;
                 Assert.False(objects.AllowToRun());
-                Assert.Contains(sample.Messages, m => m.StartsWith("Error: File '") && m.EndsWith("dtm.log' does not exist"));
+                Assert.Equal(2, sample.Messages.Count(m => m.StartsWith("Error: File '") && m.EndsWith("dtm.log' does not exist")));
 
                 File.WriteAllText(sample.File("dtm", "dtm.log"), DtmLog(500000, 6000000));
                 Assert.False(objects.AllowToRun());
-                Assert.Contains("must be between 20 and 300", boxes.Texts.Single());
-                Assert.EndsWith("missing for the following sector angles:\n   000, 030, 060, 090, 120, 150, 180, 210, 240, 270, 300, 330", boxes.Texts.Single());
+                Assert.Equal(2, boxes.Texts.Count);
+                Assert.All(boxes.Texts, text => Assert.Contains("must be between 20 and 300", text));
+                Assert.All(boxes.Texts, text => Assert.EndsWith("missing for the following sector angles:\n   000, 030, 060, 090, 120, 150, 180, 210, 240, 270, 300, 330", text));
 
                 Directory.CreateDirectory(sample.File("windfield"));
                 for (int angle = 0; angle < 360; angle += 30)
                     File.WriteAllText(sample.File("windfield", angle.ToString("000") + "_red.phi"), "");
                 ((ObjectTransferredClimatologyProperties)objects.GetItem(2)).ZPos = 50;
+                ((ObjectMidPointProperties)objects.GetItem(3)).ZPos = 50;
                 Assert.True(objects.AllowToRun());
-                Assert.Single(boxes.Texts);
+                Assert.Equal(2, boxes.Texts.Count);
 
                 Wws(sample.File("Hill.wws"), 503000, 6003000, 50, 16, 25);
                 ObjectClimatologyProperties hill = objects.AddClimatology(sample.File("Hill.wws"));
@@ -345,7 +347,7 @@ namespace SystemFrameworks.Tests
                 Assert.Equal("The visible climatologies do not have the same bins and sectors.", boxes.Texts.Last());
                 hill.Visible = false;
                 Assert.True(objects.AllowToRun());
-                Assert.Equal(2, boxes.Texts.Count);
+                Assert.Equal(3, boxes.Texts.Count);
             }
         }
 
