@@ -181,7 +181,7 @@ namespace SystemFrameworks.Tests
                     "Error: Air Density must be within range (0,2].",
                     "Error: Reference Height must be a non negative value.",
                     "Error: Windspeed In Reference Height must be a non negative value.",
-                    "Error: The KE source must be a number from 0 to 1.",
+                    "Error: The KE source must not be negative.",
                     "Error: Directory doesn't exist. \nIf you want to create a new one, use the (...) button.",
                     "Warning: You must specify a valid EvbeRen project name or select the LogProfiles setting for the Boundary condition variable",
                     "Error: A monitored field value cannot be set with the parallel solvers." }, sample.Messages);
