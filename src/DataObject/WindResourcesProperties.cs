@@ -187,25 +187,25 @@ namespace SystemFrameworks.DataObject
             else
                 wakeSubSector = layoutParameters.WindResources[0].WindResourcesWakeSectorSubCycle;
 
-            // The null check is made on the WindResources row, but the mode and its values are
-            // read from the Energy row. Each value is taken only when its own column is not null,
-            // and otherwise keeps its field default.
+            // The mode and its values are read from the WindResources row they are saved to. Each
+            // value is taken only when its own column is not null, and otherwise keeps its field
+            // default.
             if (!layoutParameters.WindResources[0].IsAirDensityCorrectionNull())
             {
                 // Setting the mode through the property also applies the density visibility. For
                 // FixedValue this can seed the density before the stored value below overwrites
                 // it.
-                this.AirDensityCorrection = (AirDensityCorrectionEnum)layoutParameters.Energy[0].AirDensityCorrection;
+                this.AirDensityCorrection = (AirDensityCorrectionEnum)layoutParameters.WindResources[0].AirDensityCorrection;
                 switch (this.AirDensityCorrection)
                 {
 
-                    case AirDensityCorrectionEnum.FixedValue: if (!layoutParameters.Energy[0].IsDensityNull()) this.Density = layoutParameters.Energy[0].Density;
+                    case AirDensityCorrectionEnum.FixedValue: if (!layoutParameters.WindResources[0].IsDensityNull()) this.Density = layoutParameters.WindResources[0].Density;
                         break;
-                    case AirDensityCorrectionEnum.Individual2: if (!layoutParameters.Energy[0].IsReferenceTemperatureNull()) this.ReferenceTemperature = layoutParameters.Energy[0].ReferenceTemperature;
+                    case AirDensityCorrectionEnum.Individual2: if (!layoutParameters.WindResources[0].IsReferenceTemperatureNull()) this.ReferenceTemperature = layoutParameters.WindResources[0].ReferenceTemperature;
                         break;
-                    case AirDensityCorrectionEnum.Individual3: if (!layoutParameters.Energy[0].IsReferenceHeightNull()) this.ReferenceHeight = layoutParameters.Energy[0].ReferenceHeight;
-                        if (!layoutParameters.Energy[0].IsReferenceTemperatureNull()) this.ReferenceTemperature = layoutParameters.Energy[0].ReferenceTemperature;
-                        if (!layoutParameters.Energy[0].IsTemperatureGradientNull()) this.TemperatureGradient = layoutParameters.Energy[0].TemperatureGradient;
+                    case AirDensityCorrectionEnum.Individual3: if (!layoutParameters.WindResources[0].IsReferenceHeightNull()) this.ReferenceHeight = layoutParameters.WindResources[0].ReferenceHeight;
+                        if (!layoutParameters.WindResources[0].IsReferenceTemperatureNull()) this.ReferenceTemperature = layoutParameters.WindResources[0].ReferenceTemperature;
+                        if (!layoutParameters.WindResources[0].IsTemperatureGradientNull()) this.TemperatureGradient = layoutParameters.WindResources[0].TemperatureGradient;
                         break;
                 }
             }
@@ -1006,9 +1006,9 @@ namespace SystemFrameworks.DataObject
             if (XMinMaxExportWasp == null || YMinMaxExportWasp == null)
                 return false;
 
-            // The Y check also tests the X range for 0/0, so an undefined X range makes any Y
-            // range pass as well.
-            if (XMinMaxExportWasp.Max == 0 && XMinMaxExportWasp.Min == 0)
+            // A Y range of 0/0 counts as "not defined" and is accepted without comparing against
+            // the terrain.
+            if (YMinMaxExportWasp.Max == 0 && YMinMaxExportWasp.Min == 0)
                 return true;
 
             if (min < viewLimitYMin || max > viewLimitYMax)

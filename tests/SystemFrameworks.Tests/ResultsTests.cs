@@ -1,0 +1,155 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using SystemFrameworks.DataObject;
+using SystemFrameworks.Enums;
+using Xunit;
+
+namespace SystemFrameworks.Tests
+{
+    /// <summary> What the tests of the results, wind resources and energy modules share. </summary>
+    internal static class Grid
+    {
+        /// <summary> Types a text into a property, as the PropertyGrid does through its converter. </summary>
+        public static void Set(object module, string name, string text)
+        {
+            PropertyDescriptor property = TypeDescriptor.GetProperties(module)[name];
+            property.SetValue(module, property.Converter.ConvertFromString(text));
+        }
+
+        public static string Get(object module, string name)
+        {
+            PropertyDescriptor property = TypeDescriptor.GetProperties(module)[name];
+            return property.Converter.ConvertToString(property.GetValue(module));
+        }
+
+        /// <summary> Every stateful property as the grid shows it, hidden ones included. </summary>
+        public static string State(ModuleProperties module)
+        {
+            return string.Join("\n", TypeDescriptor.GetProperties(module).Cast<PropertyDescriptor>()
+                .Where(p => p.Attributes[typeof(StatefulPropertyAttribute)] != null)
+                .Select(p => p.Name + "=" + Get(module, p.Name)));
+        }
+
+        /// <summary> Writes the reduced results (.phi) that a wind field run leaves for these sectors. </summary>
+        public static void WriteReducedResults(SampleProject sample, params int[] sectors)
+        {
+            Directory.CreateDirectory(sample.File("windfield"));
+            foreach (int sector in sectors)
+                File.WriteAllText(sample.File("windfield", sector.ToString("000") + "_red.phi"), "");
+        }
+
+        public static readonly int[] SampleSectors = Enumerable.Range(0, 12).Select(i => i * 30).ToArray();
+
+        /// <summary> Changes the test's copy of the layout file before it is opened. </summary>
+        public static void EditLayout(SampleProject sample, string from, string to)
+        {
+            string text = File.ReadAllText(sample.LayoutFile);
+            int at = text.IndexOf(from);
+            Assert.True(at >= 0, from);
+            File.WriteAllText(sample.LayoutFile, text.Substring(0, at) + to + text.Substring(at + from.Length));
+        }
+    }
+
+    /// <summary> Job 1: the results module with its result items. </summary>
+    public class ResultsTests
+    {
+        private static ResultsItemProperties Item(SampleProject sample, int index)
+        {
+            return (ResultsItemProperties)sample.Project.ResultsProperties.GetItem(index);
+        }
+
+        [Fact]
+        public void ResultItemsAreLoadedAddedEditedRemovedAndSavedBack()
+        {
+            using (var sample = new SampleProject())
+            {
+                Grid.WriteReducedResults(sample, 0, 90, 180);
+                sample.Open();
+                ResultsProperties results = sample.Project.ResultsProperties;
+                Assert.Equal(1, results.GetCount());
+                Assert.Equal(ResultsVarEnum.SpeedScalarXYZ, Item(sample, 0).Variable);
+                Assert.Equal("10;80", Item(sample, 0).Heights);
+                Assert.Equal("0;180", Item(sample, 0).Sectors);
+
+                results.AddItem(null);
+                results.AddItem(null);
+                ResultsItemProperties added = Item(sample, 1);
+                Assert.Equal(ResultsVarEnum.SpeedScalarX, added.Variable);
+                Assert.Equal(ResultsVarEnum.SpeedScalarY, Item(sample, 2).Variable);
+                Assert.Equal("0;180", added.Sectors);
+                results.RemoveItem(2);
+
+                added.Variable = ResultsVarEnum.TurbulentIntensity;
+                added.NormalisationType = ResultsTypeEnum.NormaliseScalar;
+                added.Scalar = 0.5;
+                added.Heights = "120;40;";
+                added.Sectors = "90;0";
+                Grid.Set(added, "Legend", "1; 9");
+                Assert.Equal("40;120", added.Heights);
+                Assert.True(results.HasChanges());
+                sample.Caller.Save();
+                Assert.Empty(sample.Messages);
+
+                sample.Open();
+                Assert.Equal(2, sample.Project.ResultsProperties.GetCount());
+                Assert.Equal(ResultsVarEnum.SpeedScalarXYZ, Item(sample, 0).Variable);
+                Assert.Equal("Variable=Turbulence intensity\nNormalisationType=Normalised to a scalar\nScalar=0.5\nHeights=40;120\nSectors=0;90\nLegend=1; 9",
+                    Grid.State(Item(sample, 1)));
+            }
+        }
+
+        [Fact]
+        public void EditsAreRefusedOrLimitedAsTheCodeLimitsThem()
+        {
+            using (var sample = new SampleProject())
+            {
+                Grid.WriteReducedResults(sample, 0, 180);
+                Grid.EditLayout(sample, "<IsVisible>true</IsVisible>", "<IsVisible>false</IsVisible>");
+                sample.Open();
+                ResultsProperties results = sample.Project.ResultsProperties;
+                results.AddItem(null);
+                ResultsItemProperties item = Item(sample, 1);
+
+                item.Variable = ResultsVarEnum.SpeedScalarXYZ;
+                item.NormalisationType = ResultsTypeEnum.NormaliseReferenceObjects;
+                item.Scalar = 0;
+                item.Heights = "10;x";
+                Grid.Set(item, "Legend", "5; 1");
+                Assert.Equal("Variable=Speed X\nNormalisationType=Not normalised\nScalar=1\nHeights=10;80\nSectors=0;180\nLegend=0; 0", Grid.State(item));
+                Assert.Equal(new[] {
+                    "Error: You have already specified values for the variable: Speed XYZ",
+                    "Error: You must define at least one visible climatology in the Objects module if you want to normalize to a reference object",
+                    "Error: Scalar value must not be zero!",
+                    "Error: Values should be a list of integers separated by ';'",
+                    "Input error: Minimum value must be smaller than maximum value!" },
+                    sample.Messages);
+                sample.Messages.Clear();
+
+                // Sectors are sorted within 0..359; heights and sectors are limited when saved.
+                item.Sectors = "400;180;90;0";
+                Assert.Equal("0;90;180", item.Sectors);
+                item.Heights = string.Join(";", Enumerable.Range(1, 20)) + ";500";
+                item.Heights = "";
+                Assert.Equal("Warning: The variable SpeedScalarX will not be included in the results because no heights are specified.", sample.Messages.Single());
+                Item(sample, 0).Heights = string.Join(";", Enumerable.Range(1, 20)) + ";500";
+                sample.Messages.Clear();
+                sample.Caller.Save();
+                Assert.Equal("1;2;3;4;5;6;7;8;9;10;11;12;13;14;15;16;17;18;19;20", Item(sample, 0).Heights);
+                Assert.Equal("0;180", item.Sectors);
+                Assert.Equal(new[] {
+                    "Warning: Module results: \n  - Maximum height of the reduced wind field database, as defined by the Wind Field module, is 300."
+                        + "\n  - The variable SpeedScalarXYZ specifies too many heights; only the first 20 heights are included in the list.",
+                    "Warning: Module results: \n  - Non-existent wind field data for sector(s) 90, they are removed from the list."
+                        + "\n  - The variable SpeedScalarX will not be included in the results because no heights are specified." }, sample.Messages);
+
+                // Every variable used: no further item can be added.
+                sample.Messages.Clear();
+                for (int i = results.GetCount(); i <= 15; i++)
+                    results.AddItem(null);
+                Assert.Equal(15, results.GetCount());
+                Assert.Equal("Error: All possible variables have been specified", sample.Messages.Single());
+            }
+        }
+    }
+}
