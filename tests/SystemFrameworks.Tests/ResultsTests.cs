@@ -149,6 +149,13 @@ namespace SystemFrameworks.Tests
                     results.AddItem(null);
                 Assert.Equal(15, results.GetCount());
                 Assert.Equal("Error: All possible variables have been specified", sample.Messages.Single());
+
+                // The first item of an empty list takes height 50 and the wind field's sectors.
+                while (results.GetCount() > 0)
+                    results.RemoveItem(0);
+                results.AddItem(null);
+                Assert.Equal("Variable=Speed X\nNormalisationType=Not normalised\nScalar=1\nHeights=50\nSectors=0;30;60;90;120;150;180;210;240;270;300;330\nLegend=0; 0",
+                    Grid.State(Item(sample, 0)));
             }
         }
     }
