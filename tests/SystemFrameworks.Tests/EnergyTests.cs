@@ -64,17 +64,13 @@ namespace SystemFrameworks.Tests
             using (var sample = new SampleProject().Open())
             {
                 EnergyProperties energy = sample.Project.EnergyProperties;
-                string loaded = Grid.State(energy);
-                foreach (string[] edit in new[] {
+                Grid.AssertRefused(sample, energy, new[] {
                     new[] { "Density", "2.5" }, new[] { "ReferenceHeight", "-1" }, new[] { "ReferenceTemperature", "200" }, new[] { "TemperatureGradient", "11" },
                     new[] { "EnergyWakeDecayFactor", "1.5" }, new[] { "EnergyWakeDecayFactor", "x" }, new[] { "EnergyWakeRoughness", "11" },
                     new[] { "EnergyWakeTI", "0" }, new[] { "EnergyWakeSectorSubCycle", "61" }, new[] { "EnergyWakeRotorDiameter", "50; 10" },
                     new[] { "IeffWindRange", "20; 3" }, new[] { "HeightsReferenceProductions", "80,100" }, new[] { "RewsFracN", "4" },
                     new[] { "BinWidth15ms", "0" }, new[] { "Woehler", "-1" }, new[] { "IeffFilter", "-1" },
-                    new[] { "ExportPowerHistory", "True" }, new[] { "IECCompliance", "True" } })
-                    Grid.Set(energy, edit[0], edit[1]);
-                Assert.Equal(loaded, Grid.State(energy));
-                Assert.Equal(new[] {
+                    new[] { "ExportPowerHistory", "True" }, new[] { "IECCompliance", "True" } },
                     "Error: Air density must be within range (0,2].",
                     "Error: Reference height must be zero or positive.",
                     "Error: Reference temperature density must be in the range [230,350].",
@@ -92,7 +88,7 @@ namespace SystemFrameworks.Tests
                     "Error: Woehler coefficient must be larger or equal than 0",
                     "Error: Ieff filter must be larger or equal than 0",
                     "Warning: There is no visible climatology with time history (*.tws).\nThis is required to export power history.",
-                    "Warning: There is no visible climatology with time history (*.tws).\nThis is required to enable IEC complience." }, sample.Messages);
+                    "Warning: There is no visible climatology with time history (*.tws).\nThis is required to enable IEC complience.");
 
                 // With the climatology given as a time series, both exports can be switched on.
                 Grid.EditLayout(sample, "<IsTwsFile>false</IsTwsFile>", "<IsTwsFile>true</IsTwsFile>");

@@ -31,6 +31,16 @@ namespace SystemFrameworks.Tests
                 .Select(p => p.Name + "=" + Get(module, p.Name)));
         }
 
+        /// <summary> Types each text into its property; none is taken, and the messages say why. </summary>
+        public static void AssertRefused(SampleProject sample, ModuleProperties module, string[][] edits, params string[] messages)
+        {
+            string before = State(module);
+            foreach (string[] edit in edits)
+                Set(module, edit[0], edit[1]);
+            Assert.Equal(before, State(module));
+            Assert.Equal(messages, sample.Messages);
+        }
+
         /// <summary> Writes the reduced results (.phi) that a wind field run leaves for these sectors. </summary>
         public static void WriteReducedResults(SampleProject sample, params int[] sectors)
         {

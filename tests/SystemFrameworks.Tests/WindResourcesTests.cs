@@ -65,22 +65,18 @@ namespace SystemFrameworks.Tests
                 Assert.Equal(AirDensityCorrectionEnum.NoCorrection, sample.Project.EnergyProperties.AirDensityCorrection);
             }
         }
-    
+
         [Fact]
         public void RefusedValuesAreReportedAndHeightsAreSortedAndLimited()
         {
             using (var sample = new SampleProject().Open())
             {
                 WindResourcesProperties wr = sample.Project.WindResourcesProperties;
-                string loaded = Grid.State(wr);
-                foreach (string[] edit in new[] {
+                Grid.AssertRefused(sample, wr, new[] {
                     new[] { "Heights", "10;x" }, new[] { "Areas", "1;4;9" }, new[] { "Bins", "7;8" }, new[] { "Legend", "5; 1" },
                     new[] { "WindResourcesWakeDecayFactor", "1.5" }, new[] { "WindResourcesWakeRoughness", "11" }, new[] { "WindResourcesWakeTI", "100" },
                     new[] { "WindResourcesWakeRotorDiameter", "10; 120" }, new[] { "WindResourcesCrossCheckingSpeedRef", "25; 3" },
-                    new[] { "Density", "2.5" }, new[] { "ReferenceHeight", "-1" }, new[] { "ReferenceTemperature", "200" }, new[] { "TemperatureGradient", "11" } })
-                    Grid.Set(wr, edit[0], edit[1]);
-                Assert.Equal(loaded, Grid.State(wr));
-                Assert.Equal(new[] {
+                    new[] { "Density", "2.5" }, new[] { "ReferenceHeight", "-1" }, new[] { "ReferenceTemperature", "200" }, new[] { "TemperatureGradient", "11" } },
                     "Invalid input: 'x' is not a number. Give numbers separated by ';'.",
                     "Input error: You must specify exactly 4 area integer values separated by ';'(default '1;4;8;16')!",
                     "Input error: You must specify exactly 4 bin values separated by ';'!",
@@ -93,7 +89,7 @@ namespace SystemFrameworks.Tests
                     "Error: Air density must be within range (0,2].",
                     "Error: Reference height must be zero or positive.",
                     "Error: Reference temperature density must be in the range [230,350].",
-                    "Error: Temperature gradient must be within range [10,-10]." }, sample.Messages);
+                    "Error: Temperature gradient must be within range [10,-10].");
 
                 // Heights are sorted, limited to the reduced database height (300) and to five.
                 sample.Messages.Clear();
