@@ -115,9 +115,17 @@ namespace SystemFrameworks.Tests
             using (var sample = new SampleProject())
             {
                 Grid.WriteReducedResults(sample, 0, 180);
-                Grid.EditLayout(sample, "<IsVisible>true</IsVisible>", "<IsVisible>false</IsVisible>");
                 sample.Open();
                 ResultsProperties results = sample.Project.ResultsProperties;
+
+                // Normalising to a reference object needs a visible climatology, also when saved.
+                Item(sample, 0).NormalisationType = ResultsTypeEnum.NormaliseReferenceObjects;
+                ((ObjectProperties)sample.Project.ObjectsProperties.GetItem(0)).Visible = false;
+                Assert.StartsWith("Warning: You no longer have a visible climatology object", sample.Messages.Single());
+                Assert.StartsWith("Unable to save results variable SpeedScalarXYZ", Assert.Throws<System.ApplicationException>(() => sample.Caller.Save()).Message);
+                Item(sample, 0).NormalisationType = ResultsTypeEnum.NotNormalised;
+                sample.Messages.Clear();
+
                 results.AddItem(null);
                 ResultsItemProperties item = Item(sample, 1);
 
