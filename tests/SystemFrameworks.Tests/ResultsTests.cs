@@ -114,7 +114,7 @@ namespace SystemFrameworks.Tests
         {
             using (var sample = new SampleProject())
             {
-                Grid.WriteReducedResults(sample, 0, 180);
+                Grid.WriteReducedResults(sample, Enumerable.Range(0, 37).Concat(new[] { 180 }).ToArray());
                 sample.Open();
                 ResultsProperties results = sample.Project.ResultsProperties;
 
@@ -147,16 +147,18 @@ namespace SystemFrameworks.Tests
                 // Sectors are sorted within 0..359; heights and sectors are limited when saved.
                 item.Sectors = "400;180;90;0";
                 Assert.Equal("0;90;180", item.Sectors);
-                item.Heights = string.Join(";", Enumerable.Range(1, 20)) + ";500";
                 item.Heights = "";
                 Assert.Equal("Warning: The variable SpeedScalarX will not be included in the results because no heights are specified.", sample.Messages.Single());
                 Item(sample, 0).Heights = string.Join(";", Enumerable.Range(1, 20)) + ";500";
+                Item(sample, 0).Sectors = string.Join(";", Enumerable.Range(0, 37));
                 sample.Messages.Clear();
                 sample.Caller.Save();
                 Assert.Equal("1;2;3;4;5;6;7;8;9;10;11;12;13;14;15;16;17;18;19;20", Item(sample, 0).Heights);
+                Assert.Equal(string.Join(";", Enumerable.Range(0, 36)), Item(sample, 0).Sectors);
                 Assert.Equal("0;180", item.Sectors);
                 Assert.Equal(new[] {
-                    "Warning: Module results: \n  - Maximum height of the reduced wind field database, as defined by the Wind Field module, is 300."
+                    "Warning: Module results: \n  - The variable SpeedScalarXYZ specifies too many sectors; only the first 36 sectors are included in the list."
+                        + "\n  - Maximum height of the reduced wind field database, as defined by the Wind Field module, is 300."
                         + "\n  - The variable SpeedScalarXYZ specifies too many heights; only the first 20 heights are included in the list.",
                     "Warning: Module results: \n  - Non-existent wind field data for sector(s) 90, they are removed from the list."
                         + "\n  - The variable SpeedScalarX will not be included in the results because no heights are specified." }, sample.Messages);
