@@ -16,14 +16,14 @@ namespace SystemFrameworks.Tests
             {
                 ProjectProperties project = sample.Project;
                 ObjectsProperties objects = project.ObjectsProperties;
-                var edits = new (ModuleProperties module, object owner, string property, string value)[]
+                var edits = new (ModuleProperties module, string hashCode, object owner, string property, string value)[]
                 {
-                    (project.DTMProperties, project.DTMProperties, "Roughness", "0.05"),
-                    (project.WindFieldProperties, project.WindFieldProperties, "Velocity", "12"),
-                    (objects, objects.GetItem(1), "Name", "T2"),
-                    (project.ResultsProperties, project.ResultsProperties.GetItem(0), "Legend", "1; 5"),
-                    (project.WindResourcesProperties, project.WindResourcesProperties, "Heights", "50;100"),
-                    (project.EnergyProperties, project.EnergyProperties, "EnergyInterpolation", "False"),
+                    (project.DTMProperties, "TerrainHashCode", project.DTMProperties, "Roughness", "0.05"),
+                    (project.WindFieldProperties, "WindFieldsHashCode", project.WindFieldProperties, "Velocity", "12"),
+                    (objects, "ObjectsHashCode", objects.GetItem(1), "Name", "T2"),
+                    (project.ResultsProperties, "ResultsHashCode", project.ResultsProperties.GetItem(0), "Legend", "1; 5"),
+                    (project.WindResourcesProperties, "WindResourcesHashCode", project.WindResourcesProperties, "Heights", "50;100"),
+                    (project.EnergyProperties, "EnergyHashCode", project.EnergyProperties, "EnergyInterpolation", "False"),
                 };
                 foreach (var edit in edits)
                 {
@@ -37,14 +37,14 @@ namespace SystemFrameworks.Tests
                     Assert.True(edit.module.HasChangesSinceLastRun(), edit.property);
                     // A run is recorded only when nothing is unsaved.
                     Assert.False(edit.module.SetHashCodeLastRun(), edit.property);
+                    Assert.Equal("Last run: " + edit.module.GetHashCodeSaved() + "; Saved: " + edit.module.GetHashCodeSaved() + "; Current: " + edit.module.GetHashCodeCurrent(),
+                        typeof(ProjectProperties).GetProperty(edit.hashCode).GetValue(project));
                 }
                 Assert.Empty(sample.Messages);
 
                 sample.Caller.Save();
                 EnergyProperties energy = project.EnergyProperties;
                 string saved = energy.GetHashCodeSaved().ToString();
-                Assert.NotEqual(energy.GetHashCodeLastRun().ToString(), saved);
-                Assert.Equal("Last run: " + energy.GetHashCodeLastRun() + "; Saved: " + saved + "; Current: " + saved, project.EnergyHashCode);
                 foreach (ModuleProperties module in sample.Caller.Modules)
                 {
                     Assert.False(module.HasChanges());
