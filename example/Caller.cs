@@ -46,8 +46,10 @@ namespace SystemFrameworks.Example
                 throw new ApplicationException("The project has no layout '" + layout + "'.");
             caller.LayoutParameters = store.ReadLayoutParameters(FileNameUtil.GetLayoutFileName(folder, layout));
 
+            // The project is of the current version (9.0.0 is 900): it was not upgraded from an older one.
+            int version = int.Parse(EvbeRenEnvironment.Version.Replace(".", ""));
             ProjectProperties project = new ProjectProperties(caller.ProjectParameters.EvbeRen[0].LicenseHolder, "",
-                layout, projectFile, true, ProjectType.WindEnergy, 0);
+                layout, projectFile, true, ProjectType.WindEnergy, version);
             caller.Project = project;
             project.DTMProperties = new DTMProperties(caller.ProjectParameters, project,
                 new FileParserGws(folder + Path.DirectorySeparatorChar + "dtm" + Path.DirectorySeparatorChar + "grid.gws"));

@@ -109,46 +109,46 @@ namespace SystemFrameworks.Tests
                 + "containing the terrain extension was deleted. Therefore, this option cannot be executed. Use the type complete grid or refinement area instead.";
             using (var sample = new SampleProject().Open())
             {
-                // Saved while the area is undefined and the terrain extent is not written yet; then
-                // opened as a project upgraded from version 900.
+                // Saved while the area is undefined and the terrain extent is not written yet, then
+                // reopened: the stored area is checked from now on.
                 sample.Caller.Save();
+                sample.Open();
                 sample.Messages.Clear();
-                ProjectProperties project = new ProjectProperties("EvbeRen AS", "", "Layout1", sample.ProjectFile, true, ProjectType.WindEnergy, 900);
+                WindResourcesProperties wr = sample.Project.WindResourcesProperties;
+                Grid.Set(wr, "XMinMaxExportWasp", "500500; 504500");
+                Assert.Equal("0; 0", Grid.Get(wr, "XMinMaxExportWasp"));
+                Assert.Equal(new[] { tooOld, tooOld }, sample.Messages);
+
+                // The grid shows the resolution, which reads the extent once the file is there.
+                WriteViewLimits(sample);
+                Assert.Equal(100, wr.WaspExportResolution);
+                sample.Messages.Clear();
+                Grid.Set(wr, "YMinMaxExportWasp", "5990000; 6004000");
+                Grid.Set(wr, "XMinMaxExportWasp", "500500; 504500");
+                Grid.Set(wr, "XMinMaxExportWasp", "400000; 504500");
+                Grid.Set(wr, "XMinMaxExportWasp", "5; 1");
+                Assert.Equal("0; 0", Grid.Get(wr, "YMinMaxExportWasp"));
+                Assert.Equal("500500; 504500", Grid.Get(wr, "XMinMaxExportWasp"));
+                Assert.Equal(new[] { "Error: Y-range exceed limits: 6000000 ; 6005000 ", "Error: Y-range exceed limits: 6000000 ; 6005000 ",
+                    "Error: X-range exceed limits: 500000 ; 505000 ", "Invalid input: X minimum value must be less than the maximum value!" }, sample.Messages);
+
+                // A project upgraded from a version before 700 may not define an area.
+                ProjectProperties project = new ProjectProperties("EvbeRen AS", "", "Layout1", sample.ProjectFile, true, ProjectType.WindEnergy, 600);
                 try
                 {
                     project.DTMProperties = sample.Project.DTMProperties;
                     project.WindFieldProperties = sample.Project.WindFieldProperties;
                     project.ObjectsProperties = sample.Project.ObjectsProperties;
-                    var wr = new WindResourcesProperties(sample.Caller.LayoutParameters, project);
-                    wr.SetUserNotifier(new SampleProject.Recorder(sample.Messages));
-                    Grid.Set(wr, "XMinMaxExportWasp", "500500; 504500");
-                    Assert.Equal("0; 0", Grid.Get(wr, "XMinMaxExportWasp"));
-                    Assert.Equal(new[] { tooOld, tooOld }, sample.Messages);
-
-                    // The grid shows the resolution, which reads the extent once the file is there.
-                    WriteViewLimits(sample);
-                    Assert.Equal(100, wr.WaspExportResolution);
+                    var old = new WindResourcesProperties(sample.Caller.LayoutParameters, project);
+                    old.SetUserNotifier(new SampleProject.Recorder(sample.Messages));
                     sample.Messages.Clear();
-                    Grid.Set(wr, "YMinMaxExportWasp", "5990000; 6004000");
-                    Grid.Set(wr, "XMinMaxExportWasp", "500500; 504500");
-                    Grid.Set(wr, "XMinMaxExportWasp", "400000; 504500");
-                    Grid.Set(wr, "XMinMaxExportWasp", "5; 1");
-                    Assert.Equal("0; 0", Grid.Get(wr, "YMinMaxExportWasp"));
-                    Assert.Equal("500500; 504500", Grid.Get(wr, "XMinMaxExportWasp"));
-                    Assert.Equal(new[] { "Error: Y-range exceed limits: 6000000 ; 6005000 ", "Error: Y-range exceed limits: 6000000 ; 6005000 ",
-                        "Error: X-range exceed limits: 500000 ; 505000 ", "Invalid input: X minimum value must be less than the maximum value!" }, sample.Messages);
+                    Grid.Set(old, "XMinMaxExportWasp", "500500; 504500");
+                    Assert.Equal(new[] { tooOld, tooOld }, sample.Messages);
                 }
                 finally
                 {
                     project.Dispose();
                 }
-
-                // The example caller opens the project as upgraded from version 0: too old.
-                sample.Open();
-                sample.Messages.Clear();
-                Grid.Set(sample.Project.WindResourcesProperties, "XMinMaxExportWasp", "500500; 504500");
-                Assert.Equal("500000; 505000", Grid.Get(sample.Project.WindResourcesProperties, "XMinMaxExportWasp"));
-                Assert.Equal(new[] { tooOld, tooOld }, sample.Messages);
             }
         }
 
