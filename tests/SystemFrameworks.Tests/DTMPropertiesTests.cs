@@ -24,18 +24,6 @@ namespace SystemFrameworks.Tests
             return sample;
         }
 
-        private static void Set(object component, string property, string text)
-        {
-            PropertyDescriptor descriptor = TypeDescriptor.GetProperties(component)[property];
-            descriptor.SetValue(component, descriptor.Converter.ConvertFromString(text));
-        }
-
-        private static bool Visible(object component, string property)
-        {
-            // The PropertyGrid asks for the browsable properties only; hidden ones are left out.
-            return TypeDescriptor.GetProperties(component, new Attribute[] { BrowsableAttribute.Yes })[property] != null;
-        }
-
         private static string Spot(SampleProject sample)
         {
             WindFieldProperties windField = sample.Project.WindFieldProperties;
@@ -114,14 +102,14 @@ namespace SystemFrameworks.Tests
             using (var sample = new SampleProject().Open())
             {
                 DTMProperties dtm = sample.Project.DTMProperties;
-                Set(dtm, "XMinMax", "499000; 504000");
-                Set(dtm, "YMinMax", "6001000; 6003000");
-                Set(dtm, "Roughness", "0.05");
-                Set(dtm, "Height", "Automatic");
-                Set(dtm, "RefinementType", "Simple refinement");
-                Set(dtm, "HorizontalGridingType", "Horizontal resolution");
-                Set(dtm, "HorizontalResolutionValue", "25");
-                Set(dtm, "SmoothingType", "Gaussian smoothing");
+                Grid.Set(dtm, "XMinMax", "499000; 504000");
+                Grid.Set(dtm, "YMinMax", "6001000; 6003000");
+                Grid.Set(dtm, "Roughness", "0.05");
+                Grid.Set(dtm, "Height", "Automatic");
+                Grid.Set(dtm, "RefinementType", "Simple refinement");
+                Grid.Set(dtm, "HorizontalGridingType", "Horizontal resolution");
+                Grid.Set(dtm, "HorizontalResolutionValue", "25");
+                Grid.Set(dtm, "SmoothingType", "Gaussian smoothing");
 
                 Assert.Equal("500000; 504000", dtm.XMinMax.ToString());
                 Assert.Equal("6001000; 6003000", dtm.YMinMax.ToString());
@@ -198,7 +186,7 @@ namespace SystemFrameworks.Tests
                 DTMProperties dtm = sample.Project.DTMProperties;
                 string[] names = { "GridRefinementFile", "RefinementAreaXMinMax", "OWSFile", "Height", "CellsZ", "NodesMax",
                     "HorizontalResolutionValue", "XMinMax", "RefinementType", "SmoothingLimit", "ForestCollection" };
-                Func<string> shown = () => string.Join(" ", names.Where(name => Visible(dtm, name)));
+                Func<string> shown = () => string.Join(" ", names.Where(name => Grid.Visible(dtm, name)));
                 Assert.Equal("Height CellsZ NodesMax XMinMax RefinementType", shown());
 
                 dtm.RefinementType = RefinementTypeEnum.RefinementFile;
@@ -216,12 +204,12 @@ namespace SystemFrameworks.Tests
                     dtm.ForestType = ForestTypeEnum.ForestFromRoughness;
                 Assert.Equal(RefinementTypeEnum.NoRefinement, dtm.RefinementType);
                 Assert.Equal("OWSFile NodesMax SmoothingLimit ForestCollection", shown());
-                Assert.False(Visible(dtm.ForestCollection[0], "ForestCellsZ"));
+                Assert.False(Grid.Visible(dtm.ForestCollection[0], "ForestCellsZ"));
                 dtm.AutomaticGridding = false;
                 dtm.SmoothingType = SmoothingTypeEnum.NoSmoothing;
                 Assert.Equal(new[] { -999f, -999f }, new[] { dtm.SmoothingLimit, dtm.SmoothingWeighting });
                 Assert.Equal("Height CellsZ NodesMax XMinMax RefinementType ForestCollection", shown());
-                Assert.True(Visible(dtm.ForestCollection[0], "ForestCellsZ"));
+                Assert.True(Grid.Visible(dtm.ForestCollection[0], "ForestCellsZ"));
             }
         }
 

@@ -156,16 +156,16 @@ namespace SystemFrameworks.Tests
                 ObjectsProperties objects = sample.Project.ObjectsProperties;
                 var t1 = (ObjectWECSProperties)objects.GetItem(1);
                 File.Delete(sample.File("Layout1", "object", "dummy_2000.pws"));
-                Set(t1, "Name", " T 1.b ");
-                Set(t1, "Visible", "False");
-                Set(t1, "Visualisation", "box_scale");
-                Set(t1, "XPos", "503000");
-                Set(t1, "YPos", "6004000");
-                Set(t1, "PowerCurve", "dummy_2000.pws");
-                Set(t1, "HubHeight", "100");
-                Set(t1, "RotorDiameter", "90");
-                Set(t1, "RotationSpeed", "14");
-                Set(t1, "FacingWindDirection", "90");
+                Grid.Set(t1, "Name", " T 1.b ");
+                Grid.Set(t1, "Visible", "False");
+                Grid.Set(t1, "Visualisation", "box_scale");
+                Grid.Set(t1, "XPos", "503000");
+                Grid.Set(t1, "YPos", "6004000");
+                Grid.Set(t1, "PowerCurve", "dummy_2000.pws");
+                Grid.Set(t1, "HubHeight", "100");
+                Grid.Set(t1, "RotorDiameter", "90");
+                Grid.Set(t1, "RotationSpeed", "14");
+                Grid.Set(t1, "FacingWindDirection", "90");
                 Assert.Equal(("T_1_b", false, "box_scale", 503000.0, 6004000.0, "dummy_2000", 100.0, 90.0, 14, 90),
                     (t1.Name, t1.Visible, t1.Visualisation, t1.XPos, t1.YPos, t1.PowerCurve, t1.HubHeight, t1.RotorDiameter, t1.RotationSpeed, t1.FacingWindDirection));
                 Assert.True(File.Exists(sample.File("Layout1", "object", "box_scale.in")));
@@ -175,9 +175,9 @@ namespace SystemFrameworks.Tests
 
                 var mast = (ObjectClimatologyProperties)objects.GetItem(0);
                 Tws(sample.File("Hill.tws"), 503000, 6003000, 50);
-                Set(mast, "Weather", sample.File("Hill.tws"));
-                Set(mast, "NumberofSectors", "16");
-                Set(mast, "NumberofBins", "20");
+                Grid.Set(mast, "Weather", sample.File("Hill.tws"));
+                Grid.Set(mast, "NumberofSectors", "16");
+                Grid.Set(mast, "NumberofBins", "20");
                 Assert.Equal(("Hill", true, 503000.0, 50.0, 16, 20.0), (mast.Name, mast.IsTwsFile, mast.XPos, mast.ZPos, mast.NumberofSectors, mast.NumberofBins));
                 Assert.True(File.Exists(sample.File("climatology", "Hill.tws")));
                 Assert.DoesNotContain(sample.Messages, m => m.StartsWith("Error") || m.StartsWith("Warning"));
@@ -192,13 +192,13 @@ namespace SystemFrameworks.Tests
                 ObjectsProperties objects = sample.Project.ObjectsProperties;
                 var t1 = (ObjectWECSProperties)objects.GetItem(1);
                 var mast = (ObjectClimatologyProperties)objects.GetItem(0);
-                Set(t1, "Name", "12");
-                Set(t1, "HubHeight", "0");
-                Set(t1, "RotorDiameter", "-1");
-                Set(t1, "RotationSpeed", "0");
-                Set(t1, "PowerCurve", "missing");
-                Set(mast, "NumberofSectors", "16");
-                Set(t1, "XPos", "600000");
+                Grid.Set(t1, "Name", "12");
+                Grid.Set(t1, "HubHeight", "0");
+                Grid.Set(t1, "RotorDiameter", "-1");
+                Grid.Set(t1, "RotationSpeed", "0");
+                Grid.Set(t1, "PowerCurve", "missing");
+                Grid.Set(mast, "NumberofSectors", "16");
+                Grid.Set(t1, "XPos", "600000");
                 Assert.Equal(("T1", 80.0, 80.0, 10, "dummy_2000", 12), (t1.Name, t1.HubHeight, t1.RotorDiameter, t1.RotationSpeed, t1.PowerCurve, mast.NumberofSectors));
                 Assert.Equal(600000, t1.XPos);
                 Assert.Equal(new[] { "Error: Invalid name: Name can not be a number", "Error: The hub height must be more than 0.",
@@ -207,10 +207,10 @@ namespace SystemFrameworks.Tests
                     "Warning: Please note that this positions the object outside of the terrain (500000 to 505000)" }, sample.Messages);
 
                 Tws(sample.File("Hill.tws"), 503000, 6003000, 50);
-                Set(mast, "Weather", sample.File("Hill.tws"));
+                Grid.Set(mast, "Weather", sample.File("Hill.tws"));
                 sample.Messages.Clear();
-                Set(mast, "NumberofSectors", "40");
-                Set(mast, "NumberofBins", "60");
+                Grid.Set(mast, "NumberofSectors", "40");
+                Grid.Set(mast, "NumberofBins", "60");
                 Assert.Equal((12, 30.0), (mast.NumberofSectors, mast.NumberofBins));
                 Assert.Equal(2, sample.Messages.Count(m => m.StartsWith("Error: The number of")));
             }
@@ -222,8 +222,8 @@ namespace SystemFrameworks.Tests
             using (var sample = new SampleProject().Open())
             {
                 var t1 = (ObjectWECSProperties)sample.Project.ObjectsProperties.GetItem(1);
-                Set(t1, "CoordinateSystem", "Local");
-                Set(t1, "NoiseCoordinateSystem", "Local");
+                Grid.Set(t1, "CoordinateSystem", "Local");
+                Grid.Set(t1, "NoiseCoordinateSystem", "Local");
                 Assert.Equal((Coord.Local, 2000.0, 2000.0, Coord.Local, 2500.0, 2500.0),
                     (t1.CoordinateSystem, t1.XPos, t1.YPos, t1.NoiseCoordinateSystem, t1.NoiseXPos, t1.NoiseYPos));
 
@@ -233,8 +233,8 @@ namespace SystemFrameworks.Tests
                 ProjectAdministratorProxy.CurrentProjectAdministrator = new Administrator(sample.Project);
                 try
                 {
-                    Set(t1, "CoordinateSystem", "Global");
-                    Set(t1, "NoiseCoordinateSystem", "Global");
+                    Grid.Set(t1, "CoordinateSystem", "Global");
+                    Grid.Set(t1, "NoiseCoordinateSystem", "Global");
                 }
                 finally
                 {
@@ -259,11 +259,11 @@ namespace SystemFrameworks.Tests
                 Assert.StartsWith("Error in object coordinates: " + refusal, Assert.Throws<ApplicationException>(() => sample.Caller.Save()).Message);
 
                 var t1 = (ObjectWECSProperties)sample.Project.ObjectsProperties.GetItem(1);
-                Set(t1, "CoordinateSystem", "Local");
-                Set(t1, "NoiseCoordinateSystem", "Local");
+                Grid.Set(t1, "CoordinateSystem", "Local");
+                Grid.Set(t1, "NoiseCoordinateSystem", "Local");
                 sample.Messages.Clear();
-                Set(t1, "CoordinateSystem", "Global");
-                Set(t1, "NoiseCoordinateSystem", "Global");
+                Grid.Set(t1, "CoordinateSystem", "Global");
+                Grid.Set(t1, "NoiseCoordinateSystem", "Global");
                 Assert.Equal((Coord.Local, 2000.0, Coord.Local, 2500.0), (t1.CoordinateSystem, t1.XPos, t1.NoiseCoordinateSystem, t1.NoiseXPos));
                 Assert.Equal(2, sample.Messages.Count(m => m.StartsWith("Error: " + refusal)));
             }
@@ -277,16 +277,16 @@ namespace SystemFrameworks.Tests
                 var mast = (ObjectClimatologyProperties)sample.Project.ObjectsProperties.GetItem(0);
                 var t1 = (ObjectWECSProperties)sample.Project.ObjectsProperties.GetItem(1);
                 Assert.DoesNotContain("BackgroundNoise", Browsable(mast));
-                Set(t1, "EnableNoise", "Based on broadband");
-                Set(t1, "BackgroundNoise", "35");
-                Set(t1, "RelativeHumidity", "80");
-                Set(t1, "AttenuationCoefficient", "0.01");
-                Set(t1, "NoiseWindSpeed", "9");
-                Set(t1, "NoiseWindDirection", "90");
-                Set(t1, "NoiseWindSpeedHeight", "20");
-                Set(t1, "NoiseHeight", "5");
-                Set(t1, "NoiseXPos", "503000");
-                Set(t1, "NoiseYPos", "6003000");
+                Grid.Set(t1, "EnableNoise", "Based on broadband");
+                Grid.Set(t1, "BackgroundNoise", "35");
+                Grid.Set(t1, "RelativeHumidity", "80");
+                Grid.Set(t1, "AttenuationCoefficient", "0.01");
+                Grid.Set(t1, "NoiseWindSpeed", "9");
+                Grid.Set(t1, "NoiseWindDirection", "90");
+                Grid.Set(t1, "NoiseWindSpeedHeight", "20");
+                Grid.Set(t1, "NoiseHeight", "5");
+                Grid.Set(t1, "NoiseXPos", "503000");
+                Grid.Set(t1, "NoiseYPos", "6003000");
                 Assert.Equal((NoiseCalculationEnum.BasedOnBroadband, 35.0, 80.0, 0.01, 9.0, 90.0, 20, 5.0, 503000.0, 6003000.0),
                     (mast.EnableNoise, mast.BackgroundNoise, mast.RelativeHumidity, mast.AttenuationCoefficient, mast.NoiseWindSpeed,
                     mast.NoiseWindDirection, mast.NoiseWindSpeedHeight, mast.NoiseHeight, mast.NoiseXPos, mast.NoiseYPos));
@@ -308,7 +308,7 @@ namespace SystemFrameworks.Tests
                 {
                     PropertyDescriptor property = TypeDescriptor.GetProperties(t1)[name];
                     object before = property.GetValue(t1);
-                    Set(t1, name, value);
+                    Grid.Set(t1, name, value);
                     Assert.Equal(before, property.GetValue(t1));
                 }
                 Assert.Equal(refused.Length, sample.Messages.Count(m => m.StartsWith("Warning: ")));
@@ -443,13 +443,6 @@ namespace SystemFrameworks.Tests
         private static IEnumerable<ModuleProperties> Items(ObjectsProperties objects)
         {
             return Enumerable.Range(0, objects.GetCount()).Select(objects.GetItem).ToList();
-        }
-
-        /// <summary> Sets a property through its converter, as the PropertyGrid does. </summary>
-        private static void Set(object component, string name, string text)
-        {
-            PropertyDescriptor property = TypeDescriptor.GetProperties(component)[name];
-            property.SetValue(component, property.Converter.ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, text));
         }
 
         private static string[] Browsable(object component)

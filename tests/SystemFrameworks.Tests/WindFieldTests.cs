@@ -49,10 +49,7 @@ namespace SystemFrameworks.Tests
         private static void Set(object module, params string[] nameTexts)
         {
             for (int i = 0; i < nameTexts.Length; i += 2)
-            {
-                PropertyDescriptor property = TypeDescriptor.GetProperties(module)[nameTexts[i]];
-                property.SetValue(module, property.Converter.ConvertFromString(nameTexts[i + 1]));
-            }
+                Grid.Set(module, nameTexts[i], nameTexts[i + 1]);
         }
 
         [Fact]
