@@ -12,40 +12,30 @@ namespace EvbeRen.Complete.Common
     {
         public static int[] ToIntArray(string list)
         {
-            string[] items = Split(list);
-            if (items == null)
-                return null;
-            int[] numbers = new int[items.Length];
-            for (int i = 0; i < items.Length; i++)
-            {
-                if (!int.TryParse(items[i], NumberStyles.Integer, CultureInfo.CurrentCulture, out numbers[i]))
-                    throw new FormatException("'" + items[i] + "' is not a whole number. Give whole numbers separated by ';'.");
-            }
-            return numbers;
+            return ToArray<int>(list, (string item, out int number) => int.TryParse(item, NumberStyles.Integer, CultureInfo.CurrentCulture, out number),
+                "is not a whole number. Give whole numbers separated by ';'.");
         }
 
         public static double[] ToDoubleArray(string list)
         {
-            string[] items = Split(list);
-            if (items == null)
-                return null;
-            double[] numbers = new double[items.Length];
-            for (int i = 0; i < items.Length; i++)
-            {
-                if (!double.TryParse(items[i], NumberStyles.Float, CultureInfo.CurrentCulture, out numbers[i]))
-                    throw new FormatException("'" + items[i] + "' is not a number. Give numbers separated by ';'.");
-            }
-            return numbers;
+            return ToArray<double>(list, (string item, out double number) => double.TryParse(item, NumberStyles.Float, CultureInfo.CurrentCulture, out number),
+                "is not a number. Give numbers separated by ';'.");
         }
 
-        private static string[] Split(string list)
+        private delegate bool Parser<T>(string item, out T number);
+
+        private static T[] ToArray<T>(string list, Parser<T> parse, string notANumber)
         {
             if (list == null || list.Trim().Length == 0)
                 return null;
             string[] items = list.Split(';');
+            T[] numbers = new T[items.Length];
             for (int i = 0; i < items.Length; i++)
-                items[i] = items[i].Trim();
-            return items;
+            {
+                if (!parse(items[i].Trim(), out numbers[i]))
+                    throw new FormatException("'" + items[i].Trim() + "' " + notANumber);
+            }
+            return numbers;
         }
     }
 
