@@ -505,10 +505,10 @@ namespace SystemFrameworks.DataObject
 
         protected override object CreateInstance (Type itemType)
         {
-            // Counts the items already in the list. A new level is refused once there are more
-            // than five, and returning null adds no item.
-            var size = GetItems (itemType).Length;
-            if (size > 5)
+            // Counts the items already in the edited list. A new level is refused once there are
+            // five, and returning null adds no item.
+            var size = GetItems (Context.PropertyDescriptor.GetValue (Context.Instance)).Length;
+            if (size >= 5)
             {
                 MessageBox.Show ("Maximum number of levels is " + 5, "Invalid input");
                 return null;
