@@ -168,9 +168,7 @@ namespace SystemFrameworks.Utils
 
             int itemsOffset = 0;
             Int32 objectType = Convert.ToInt32(GetItem(items, ref itemsOffset, "type"));
-            // The label passed here only appears in the error message, so a missing name is
-            // reported as "type".
-            String objectName = GetItem(items, ref itemsOffset, "type");
+            String objectName = GetItem(items, ref itemsOffset, "name");
             Int32 coord = Convert.ToInt32(GetItem(items, ref itemsOffset, "coord"));
             // The dot is swapped for the current culture's decimal separator so files written with
             // "." parse on machines that use ","; the second Replace has no further effect.

@@ -80,6 +80,7 @@ namespace SystemFrameworks.Tests
             Assert.Contains("does not contain an OBJECTS POINT section.", error("EvbeRen version : 510\n"));
             Assert.Contains("should find an integer after the colon: EvbeRen version : 4.8", error("EvbeRen version : 4.8\n" + Titles));
             Assert.Contains("No value found for parameter 'visible'", error("EvbeRen version : 450\n" + Titles + Row + "4 T1 3 1 2 70 t.in\n"));
+            Assert.Contains("No value found for parameter 'name'", error("EvbeRen version : 450\n" + Titles + Row + "4\n"));
         }
 
         [Fact]
