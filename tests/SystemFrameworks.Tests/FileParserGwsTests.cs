@@ -6,6 +6,7 @@ using Xunit;
 
 namespace SystemFrameworks.Tests
 {
+    /// <summary> The header of a grid file (.gws): values read, positions clamped, projection lines rewritten. </summary>
     public class FileParserGwsTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "gws-" + Guid.NewGuid().ToString("N"));
