@@ -7,25 +7,11 @@ using Xunit;
 namespace SystemFrameworks.Tests
 {
     /// <summary> The header of a grid file (.gws): values read, positions clamped, projection lines rewritten. </summary>
-    public class FileParserGwsTests : IDisposable
+    public class FileParserGwsTests : TempFolder
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "gws-" + Guid.NewGuid().ToString("N"));
-
-        public FileParserGwsTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         private string Write(string text)
         {
-            string file = Path.Combine(_folder, "grid.gws");
-            File.WriteAllText(file, text);
-            return file;
+            return Write("grid.gws", text);
         }
 
         [Fact]

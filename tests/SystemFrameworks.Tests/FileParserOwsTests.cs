@@ -8,28 +8,10 @@ using Xunit;
 namespace SystemFrameworks.Tests
 {
     /// <summary> The objects file (.ows): the layouts of each version read, the export written, duplicate names. </summary>
-    public class FileParserOwsTests : IDisposable
+    public class FileParserOwsTests : TempFolder
     {
         private const string Titles = "object_point       :  type name coord x-pos y-pos z-pos\n";
         private const string Row = "                      ";
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "ows-" + Guid.NewGuid().ToString("N"));
-
-        public FileParserOwsTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
-        private string Write(string name, string text)
-        {
-            string file = Path.Combine(_folder, name);
-            File.WriteAllText(file, text);
-            return file;
-        }
 
         private LayoutParameters Load(string text)
         {

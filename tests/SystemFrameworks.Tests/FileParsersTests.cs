@@ -9,27 +9,9 @@ namespace SystemFrameworks.Tests
     /// The small parsers: climatology header (.wws, .tws), dtm.log, power curve hub height, objects
     /// log heights and the sectors of the wind field log.
     /// </summary>
-    public class FileParsersTests : IDisposable
+    public class FileParsersTests : TempFolder
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "parsers-" + Guid.NewGuid().ToString("N"));
         private static readonly string Sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleProject");
-
-        public FileParsersTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
-        private string Write(string name, string text)
-        {
-            string file = Path.Combine(_folder, name);
-            File.WriteAllText(file, text);
-            return file;
-        }
 
         private static string Text(FileParserWws.WwsData data)
         {

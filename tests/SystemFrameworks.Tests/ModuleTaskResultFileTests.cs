@@ -7,26 +7,11 @@ using Xunit;
 namespace SystemFrameworks.Tests
 {
     /// <summary> The result file of a module task: the log a running task writes and the status read back from it. </summary>
-    public class ModuleTaskResultFileTests : IDisposable
+    public class ModuleTaskResultFileTests : TempFolder
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "taskfile-" + Guid.NewGuid().ToString("N"));
-
-        public ModuleTaskResultFileTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         private string File(string name, string text = null)
         {
-            string file = Path.Combine(_folder, name);
-            if (text != null)
-                System.IO.File.WriteAllText(file, text);
-            return file;
+            return text == null ? Path.Combine(_folder, name) : Write(name, text);
         }
 
         [Fact]

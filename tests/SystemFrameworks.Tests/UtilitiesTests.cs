@@ -8,27 +8,8 @@ using Xunit;
 namespace SystemFrameworks.Tests
 {
     /// <summary> The small helpers: report files, names, file names, the user message queue and the code converters. </summary>
-    public class UtilitiesTests : IDisposable
+    public class UtilitiesTests : TempFolder
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "utils-" + Guid.NewGuid().ToString("N"));
-
-        public UtilitiesTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
-        private string Write(string name, string text)
-        {
-            string file = Path.Combine(_folder, name);
-            File.WriteAllText(file, text);
-            return file;
-        }
-
         [Fact]
         public void AFramesetLinksTheReportOrNoResultsAndReportsAreRenamed()
         {
