@@ -103,7 +103,7 @@ namespace SystemFrameworks.Tests
                     {
                         form.Show();
                         Application.DoEvents();
-                        PropertyGrid grid = Controls(form).OfType<PropertyGrid>().Single();
+                        PropertyGrid grid = Grid.Controls(form).OfType<PropertyGrid>().Single();
                         Assert.Equal((true, false, PropertySort.NoSort), (grid.HelpVisible, grid.ToolbarVisible, grid.PropertySort));
                     }
                 }
@@ -165,11 +165,6 @@ namespace SystemFrameworks.Tests
             return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
         }
 
-        private static Control[] Controls(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => Controls(c).Prepend(c)).ToArray();
-        }
-
         /// <summary> Types the file name into the file dialog with this title and presses Open, as a user would. </summary>
         private static void Pick(string title, string file)
         {
@@ -178,15 +173,7 @@ namespace SystemFrameworks.Tests
                 for (int i = 0; i < 200; i++)
                 {
                     Thread.Sleep(50);
-                    Form dialog;
-                    try
-                    {
-                        dialog = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Text == title && f.IsHandleCreated);
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        continue;
-                    }
+                    Form dialog = MessageBoxes.OpenForms().FirstOrDefault(f => f.Text == title && f.IsHandleCreated);
                     if (dialog == null)
                         continue;
                     dialog.BeginInvoke(new Action(() =>
@@ -197,23 +184,6 @@ namespace SystemFrameworks.Tests
                     return;
                 }
             }) { IsBackground = true }.Start();
-        }
-
-        /// <summary> What the PropertyGrid hands an editor: the module and its property. </summary>
-        private sealed class Context : ITypeDescriptorContext
-        {
-            public Context(object instance, string name)
-            {
-                Instance = instance;
-                PropertyDescriptor = TypeDescriptor.GetProperties(instance)[name];
-            }
-
-            public IContainer Container { get { return null; } }
-            public object Instance { get; private set; }
-            public PropertyDescriptor PropertyDescriptor { get; private set; }
-            public object GetService(Type serviceType) { return null; }
-            public bool OnComponentChanging() { return true; }
-            public void OnComponentChanged() { }
         }
     }
 }

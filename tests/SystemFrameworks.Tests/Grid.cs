@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using SystemFrameworks.DataObject;
 using Xunit;
 
@@ -21,6 +22,12 @@ namespace SystemFrameworks.Tests
         public static bool Visible(object component, string name)
         {
             return TypeDescriptor.GetProperties(component, new Attribute[] { BrowsableAttribute.Yes })[name] != null;
+        }
+
+        /// <summary> A control and all the controls nested in it, as a form lays them out. </summary>
+        public static Control[] Controls(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => Controls(c).Prepend(c)).ToArray();
         }
 
         public static string Get(object module, string name)
@@ -65,5 +72,22 @@ namespace SystemFrameworks.Tests
             Assert.True(at >= 0, from);
             File.WriteAllText(sample.LayoutFile, text.Substring(0, at) + to + text.Substring(at + from.Length));
         }
+    }
+
+    /// <summary> What the PropertyGrid hands an editor: the module and its property. </summary>
+    internal class Context : ITypeDescriptorContext
+    {
+        public Context(object instance, string name)
+        {
+            Instance = instance;
+            PropertyDescriptor = TypeDescriptor.GetProperties(instance)[name];
+        }
+
+        public IContainer Container { get { return null; } }
+        public object Instance { get; private set; }
+        public PropertyDescriptor PropertyDescriptor { get; private set; }
+        public virtual object GetService(Type serviceType) { return null; }
+        public bool OnComponentChanging() { return true; }
+        public void OnComponentChanged() { }
     }
 }

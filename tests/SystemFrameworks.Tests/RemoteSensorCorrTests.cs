@@ -111,17 +111,11 @@ namespace SystemFrameworks.Tests
         }
 
         /// <summary> The property grid's side of a collection editor: opens its dialog and presses Add once. </summary>
-        private class Dialog : ITypeDescriptorContext, IWindowsFormsEditorService
+        private class Dialog : Context, IWindowsFormsEditorService
         {
-            public Dialog(object instance, string property)
+            public Dialog(object instance, string property) : base(instance, property)
             {
-                Instance = instance;
-                PropertyDescriptor = TypeDescriptor.GetProperties(instance)[property];
             }
-
-            public object Instance { get; }
-            public PropertyDescriptor PropertyDescriptor { get; }
-            public IContainer Container { get { return null; } }
 
             public void Add()
             {
@@ -134,21 +128,14 @@ namespace SystemFrameworks.Tests
                 form.Shown += (s, e) =>
                 {
                     // Mono's form lists the null that a refused level returns and fails on selecting it.
-                    try { Buttons(form).Single(b => b.Text == "Add").PerformClick(); }
+                    try { Grid.Controls(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick(); }
                     catch (NullReferenceException) { }
-                    Buttons(form).Single(b => b.Text == "Cancel").PerformClick();
+                    Grid.Controls(form).OfType<Button>().Single(b => b.Text == "Cancel").PerformClick();
                 };
                 return form.ShowDialog();
             }
 
-            private static IEnumerable<Button> Buttons(Control control)
-            {
-                return control.Controls.Cast<Control>().SelectMany(c => Buttons(c).Concat(c is Button b ? new[] { b } : new Button[0]));
-            }
-
-            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
-            public bool OnComponentChanging() { return true; }
-            public void OnComponentChanged() { }
+            public override object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
             public void CloseDropDown() { }
             public void DropDownControl(Control control) { }
         }

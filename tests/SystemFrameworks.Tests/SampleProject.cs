@@ -124,16 +124,7 @@ namespace SystemFrameworks.Tests
             while (!stopped)
             {
                 Thread.Sleep(50);
-                List<Form> forms;
-                try
-                {
-                    forms = Application.OpenForms.OfType<Form>().ToList();
-                }
-                catch (InvalidOperationException)
-                {
-                    continue;
-                }
-                foreach (Form form in forms)
+                foreach (Form form in OpenForms())
                 {
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (text == null || !form.IsHandleCreated || !answered.Add(form))
@@ -142,6 +133,19 @@ namespace SystemFrameworks.Tests
                         Texts.Add((string)text.GetValue(form));
                     form.BeginInvoke(new Action(form.Close));
                 }
+            }
+        }
+
+        /// <summary> The forms open now; none while the list changes under another thread. </summary>
+        public static List<Form> OpenForms()
+        {
+            try
+            {
+                return Application.OpenForms.OfType<Form>().ToList();
+            }
+            catch (InvalidOperationException)
+            {
+                return new List<Form>();
             }
         }
 
