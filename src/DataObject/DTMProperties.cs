@@ -196,6 +196,10 @@ namespace SystemFrameworks.DataObject
             if (dsProjectParameters.DTM[0].IsAutomaticGriddingNull()) _automaticGridding = false;
             else _automaticGridding = dsProjectParameters.DTM[0].AutomaticGridding;
 
+            // This runs before the forests are built so the shared forest state matches this
+            // project before their visibilities are set.
+            Forest.IsAutomaticGridding = this.AutomaticGridding;
+
             if (!dsProjectParameters.CFD[0].IsNumberSpacingsNull())
                 _numberSpacings = dsProjectParameters.CFD[0].NumberSpacings;
             if (!dsProjectParameters.CFD[0].IsOWSFileNull())
@@ -232,10 +236,6 @@ namespace SystemFrameworks.DataObject
             }
 
             dsProjectParameters.GeneratingNewProject = false;
-
-            // This runs after all fields are loaded so the shared forest state matches this
-            // project before the visibilities are set.
-            Forest.IsAutomaticGridding = this.AutomaticGridding;
 
             SetPropertyVisibilities();
         }

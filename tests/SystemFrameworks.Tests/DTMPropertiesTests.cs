@@ -214,6 +214,23 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void LoadedForestRowsFollowTheProjectsGridding()
+        {
+            // Each project's forests take its own gridding, not the one of the project opened before.
+            foreach (bool automatic in new[] { true, false })
+            {
+                using (var sample = Sample("<AutomaticGridding>false</AutomaticGridding>", "<AutomaticGridding>" + automatic.ToString().ToLower() + "</AutomaticGridding>",
+                    "</DTM>", "<ForestList><ForestRoughness>0.8</ForestRoughness><ForestHeight>15</ForestHeight><ForestPorosity>0.3</ForestPorosity>" +
+                    "<ForestC1>0.2</ForestC1><ForestC2>0.1</ForestC2><ForestCellsZ>3</ForestCellsZ></ForestList></DTM>").Open())
+                {
+                    Forest forest = Assert.Single(sample.Project.DTMProperties.ForestCollection);
+                    Assert.Equal(0.8f, forest.ForestRoughness);
+                    Assert.Equal(!automatic, Grid.Visible(forest, "ForestCellsZ"));
+                }
+            }
+        }
+
+        [Fact]
         public void TheRefinementFileIsCopiedIntoTheDtmFolder()
         {
             using (var sample = new SampleProject().Open())
