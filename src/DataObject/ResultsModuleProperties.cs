@@ -59,9 +59,9 @@ namespace SystemFrameworks.DataObject
 			this.type	= type;
 			this.norm	= norm;
 
-			// A stored factor outside (0, 1] is reset to 1, so a zero or negative value from the
-			// dataset never reaches the Scalar property.
-			if (this.norm<=0 || this.norm>1)
+			// A stored factor of 0 (as written for items not normalised to a scalar) is reset to 1;
+			// any other factor is kept, as the Scalar property refuses only zero.
+			if (this.norm==0)
 				this.norm=1;
 
 			this.heights = heights;
@@ -188,8 +188,8 @@ namespace SystemFrameworks.DataObject
 			{
 				if (value != norm)
 				{	
-					// Zero is the only value refused; negatives and values above 1 are accepted
-					// here, unlike in the constructor.
+					// Zero is the only value refused; negatives and values above 1 are accepted,
+					// as in the constructor.
 					if (value == 0)
 					{
 						ShowUserMessage("Error", "Scalar value must not be zero!");

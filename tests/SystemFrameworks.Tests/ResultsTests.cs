@@ -56,6 +56,24 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void AScalarAboveOneIsKeptWhenReloadedAndCopiedToANewItem()
+        {
+            using (var sample = new SampleProject())
+            {
+                Grid.WriteReducedResults(sample, 0, 180);
+                sample.Open();
+                Item(sample, 0).NormalisationType = ResultsTypeEnum.NormaliseScalar;
+                Item(sample, 0).Scalar = 2.5;
+                sample.Caller.Save();
+
+                sample.Open();
+                Assert.Equal(2.5, Item(sample, 0).Scalar);
+                sample.Project.ResultsProperties.AddItem(null);
+                Assert.Equal(2.5, Item(sample, 1).Scalar);
+            }
+        }
+
+        [Fact]
         public void EditsAreRefusedOrLimitedAsTheCodeLimitsThem()
         {
             using (var sample = new SampleProject())
