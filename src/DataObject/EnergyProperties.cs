@@ -282,8 +282,9 @@ namespace SystemFrameworks.DataObject {
                 HeightsReferenceProductions = layoutParameters.Energy[0].HeightsReferenceProductions;
 
             // The setter is used so that the stored factor is range-checked. A stored 0 or a null
-            // column both mean "Automatic".
-            EnergyWakeDecayFactor = layoutParameters.Energy[0].IsEnergyWakeDecayFactorNull() ? "0" : layoutParameters.Energy[0].EnergyWakeDecayFactor.ToString();
+            // column both mean "Automatic". A stored factor is formatted with '.', which the setter
+            // reads whatever the user's culture.
+            EnergyWakeDecayFactor = layoutParameters.Energy[0].IsEnergyWakeDecayFactorNull() || layoutParameters.Energy[0].EnergyWakeDecayFactor == 0 ? "Automatic" : layoutParameters.Energy[0].EnergyWakeDecayFactor.ToString(System.Globalization.CultureInfo.InvariantCulture);
             // These calls set the starting visibility of the wake fields for the stored model.
             // SetPropertyVisibilities at the end applies the refinement type and may override
             // them.
@@ -533,15 +534,10 @@ namespace SystemFrameworks.DataObject {
                 // cannot collide with an entered factor.
                 if (wakeDecayFactor == 0)
                     return "Automatic";
-                return wakeDecayFactor.ToString();
+                // Shown with '.', the decimal separator the setter reads.
+                return wakeDecayFactor.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             set {
-                // The current thread's culture is set to en-US before parsing, so '.' is the
-                // decimal separator, as the warning below says. This changes the culture of the
-                // calling thread for all later formatting and parsing on that thread, not just
-                // this setter.
-                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-
                 if (value.Equals("Automatic")) {
                     if (wakeDecayFactor == 0d)
                         return;
@@ -551,7 +547,15 @@ namespace SystemFrameworks.DataObject {
                 else {
                     try {
                         double result;
-                        if (!double.TryParse(value, out result)) {
+                        // The thread's culture is en-US while the value is parsed, so '.' is the
+                        // decimal separator, as the warning below says. The user's culture is
+                        // restored right after, so later input on this thread (e.g. a roughness
+                        // typed with a decimal comma) is read as before.
+                        System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                        bool parsed = double.TryParse(value, out result);
+                        Thread.CurrentThread.CurrentCulture = culture;
+                        if (!parsed) {
                             ShowUserMessage("Warning", "For decimal values use the '.' decimal character!");
                             return;
                         }

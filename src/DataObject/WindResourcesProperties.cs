@@ -229,8 +229,9 @@ namespace SystemFrameworks.DataObject
             else
                 this.WindResourcesMultipleWakesModel = (MultipleWakesModel)layoutParameters.WindResources[0].WindResourcesMultipleWakesModel;
 
-            // A missing decay factor is passed on as "0". The stored value 0 means automatic.
-            this.WindResourcesWakeDecayFactor = layoutParameters.WindResources[0].IsWindResourcesWakeDecayFactorNull() ? "0" : layoutParameters.WindResources[0].WindResourcesWakeDecayFactor.ToString();
+            // A missing decay factor and the stored value 0 both mean automatic. A stored factor
+            // is formatted with '.', which the setter reads whatever the user's culture.
+            this.WindResourcesWakeDecayFactor = layoutParameters.WindResources[0].IsWindResourcesWakeDecayFactorNull() || layoutParameters.WindResources[0].WindResourcesWakeDecayFactor == 0 ? "Automatic" : layoutParameters.WindResources[0].WindResourcesWakeDecayFactor.ToString(CultureInfo.InvariantCulture);
 
             //Set visibility of properties depending on the selection of the wake model
             if (this.wakeType == WakeTypeEnum.WakeDisregard)
@@ -1209,17 +1210,15 @@ namespace SystemFrameworks.DataObject
             get 
             {
                 // The getter turns the sentinel into the text shown in the grid, and the setter
-                // maps that text back to 0.
+                // maps that text back to 0. A factor is shown with '.', the separator the setter
+                // reads.
                 if (wakeDecayFactor == 0)
                     return "Automatic";
                 else
-                    return wakeDecayFactor.ToString();
+                    return wakeDecayFactor.ToString(CultureInfo.InvariantCulture);
             }
             set
             {
-                // The decimal separator is '.' because the thread culture is forced to en-US. The
-                // setting persists on the thread.
-                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
                 // Selecting "Automatic" when it is already automatic is a no-op.
                 if (value.Equals("Automatic"))
                 {
@@ -1232,7 +1231,14 @@ namespace SystemFrameworks.DataObject
                     try
                     {
                         double d;
-                        if (!double.TryParse(value, out d))
+                        // The decimal separator is '.' because the thread culture is en-US while
+                        // the value is parsed. The user's culture is restored right after, so later
+                        // input on this thread is read as before.
+                        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                        bool parsed = double.TryParse(value, out d);
+                        Thread.CurrentThread.CurrentCulture = culture;
+                        if (!parsed)
                         {
                             ShowUserMessage("Warning", "For decimal values use the '.' decimal character!");
                             return;

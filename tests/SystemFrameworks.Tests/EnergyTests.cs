@@ -1,6 +1,8 @@
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Enums;
 using Xunit;
@@ -96,6 +98,33 @@ namespace SystemFrameworks.Tests
                 sample.Project.EnergyProperties.ExportPowerHistory = true;
                 sample.Project.EnergyProperties.IECCompliance = true;
                 Assert.True(sample.Project.EnergyProperties.ExportPowerHistory && sample.Project.EnergyProperties.IECCompliance);
+            }
+        }
+
+        [Fact]
+        public void UnderADecimalCommaTheDecayFactorKeepsItsPointAndIsReadBackAndTheRoughnessKeepsTheComma()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                using (var sample = new SampleProject())
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    sample.Open();
+                    EnergyProperties energy = sample.Project.EnergyProperties;
+                    energy.EnergyWakeDecayFactor = "0.075";
+                    energy.EnergyWakeRoughness = "0,5";
+                    Assert.Equal("0,5", energy.EnergyWakeRoughness);
+                    sample.Caller.Save();
+
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    sample.Open();
+                    Assert.Equal("0.075", sample.Project.EnergyProperties.EnergyWakeDecayFactor);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

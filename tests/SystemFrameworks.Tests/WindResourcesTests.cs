@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Enums;
 using Xunit;
@@ -99,6 +101,33 @@ namespace SystemFrameworks.Tests
                 Assert.Equal("10;20;30;40;50", wr.Heights);
                 Assert.Equal(new[] { "Warning: Maximum height of the reduced wind database, as defined by the Wind Field module, is 300.",
                     "Warning: Only 5 heights may be specified." }, sample.Messages);
+            }
+        }
+
+        [Fact]
+        public void UnderADecimalCommaTheDecayFactorKeepsItsPointAndIsReadBackAndTheRoughnessKeepsTheComma()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                using (var sample = new SampleProject())
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    sample.Open();
+                    WindResourcesProperties wr = sample.Project.WindResourcesProperties;
+                    wr.WindResourcesWakeDecayFactor = "0.075";
+                    wr.WindResourcesWakeRoughness = "0,5";
+                    Assert.Equal("0,5", wr.WindResourcesWakeRoughness);
+                    sample.Caller.Save();
+
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    sample.Open();
+                    Assert.Equal("0.075", sample.Project.WindResourcesProperties.WindResourcesWakeDecayFactor);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
