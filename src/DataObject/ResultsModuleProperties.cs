@@ -96,8 +96,9 @@ namespace SystemFrameworks.DataObject
 			set
 			{
 				// Each variable may appear only once in the collection; a duplicate is refused
-				// with a message and the current value stays.
-				if (projectProperties.ResultsProperties.IsUsingVariable(value))
+				// with a message and the current value stays. This item's own variable is no
+				// duplicate.
+				if (value != Variable && projectProperties.ResultsProperties.IsUsingVariable(value))
 				{
 					// Falls back to the enum name when no translation exists.
 					string val = Resource.Translate(value.ToString());
@@ -177,7 +178,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty]
 		[Description("ScalarDesc")]
 		[Category("NormalisationCat")]
-		[DefaultValue((float)1)]
+		[DefaultValue(1d)]
 		public double Scalar
 		{
 			get
@@ -311,9 +312,9 @@ namespace SystemFrameworks.DataObject
 		public override bool IsValid()
 		{
 			// Any exception, including the climatology check, counts as invalid instead of
-			// reaching the caller.
+			// reaching the caller; its message is shown, as the other checks show theirs.
 			try { return DoValidationCheck(true, true); }
-			catch { return false; }
+			catch (Exception e) { ShowUserMessage("Error", e.Message); return false; }
 		}
 
 		public override void CheckValidity(bool isSaving)
