@@ -322,10 +322,13 @@ namespace SystemFrameworks.DataObject {
             else
                 SetHashCodeLastRun(layoutParameters.Energy[0].HashCodeLastRun);
 
-            // This must run last: it depends on iecCompliance, useRews, excelExport,
-            // exportPowerHistory and the density mode all being loaded. Under actuator disc
+            // This must run after all settings are loaded: it depends on iecCompliance, useRews,
+            // excelExport, exportPowerHistory and the density mode. Under actuator disc
             // refinement it also forces the wake model to WakeDisregard.
             SetPropertyVisibilities();
+            // The setters used above stamp the current time; the loaded project keeps the
+            // changed time it was saved with.
+            SetChangedDateTime(layoutParameters.Energy[0].LastChanged);
         }
 
         private void InitializeComponent() {
@@ -614,9 +617,8 @@ namespace SystemFrameworks.DataObject {
 
                     if (wakeRoughnessEnergy == res)
                         return;
-                    // 0 and 10 are both accepted here, although the message says greater than 0
-                    // and less than 10.
-                    if (res < 0 || res > 10) {
+                    // Values must lie strictly between 0 and 10, as the message says.
+                    if (res <= 0 || res >= 10) {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
                     }
@@ -1328,9 +1330,10 @@ namespace SystemFrameworks.DataObject {
             // value.
             layoutParameters.Energy[0].IeffWindRangeStandards = ieffWindRangeStandards == IeffWindRangeStandardsEnum.IeffWindRangeStandard;
             // The range bounds are cast to int when stored, so fractional values are cut off. For
-            // example, 3.7 to 20.2 is saved as 3 to 20.
+            // example, 3.7 to 20.2 is saved as 3 to 20. A range within one integer step, such as
+            // 3.2 to 3.8, is saved as 3 to 4, so it is not stored empty and reset on load.
             layoutParameters.Energy[0].IeffWindRangeMin = (int)ieffWindRange.From;
-            layoutParameters.Energy[0].IeffWindRangeMax = (int)ieffWindRange.To;
+            layoutParameters.Energy[0].IeffWindRangeMax = Math.Max((int)ieffWindRange.To, (int)ieffWindRange.From + 1);
             layoutParameters.Energy[0].Woehler = woehler;
             layoutParameters.Energy[0].IeffFilter = ieffFilter;
             layoutParameters.Energy[0].BinWidth15ms = binWidth15ms;

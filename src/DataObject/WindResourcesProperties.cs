@@ -319,9 +319,13 @@ namespace SystemFrameworks.DataObject
 
             SetCrossChecking(layoutParameters);
 
-            // This runs last, so the wake, cross-checking and density visibility it sets overrides
-            // the wake-specific visibility set earlier in the constructor.
+            // This runs after the settings are loaded, so the wake, cross-checking and density
+            // visibility it sets overrides the wake-specific visibility set earlier in the
+            // constructor.
             SetPropertyVisibilities();
+            // The setters used above (and checkViewLimits) stamp the current time; the loaded
+            // project keeps the changed time it was saved with.
+            SetChangedDateTime(layoutParameters.WindResources[0].LastChanged);
         }
 
         /// <summary>
@@ -1306,8 +1310,8 @@ namespace SystemFrameworks.DataObject
                     // The same value is a no-op, so no change stamp is made.
                     if (wakeRoughness == d)
                         return;
-                    // Accepted range is [0,10]. Zero passes this check.
-                    if (d < 0 || d > 10)
+                    // Values must lie strictly between 0 and 10, as the message says.
+                    if (d <= 0 || d >= 10)
                     {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
