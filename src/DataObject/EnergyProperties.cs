@@ -282,8 +282,9 @@ namespace SystemFrameworks.DataObject {
                 HeightsReferenceProductions = layoutParameters.Energy[0].HeightsReferenceProductions;
 
             // The setter is used so that the stored factor is range-checked. A stored 0 or a null
-            // column both mean "Automatic".
-            EnergyWakeDecayFactor = layoutParameters.Energy[0].IsEnergyWakeDecayFactorNull() ? "0" : layoutParameters.Energy[0].EnergyWakeDecayFactor.ToString();
+            // column both mean "Automatic". A stored factor is formatted with '.', which the setter
+            // reads whatever the user's culture.
+            EnergyWakeDecayFactor = layoutParameters.Energy[0].IsEnergyWakeDecayFactorNull() || layoutParameters.Energy[0].EnergyWakeDecayFactor == 0 ? "Automatic" : layoutParameters.Energy[0].EnergyWakeDecayFactor.ToString(System.Globalization.CultureInfo.InvariantCulture);
             // These calls set the starting visibility of the wake fields for the stored model.
             // SetPropertyVisibilities at the end applies the refinement type and may override
             // them.
@@ -321,10 +322,13 @@ namespace SystemFrameworks.DataObject {
             else
                 SetHashCodeLastRun(layoutParameters.Energy[0].HashCodeLastRun);
 
-            // This must run last: it depends on iecCompliance, useRews, excelExport,
-            // exportPowerHistory and the density mode all being loaded. Under actuator disc
+            // This must run after all settings are loaded: it depends on iecCompliance, useRews,
+            // excelExport, exportPowerHistory and the density mode. Under actuator disc
             // refinement it also forces the wake model to WakeDisregard.
             SetPropertyVisibilities();
+            // The setters used above stamp the current time; the loaded project keeps the
+            // changed time it was saved with.
+            SetChangedDateTime(layoutParameters.Energy[0].LastChanged);
         }
 
         private void InitializeComponent() {
@@ -533,15 +537,10 @@ namespace SystemFrameworks.DataObject {
                 // cannot collide with an entered factor.
                 if (wakeDecayFactor == 0)
                     return "Automatic";
-                return wakeDecayFactor.ToString();
+                // Shown with '.', the decimal separator the setter reads.
+                return wakeDecayFactor.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             set {
-                // The current thread's culture is set to en-US before parsing, so '.' is the
-                // decimal separator, as the warning below says. This changes the culture of the
-                // calling thread for all later formatting and parsing on that thread, not just
-                // this setter.
-                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-
                 if (value.Equals("Automatic")) {
                     if (wakeDecayFactor == 0d)
                         return;
@@ -551,7 +550,15 @@ namespace SystemFrameworks.DataObject {
                 else {
                     try {
                         double result;
-                        if (!double.TryParse(value, out result)) {
+                        // The thread's culture is en-US while the value is parsed, so '.' is the
+                        // decimal separator, as the warning below says. The user's culture is
+                        // restored right after, so later input on this thread (e.g. a roughness
+                        // typed with a decimal comma) is read as before.
+                        System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                        bool parsed = double.TryParse(value, out result);
+                        Thread.CurrentThread.CurrentCulture = culture;
+                        if (!parsed) {
                             ShowUserMessage("Warning", "For decimal values use the '.' decimal character!");
                             return;
                         }
@@ -610,9 +617,8 @@ namespace SystemFrameworks.DataObject {
 
                     if (wakeRoughnessEnergy == res)
                         return;
-                    // 0 and 10 are both accepted here, although the message says greater than 0
-                    // and less than 10.
-                    if (res < 0 || res > 10) {
+                    // Values must lie strictly between 0 and 10, as the message says.
+                    if (res <= 0 || res >= 10) {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
                     }
@@ -1324,9 +1330,10 @@ namespace SystemFrameworks.DataObject {
             // value.
             layoutParameters.Energy[0].IeffWindRangeStandards = ieffWindRangeStandards == IeffWindRangeStandardsEnum.IeffWindRangeStandard;
             // The range bounds are cast to int when stored, so fractional values are cut off. For
-            // example, 3.7 to 20.2 is saved as 3 to 20.
+            // example, 3.7 to 20.2 is saved as 3 to 20. A range within one integer step, such as
+            // 3.2 to 3.8, is saved as 3 to 4, so it is not stored empty and reset on load.
             layoutParameters.Energy[0].IeffWindRangeMin = (int)ieffWindRange.From;
-            layoutParameters.Energy[0].IeffWindRangeMax = (int)ieffWindRange.To;
+            layoutParameters.Energy[0].IeffWindRangeMax = Math.Max((int)ieffWindRange.To, (int)ieffWindRange.From + 1);
             layoutParameters.Energy[0].Woehler = woehler;
             layoutParameters.Energy[0].IeffFilter = ieffFilter;
             layoutParameters.Energy[0].BinWidth15ms = binWidth15ms;

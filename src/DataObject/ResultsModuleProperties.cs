@@ -59,9 +59,9 @@ namespace SystemFrameworks.DataObject
 			this.type	= type;
 			this.norm	= norm;
 
-			// A stored factor outside (0, 1] is reset to 1, so a zero or negative value from the
-			// dataset never reaches the Scalar property.
-			if (this.norm<=0 || this.norm>1)
+			// A stored factor of 0 (as written for items not normalised to a scalar) is reset to 1;
+			// any other factor is kept, as the Scalar property refuses only zero.
+			if (this.norm==0)
 				this.norm=1;
 
 			this.heights = heights;
@@ -96,8 +96,9 @@ namespace SystemFrameworks.DataObject
 			set
 			{
 				// Each variable may appear only once in the collection; a duplicate is refused
-				// with a message and the current value stays.
-				if (projectProperties.ResultsProperties.IsUsingVariable(value))
+				// with a message and the current value stays. This item's own variable is no
+				// duplicate.
+				if (value != Variable && projectProperties.ResultsProperties.IsUsingVariable(value))
 				{
 					// Falls back to the enum name when no translation exists.
 					string val = Resource.Translate(value.ToString());
@@ -177,7 +178,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty]
 		[Description("ScalarDesc")]
 		[Category("NormalisationCat")]
-		[DefaultValue((float)1)]
+		[DefaultValue(1d)]
 		public double Scalar
 		{
 			get
@@ -188,8 +189,8 @@ namespace SystemFrameworks.DataObject
 			{
 				if (value != norm)
 				{	
-					// Zero is the only value refused; negatives and values above 1 are accepted
-					// here, unlike in the constructor.
+					// Zero is the only value refused; negatives and values above 1 are accepted,
+					// as in the constructor.
 					if (value == 0)
 					{
 						ShowUserMessage("Error", "Scalar value must not be zero!");
@@ -311,9 +312,9 @@ namespace SystemFrameworks.DataObject
 		public override bool IsValid()
 		{
 			// Any exception, including the climatology check, counts as invalid instead of
-			// reaching the caller.
+			// reaching the caller; its message is shown, as the other checks show theirs.
 			try { return DoValidationCheck(true, true); }
-			catch { return false; }
+			catch (Exception e) { ShowUserMessage("Error", e.Message); return false; }
 		}
 
 		public override void CheckValidity(bool isSaving)

@@ -229,8 +229,9 @@ namespace SystemFrameworks.DataObject
             else
                 this.WindResourcesMultipleWakesModel = (MultipleWakesModel)layoutParameters.WindResources[0].WindResourcesMultipleWakesModel;
 
-            // A missing decay factor is passed on as "0". The stored value 0 means automatic.
-            this.WindResourcesWakeDecayFactor = layoutParameters.WindResources[0].IsWindResourcesWakeDecayFactorNull() ? "0" : layoutParameters.WindResources[0].WindResourcesWakeDecayFactor.ToString();
+            // A missing decay factor and the stored value 0 both mean automatic. A stored factor
+            // is formatted with '.', which the setter reads whatever the user's culture.
+            this.WindResourcesWakeDecayFactor = layoutParameters.WindResources[0].IsWindResourcesWakeDecayFactorNull() || layoutParameters.WindResources[0].WindResourcesWakeDecayFactor == 0 ? "Automatic" : layoutParameters.WindResources[0].WindResourcesWakeDecayFactor.ToString(CultureInfo.InvariantCulture);
 
             //Set visibility of properties depending on the selection of the wake model
             if (this.wakeType == WakeTypeEnum.WakeDisregard)
@@ -318,9 +319,13 @@ namespace SystemFrameworks.DataObject
 
             SetCrossChecking(layoutParameters);
 
-            // This runs last, so the wake, cross-checking and density visibility it sets overrides
-            // the wake-specific visibility set earlier in the constructor.
+            // This runs after the settings are loaded, so the wake, cross-checking and density
+            // visibility it sets overrides the wake-specific visibility set earlier in the
+            // constructor.
             SetPropertyVisibilities();
+            // The setters used above (and checkViewLimits) stamp the current time; the loaded
+            // project keeps the changed time it was saved with.
+            SetChangedDateTime(layoutParameters.WindResources[0].LastChanged);
         }
 
         /// <summary>
@@ -1209,17 +1214,15 @@ namespace SystemFrameworks.DataObject
             get 
             {
                 // The getter turns the sentinel into the text shown in the grid, and the setter
-                // maps that text back to 0.
+                // maps that text back to 0. A factor is shown with '.', the separator the setter
+                // reads.
                 if (wakeDecayFactor == 0)
                     return "Automatic";
                 else
-                    return wakeDecayFactor.ToString();
+                    return wakeDecayFactor.ToString(CultureInfo.InvariantCulture);
             }
             set
             {
-                // The decimal separator is '.' because the thread culture is forced to en-US. The
-                // setting persists on the thread.
-                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
                 // Selecting "Automatic" when it is already automatic is a no-op.
                 if (value.Equals("Automatic"))
                 {
@@ -1232,7 +1235,14 @@ namespace SystemFrameworks.DataObject
                     try
                     {
                         double d;
-                        if (!double.TryParse(value, out d))
+                        // The decimal separator is '.' because the thread culture is en-US while
+                        // the value is parsed. The user's culture is restored right after, so later
+                        // input on this thread is read as before.
+                        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                        bool parsed = double.TryParse(value, out d);
+                        Thread.CurrentThread.CurrentCulture = culture;
+                        if (!parsed)
                         {
                             ShowUserMessage("Warning", "For decimal values use the '.' decimal character!");
                             return;
@@ -1300,8 +1310,8 @@ namespace SystemFrameworks.DataObject
                     // The same value is a no-op, so no change stamp is made.
                     if (wakeRoughness == d)
                         return;
-                    // Accepted range is [0,10]. Zero passes this check.
-                    if (d < 0 || d > 10)
+                    // Values must lie strictly between 0 and 10, as the message says.
+                    if (d <= 0 || d >= 10)
                     {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
