@@ -56,8 +56,8 @@ namespace SystemFrameworks.Common {
             if (_dsEnvironment == null)
             {
                 string evberenPath = AppDomain.CurrentDomain.BaseDirectory;
-                // The per-user settings live under AppData\EvbeRen\900\. The folder is assumed to
-                // exist here, because File.Copy fails if it doesn't.
+                // The per-user settings live under AppData\EvbeRen\900\. The folder is made when
+                // missing (a user's first start), because File.Copy fails if it doesn't exist.
                 string userSettingsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + Path.DirectorySeparatorChar + @"EvbeRen\" + "900" + Path.DirectorySeparatorChar;
                 string userSettingsFile = userSettingsPath + "Environment.xml";
 
@@ -67,6 +67,7 @@ namespace SystemFrameworks.Common {
                     // Seeds the user copy from the template next to the executable; a missing
                     // template throws. (Under Mono a domain's base folder may lack the trailing
                     // separator, so the path is combined.)
+                    Directory.CreateDirectory(userSettingsPath);
                     File.Copy(Path.Combine(evberenPath, "Environment.xml"), userSettingsFile);
                     envJustCreated = true;
                 }

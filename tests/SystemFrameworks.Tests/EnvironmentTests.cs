@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using SystemFrameworks.Common;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.DataSet;
@@ -59,6 +60,27 @@ namespace SystemFrameworks.Tests
                 environment.ShowForestParametersMessageBox = forestBox;
             }
             Assert.Equal(phiFormat, Stored().PhiFormat);
+        }
+
+        [Fact]
+        public void FirstStartOfAUserWithoutASettingsFolderMakesItAndSeedsTheSettings()
+        {
+            SampleProject.StartEnvironment();
+            FieldInfo cached = typeof(DataSetStore).GetField("_dsEnvironment", BindingFlags.NonPublic | BindingFlags.Static);
+            object started = cached.GetValue(null);
+            string config = Path.Combine(SampleProject.TestRoot, "config-new-user");
+            try
+            {
+                System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                cached.SetValue(null, null);
+                Assert.Equal("9.0.0", DataSetStore.Value.ReadEnvironment().Installation[0].Version);
+                Assert.True(File.Exists(Path.Combine(config, "EvbeRen", "900", "Environment.xml")));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(SampleProject.TestRoot, "config"));
+                cached.SetValue(null, started);
+            }
         }
 
         [Fact]
