@@ -21,6 +21,12 @@ namespace SystemFrameworks.Utils
         /// </summary>
         private int _version = 440;
 
+        /// <summary>
+        /// True when the column-title line lists the longitude, latitude, hasl and hubheight
+        /// columns that WriteOwsFile writes; ImportObject then reads past them.
+        /// </summary>
+        private bool _longLatColumns;
+
         #endregion
         #region Constructor
         /// <summary>
@@ -73,6 +79,7 @@ namespace SystemFrameworks.Utils
                 // Scans past the header so that offset sits just after the column-title line; the
                 // version found there must be set before any object is parsed.
                 string line = GetHeaderLine(ref offset);
+                _longLatColumns = line.Contains(" longitude ");
                 // No support for import of version 999, the development version of OWS. 
                 // Files saved while using development version should not be part of any releases.
                 if (_version == Int32.Parse("999"))
@@ -174,6 +181,13 @@ namespace SystemFrameworks.Utils
             // "." parse on machines that use ","; the second Replace has no further effect.
             Double xpos = Convert.ToDouble(GetItem(items, ref itemsOffset, "x-pos").Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
             Double ypos = Convert.ToDouble(GetItem(items, ref itemsOffset, "y-pos").Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
+            // A file written by WriteOwsFile has longitude, latitude and hasl here; they are not kept.
+            if (_longLatColumns)
+            {
+                GetItem(items, ref itemsOffset, "longitude");
+                GetItem(items, ref itemsOffset, "latitude");
+                GetItem(items, ref itemsOffset, "hasl");
+            }
             Double zpos = Convert.ToDouble(GetItem(items, ref itemsOffset, "z-pos").Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator).Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
 
             // No support for import of version 999, the development version of OWS. 
@@ -182,6 +196,11 @@ namespace SystemFrameworks.Utils
             {
                 throw new ApplicationException("No support for import of version " + _version);
             }
+
+            // A file written by WriteOwsFile has hubheight after the z position; it is not kept, as
+            // a turbine's height is its z position.
+            if (_longLatColumns)
+                GetItem(items, ref itemsOffset, "hubheight");
 
             // From version 460 a rotor value follows the z position; older files do not have this
             // column.
@@ -304,11 +323,10 @@ namespace SystemFrameworks.Utils
             }
 
 
-            // The active argument is true when active equals 0, while visible is true only when
-            // visible equals 1.
+            // Like visible, active is true only when it equals 1.
             layoutParameters.ObjectPoint.AddObjectPointRow(DateTime.Now,
                 objectType, objectName, coord, xpos, ypos, zpos, visualization,
-                additionalInformation, visible == 1, active == 0,
+                additionalInformation, visible == 1, active == 1,
                 wecsClimFileName, "none", objectHeight, turbineHeight, rotationSpeed,
                 facingWindDirection, numberOfSectors, numberOfBins, cutoutSpeed,
                 isTwsFile == 1, Int32.MinValue, layoutParameters.Objects[0]);
@@ -369,9 +387,9 @@ namespace SystemFrameworks.Utils
                 if (!FileParserObjectsLog.ReadHeightFromObjectLog(objectLogname, row.IDText, out height) && height >= 0)
                     height = 0;
 
-                // Turbines are written with z-pos 0; their position height is kept elsewhere.
-                double zpos = row.Type == (short)LayoutParameters.ObjectPointRow.ObjectTypeEnum.Wecs
-                    ? 0 : row.Zpos;
+                // Turbines are written with their z-pos like other objects; reading takes it as a
+                // turbine's height.
+                double zpos = row.Zpos;
                 // The first column is an empty string padded to 19 spaces, which marks an object
                 // line when reading.
                 lines.Add(string.Format("{0,-19}{1, -3}{2, -13}{3,-31}{4,-13}{5,-23}{6,-23}{7,-23}{8,-23}{9,-13}{10,-13}{11,-13}{12,-13}{13,-31}{14,-13}{15,-31}{16,-13}{17,-16}{18,-13}{19,-13}{20}",

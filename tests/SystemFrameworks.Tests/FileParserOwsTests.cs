@@ -41,6 +41,21 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void LoadObjectsMarksTheVisibleObjectsActive()
+        {
+            Assert.Equal(new[] { true, false }, Load(Current()).ObjectPoint.Cast<LayoutParameters.ObjectPointRow>().Select(r => r.IsActive));
+        }
+
+        [Fact]
+        public void AWrittenLayoutReadsBackWithItsObjects()
+        {
+            LayoutParameters layout = Load(Current());
+            string ows = Path.Combine(_folder, "export.ows");
+            FileParserOws.WriteOwsFile(Write("objects.log", "z (sea) = 150.5\nID_text = T1\n"), layout, 32, "510", ows);
+            Assert.Equal(Rows(layout), Rows(new FileParserOws(ows).LoadObjects()));
+        }
+
+        [Fact]
         public void LoadObjectsReadsTheOlderLayoutsWithTheirDefaults()
         {
             Assert.Equal(new[] {
@@ -80,7 +95,7 @@ namespace SystemFrameworks.Tests
             Assert.Equal("object_point : type name coord x-pos y-pos longitude latitude hasl z-pos hubheight rotor visualisation visible .pws/.wws istws " +
                 "numberofsectors numberofbins rot.speed facingwinddir", string.Join(" ", lines[2].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)));
             string[] turbine = lines[3].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal("4 T1 3 500000 0 150.5 0 80 90 turbine_80.in 1 dummy_2000.pws 0 12 50 12 200",
+            Assert.Equal("4 T1 3 500000 0 150.5 80 80 90 turbine_80.in 1 dummy_2000.pws 0 12 50 12 200",
                 string.Join(" ", turbine.Take(5).Concat(turbine.Skip(7))));
             Assert.Equal(9, double.Parse(turbine[5]), 6);
             Assert.Equal(0, double.Parse(turbine[6]), 6);
