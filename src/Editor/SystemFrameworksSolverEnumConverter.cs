@@ -316,8 +316,8 @@ namespace SystemFrameworks.Editor
 	public class RadialDistributionEnumConverter : EvbeRenEnumConverter
 	{
 		/// <summary>
-		/// The guard accepts RadialDistributionEnum. The labels below are produced by converting
-		/// the ResultsTypeEnum values named on each line.
+		/// The guard accepts RadialDistributionEnum. Each label is the translation of its own
+		/// member.
 		/// </summary>
 		public RadialDistributionEnumConverter(Type type)
 			: base(type)
@@ -327,9 +327,9 @@ namespace SystemFrameworks.Editor
 
 			Resource res = Resource.Get();
 
-            AddConversion(RadialDistributionEnum.Parabolic, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, ResultsTypeEnum.NormaliseReferenceObjects, typeof(string)));
-            AddConversion(RadialDistributionEnum.Polinomial, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, ResultsTypeEnum.NormaliseScalar, typeof(string)));
-            AddConversion(RadialDistributionEnum.Uniform, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, ResultsTypeEnum.NotNormalised, typeof(string)));
+            AddConversion(RadialDistributionEnum.Parabolic, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, RadialDistributionEnum.Parabolic, typeof(string)));
+            AddConversion(RadialDistributionEnum.Polinomial, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, RadialDistributionEnum.Polinomial, typeof(string)));
+            AddConversion(RadialDistributionEnum.Uniform, (string)ConvertTo(null, System.Globalization.CultureInfo.CurrentCulture, RadialDistributionEnum.Uniform, typeof(string)));
 		}
 	}
 
