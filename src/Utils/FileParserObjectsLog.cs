@@ -28,7 +28,7 @@ namespace SystemFrameworks.Utils
                     {
                         string[] splittedZ = idText.Split('=');
                         // Throws when the line has no '=', and the catch below then returns false.
-                        zPos = float.Parse(splittedZ[1], CultureInfo.InvariantCulture);
+                        zPos = double.Parse(splittedZ[1], CultureInfo.InvariantCulture);
                     }
                     // The path from root object and down must correspond with the IDText for the object
                     else if (idText.StartsWith("ID_text"))

@@ -91,8 +91,8 @@ namespace SystemFrameworks.Utils
             {
                 try
                 {
-                    // Replaces every occurrence in the full path, including directory names.
-                    string copy = files[i].Replace(search, replace);
+                    // Replaces every occurrence in the file name only; the directory stays.
+                    string copy = Path.Combine(Path.GetDirectoryName(files[i]), Path.GetFileName(files[i]).Replace(search, replace));
                     if (!copy.Equals(files[i]))
                     {
                         // Copy then delete acts as a rename that overwrites an existing target; a
