@@ -41,20 +41,21 @@ namespace SystemFrameworks.Editor
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
-
-            // The current property value is passed as a string; a non-string value throws
-            // InvalidCastException.
-            InitialiseDialog(dialog, (string) value);
-
-            if (dialog.ShowDialog() == DialogResult.OK)            
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
-                return dialog.SelectedPath;
-            }
-            else
-            {
-                // On cancel the original value is returned, so the property grid sees no change.
-                return value;
+                // The current property value is passed as a string; a non-string value throws
+                // InvalidCastException.
+                InitialiseDialog(dialog, (string) value);
+
+                if (dialog.ShowDialog() == DialogResult.OK)            
+                {
+                    return dialog.SelectedPath;
+                }
+                else
+                {
+                    // On cancel the original value is returned, so the property grid sees no change.
+                    return value;
+                }
             }
         }
     }

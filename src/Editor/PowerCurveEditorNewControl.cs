@@ -106,19 +106,21 @@ namespace SystemFrameworks.Editor
             {
                 // The second option is checked by default and browses the template .pws files in
                 // the power curve folder.
-                OpenFileDialog openFileDialog = new OpenFileDialog();
-                openFileDialog.Title = "Select power curve";
-                openFileDialog.Filter = "Power curves (*.pws)|*.pws";
-                openFileDialog.InitialDirectory = SystemFrameworks.DataObject.EvbeRenEnvironment.Value.PowerCurveFolder;
-                openFileDialog.CheckFileExists = true;
-                openFileDialog.Multiselect = false;
-                openFileDialog.RestoreDirectory = true;
-                
-                // Passing this control as owner keeps the dialog above it.
-                DialogResult result = openFileDialog.ShowDialog(this);
-                if (result == DialogResult.OK)
+                using (OpenFileDialog openFileDialog = new OpenFileDialog())
                 {
-                    SelectedFileName = openFileDialog.FileName;
+                    openFileDialog.Title = "Select power curve";
+                    openFileDialog.Filter = "Power curves (*.pws)|*.pws";
+                    openFileDialog.InitialDirectory = SystemFrameworks.DataObject.EvbeRenEnvironment.Value.PowerCurveFolder;
+                    openFileDialog.CheckFileExists = true;
+                    openFileDialog.Multiselect = false;
+                    openFileDialog.RestoreDirectory = true;
+                
+                    // Passing this control as owner keeps the dialog above it.
+                    DialogResult result = openFileDialog.ShowDialog(this);
+                    if (result == DialogResult.OK)
+                    {
+                        SelectedFileName = openFileDialog.FileName;
+                    }
                 }
             }
         }
