@@ -475,6 +475,10 @@ namespace SystemFrameworks.DataObject
 					{
 						changedXYZ = true;
 					}
+					this.coord = CoordinateSystemDefinition.GetCoordinateSystem(wwsData.Coordsys);
+					this.xPos = wwsData.XPos;
+					this.yPos = wwsData.YPos;
+					this.zPos = wwsData.ZPos;
 				}
 				catch (Exception e)
 				{

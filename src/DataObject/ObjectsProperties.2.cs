@@ -410,6 +410,10 @@ namespace SystemFrameworks.DataObject
                     {
                         propertyChanged = true;
                     }
+                    coord = CoordinateSystemDefinition.GetCoordinateSystem(wwsData.Coordsys);
+                    xPos = wwsData.XPos;
+                    yPos = wwsData.YPos;
+                    zPos = wwsData.ZPos;
                     // For a wws file the bin and sector counts always come from the file. For a
                     // tws file they are left as the user set them through NumberofSectors and
                     // NumberofBins.

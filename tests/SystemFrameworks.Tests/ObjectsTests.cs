@@ -129,6 +129,24 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void ChoosingAClimatologyFileMovesTransferredAndMidPointsToItsPosition()
+        {
+            var sample = new SampleProject();
+            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 10, "Mast") + Point(9, "MP", 3, 503500, 6003500, 10, "Mast"));
+            using (sample.Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                var transferred = (ObjectTransferredClimatologyProperties)objects.GetItem(2);
+                var midPoint = (ObjectMidPointProperties)objects.GetItem(3);
+                Wws(sample.File("Hill.wws"), 502000, 6002000, 70, 16, 25);
+                Grid.Set(transferred, "Weather", sample.File("Hill.wws"));
+                Grid.Set(midPoint, "Weather", sample.File("climatology", "Hill.wws"));
+                Assert.Equal((502000.0, 6002000.0, 70.0), (transferred.XPos, transferred.YPos, transferred.ZPos));
+                Assert.Equal((502000.0, 6002000.0, 70.0), (midPoint.XPos, midPoint.YPos, midPoint.ZPos));
+            }
+        }
+
+        [Fact]
         public void ChangingTheTypeReplacesTheObjectInPlace()
         {
             using (var sample = new SampleProject().Open())
