@@ -350,7 +350,7 @@ namespace SystemFrameworks.DataObject
       }
 
       hubHeight = objectPointRow.IsHubHeightNull() ? DEFAULTHUBHEIGHT : objectPointRow.HubHeight;
-      zPos = (zPos == 0.0) ? objectPointRow.HubHeight : objectPointRow.Zpos;
+      zPos = (zPos == 0.0) ? hubHeight : objectPointRow.Zpos;
       if (objectPointRow.IsRotorDiameterNull())
       {
         SetHashCodeLastRun(HASHCODELASTRUN_UPGRADEVALUE);
@@ -419,7 +419,7 @@ namespace SystemFrameworks.DataObject
       // Copying happens only when a name is set and the project's object folder lacks "<name>.in".
       // An empty or blank name is left as it is. A failed copy falls back to the type's default
       // name, and SetDefaultObjectFileName calls back into this method to validate that default in
-      // turn.
+      // turn, unless the name was already the default.
       if (fileName.Trim() != "" && !File.Exists(visFolderForProject + @"\" + fileName + ".in"))
       {
         try
@@ -1045,6 +1045,7 @@ namespace SystemFrameworks.DataObject
 
     protected void SetDefaultObjectFileName(ObjectType objType)
     {
+      string previousObjectFileName = objectFileName;
       switch (objType)
       {
         case ObjectType.Climatology:
@@ -1064,10 +1065,12 @@ namespace SystemFrameworks.DataObject
           break;
       }
 
-      // This validates the default just chosen, so it may copy it into the project folder. The
-      // default branch leaves objectFileName unchanged and still validates it. ValidateObjectFile
+      // This validates the default just chosen, so it may copy it into the project folder. A name
+      // left unchanged (no default for the type, or the default itself just failed validation) is
+      // not validated again, so a missing default does not loop back here. ValidateObjectFile
       // reads projectProperties, so it must be set before any call here.
-      ValidateObjectFile();
+      if (objectFileName != previousObjectFileName)
+        ValidateObjectFile();
     }
 
     protected override void UpdateDataSet(LayoutParameters layoutParameters)

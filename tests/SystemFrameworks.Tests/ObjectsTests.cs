@@ -46,6 +46,20 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void OldRowsWithoutHubHeightOrWithAMissingVisualisationStillLoad()
+        {
+            var sample = new SampleProject();
+            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 0, "Mast").Replace("<HubHeight>80</HubHeight>", "")
+                + Point(9, "MP", 3, 503500, 6003500, 60, "Mast").Replace("climatology_80", "gone"));
+            using (sample.Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                Assert.Equal((double)ObjectProperties.DEFAULTHUBHEIGHT, ((ObjectTransferredClimatologyProperties)objects.GetItem(2)).ZPos);
+                Assert.Equal(("MP", "gone"), (((ObjectProperties)objects.GetItem(3)).Name, ((ObjectProperties)objects.GetItem(3)).Visualisation));
+            }
+        }
+
+        [Fact]
         public void ImportingTheExportedOwsFileAddsTheObjectsInsideTheTerrain()
         {
             using (var sample = new SampleProject().Open())
