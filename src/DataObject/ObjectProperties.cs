@@ -1450,57 +1450,65 @@ namespace SystemFrameworks.DataObject
     public void GetExportOwsInfo(LayoutParameters layoutParameters)
     {
       // This is done because some regions in Europe uses a "," as a decimal mark. Which can result in unreadable files.
+      // The user's culture is put back when the file is written.
+      System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
       System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-
-      // The writer is not in a using block. An exception in the loop leaves the file open until
-      // finalisation.
-      StreamWriter sw = new StreamWriter(projectProperties.LayoutFolder + @"\object\ExportOwsInfo.txt");
-      sw.WriteLine("EvbeRen version    :  510");
-      sw.WriteLine("object_point       :  type         name                           coord        x-pos        y-pos        z-pos        rotor        visualisation                  visible      .pws/.wws                      istws        numberofsectors numberofbins rot.speed    facingwinddir");
-      for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
+      try
       {
+        // The writer is not in a using block. An exception in the loop leaves the file open until
+        // finalisation.
+        StreamWriter sw = new StreamWriter(projectProperties.LayoutFolder + @"\object\ExportOwsInfo.txt");
+        sw.WriteLine("EvbeRen version    :  510");
+        sw.WriteLine("object_point       :  type         name                           coord        x-pos        y-pos        z-pos        rotor        visualisation                  visible      .pws/.wws                      istws        numberofsectors numberofbins rot.speed    facingwinddir");
+        for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
+        {
 
-        sw.Write("                      ");
+          sw.Write("                      ");
 
-        int type = layoutParameters.ObjectPoint[i].Type;
-        sw.Write("{0,-12} ", type);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].IDText);
-        // The coord column is always written as "3", whatever the row's Coord is.
-        sw.Write("{0,-12} ", "3");
-        double x;
-        // Xpos
-        if (layoutParameters.ObjectPoint[i].Coord == 1) // global
-          x = layoutParameters.ObjectPoint[i].Xpos + projectProperties.DTMProperties.XMinMax.Min;
-        else
-          x = layoutParameters.ObjectPoint[i].Xpos;
-        sw.Write("{0,-12:#########0.0#########} ", x);
-        // Ypos
-        double y;
-        if (layoutParameters.ObjectPoint[i].Coord == 1)
-          y = layoutParameters.ObjectPoint[i].Ypos + projectProperties.DTMProperties.YMinMax.Min;
-        else
-          y = layoutParameters.ObjectPoint[i].Ypos;
-        sw.Write("{0,-12:#########0.0#########} ", y);
+          int type = layoutParameters.ObjectPoint[i].Type;
+          sw.Write("{0,-12} ", type);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].IDText);
+          // The coord column is always written as "3", whatever the row's Coord is.
+          sw.Write("{0,-12} ", "3");
+          double x;
+          // Xpos
+          if (layoutParameters.ObjectPoint[i].Coord == 1) // global
+            x = layoutParameters.ObjectPoint[i].Xpos + projectProperties.DTMProperties.XMinMax.Min;
+          else
+            x = layoutParameters.ObjectPoint[i].Xpos;
+          sw.Write("{0,-12:#########0.0#########} ", x);
+          // Ypos
+          double y;
+          if (layoutParameters.ObjectPoint[i].Coord == 1)
+            y = layoutParameters.ObjectPoint[i].Ypos + projectProperties.DTMProperties.YMinMax.Min;
+          else
+            y = layoutParameters.ObjectPoint[i].Ypos;
+          sw.Write("{0,-12:#########0.0#########} ", y);
 
-        // Z-Pos with HubHeight - We ignore the Zpos, because it has no meaning, until it becomes functional!
-        double z = layoutParameters.ObjectPoint[i].Type == 4 ? layoutParameters.ObjectPoint[i].HubHeight : layoutParameters.ObjectPoint[i].Zpos;
-        sw.Write("{0,-12} ", z);
-        sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotorDiameter);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].ObjectFileName);
-        sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsVisible) ? 1 : 0);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].WecsClimFileName);
-        sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsTwsFile) ? 1 : 0);
+          // Z-Pos with HubHeight - We ignore the Zpos, because it has no meaning, until it becomes functional!
+          double z = layoutParameters.ObjectPoint[i].Type == 4 ? layoutParameters.ObjectPoint[i].HubHeight : layoutParameters.ObjectPoint[i].Zpos;
+          sw.Write("{0,-12} ", z);
+          sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotorDiameter);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].ObjectFileName);
+          sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsVisible) ? 1 : 0);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].WecsClimFileName);
+          sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsTwsFile) ? 1 : 0);
 
-        // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
-        sw.Write("{0,-15} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofSectors : 0);
-        // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
-        sw.Write("{0,-12} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofBins : 0);
+          // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
+          sw.Write("{0,-15} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofSectors : 0);
+          // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
+          sw.Write("{0,-12} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofBins : 0);
 
-        sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotationSpeed);
-        sw.Write("{0,-13} ", layoutParameters.ObjectPoint[i].FacingWindDirection);
-        sw.WriteLine("");
+          sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotationSpeed);
+          sw.Write("{0,-13} ", layoutParameters.ObjectPoint[i].FacingWindDirection);
+          sw.WriteLine("");
+        }
+        sw.Close();
       }
-      sw.Close();
+      finally
+      {
+        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+      }
     }
 
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.DataSet;
 using SystemFrameworks.Enums;
@@ -56,6 +58,26 @@ namespace SystemFrameworks.Tests
                 ObjectsProperties objects = sample.Project.ObjectsProperties;
                 Assert.Equal((double)ObjectProperties.DEFAULTHUBHEIGHT, ((ObjectTransferredClimatologyProperties)objects.GetItem(2)).ZPos);
                 Assert.Equal(("MP", "gone"), (((ObjectProperties)objects.GetItem(3)).Name, ((ObjectProperties)objects.GetItem(3)).Visualisation));
+            }
+        }
+
+        [Fact]
+        public void ExportingTheOwsInfoKeepsTheUsersCulture()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    ((ObjectProperties)sample.Project.ObjectsProperties.GetItem(1)).GetExportOwsInfo(sample.Caller.LayoutParameters);
+                    Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
+                    Assert.Contains(" 502000.0 ", File.ReadAllText(sample.File("Layout1", "object", "ExportOwsInfo.txt")));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
             }
         }
 
