@@ -114,7 +114,7 @@ namespace SystemFrameworks.DataObject
 		protected void InitializeComponent(string name, ObjectType objType)
 		{
 			// Basic
-			SetModulePropertiesMonitor(GetModulePropertiesMonitor());
+			SetModulePropertiesMonitor(Parent);
 			SetSavedDateTime(System.DateTime.Now.AddDays(-1.0));
 			SetChangedDateTime(System.DateTime.Now);
 			type = objType;

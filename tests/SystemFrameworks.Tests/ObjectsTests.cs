@@ -183,6 +183,19 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void ANewPlaneTellsTheModuleOfItsChangesBeforeItIsAdded()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                var cut = new ObjectCutPlaneProperties(objects, "Cut");
+                DateTime before = objects.GetChangedDateTime();
+                cut.MoveObject(100, 200);
+                Assert.True(objects.GetChangedDateTime() > before);
+            }
+        }
+
+        [Fact]
         public void ChangingTheTypeReplacesTheObjectInPlace()
         {
             using (var sample = new SampleProject().Open())
