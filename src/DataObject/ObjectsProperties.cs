@@ -193,8 +193,8 @@ namespace SystemFrameworks.DataObject
             for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
             {
                 ObjectProperties objectProperties = null;
-                // An unrecognised type leaves objectProperties null, and that null is still passed
-                // to AddItem and to the ObjectAdded event.
+                // An unrecognised type leaves objectProperties null, and such a row is skipped
+                // rather than added or announced.
                 switch (ObjectProperties.GetObjectType(layoutParameters.ObjectPoint[i].Type))
                 {
                     case ObjectType.Climatology:
@@ -227,6 +227,8 @@ namespace SystemFrameworks.DataObject
                         objectProperties = new ObjectWECSProperties(projectProperties, this, layoutParameters.ObjectPoint[i], saved, false);
                         break;
                 }
+                if (objectProperties == null)
+                    continue;
                 AddItem(objectProperties, GetChangedDateTime());
                 RaiseObjectAddedEvent(objectProperties);
             }
