@@ -143,10 +143,9 @@ namespace SystemFrameworks.DataObject
 			{ 
 				if (value != this.zPos)
 				{
-                    // Only exactly zero is refused here. Negative heights are accepted, and the
-                    // real range check against the terrain and the reduced wind database happens
-                    // in AllowWwsToRun.
-                    if (value == 0)
+                    // Zero and negative heights are refused here. The real range check against
+                    // the terrain and the reduced wind database happens in AllowWwsToRun.
+                    if (value <= 0)
                     {
                         ShowUserMessage("Error", "Height above ground must be greater than zero!");
                     }
@@ -262,9 +261,9 @@ namespace SystemFrameworks.DataObject
 			{ 
 				if (value != this.wecsClimFileName)
 				{
-                    // Any name not ending in ".wws" is handled as a tws file. The suffix test is
-                    // case-sensitive, so "X.WWS" goes down the tws branch.
-                    if (value.EndsWith(".wws"))
+                    // Any name not ending in ".wws" is handled as a tws file. The suffix test
+                    // ignores case, so "X.WWS" is a wws file too.
+                    if (value.ToLower().EndsWith(".wws"))
                     {
                         IsTwsFile = false;
                         SetPropertyVisibility("NumberofSectors", false);

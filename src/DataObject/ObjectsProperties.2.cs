@@ -45,8 +45,8 @@ namespace SystemFrameworks.DataObject
             // the right format is parsed.
             this.tws = tws;
             SetValuesFromWWSFileIfChanged();
-            SetPropertyVisibility("NumberofSectors", true);
-            SetPropertyVisibility("NumberofBins", true);
+            SetPropertyVisibility("NumberofSectors", tws);
+            SetPropertyVisibility("NumberofBins", tws);
         }
 
         [StatefulProperty()]
@@ -218,7 +218,7 @@ namespace SystemFrameworks.DataObject
             {
                 if (value != wecsClimFileName)
                 {
-                    if (value.EndsWith(".wws"))
+                    if (value.ToLower().EndsWith(".wws"))
                     {
                         IsTwsFile = false;
                         SetPropertyVisibility("NumberofSectors", false);
