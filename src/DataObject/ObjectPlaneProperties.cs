@@ -262,8 +262,8 @@ namespace SystemFrameworks.DataObject
 			get { return this.idText; }
 			set
 			{
-				// The comparison uses the raw value, so a name that normalises to the current one
-				// still passes this check and raises the event again.
+				// The raw value is compared first, and the normalised one again below, so a name
+				// that normalises to the current one changes nothing.
 				if (value != this.idText)
 				{
 					// Spaces and dots become underscores, for example " a.b c " gives "a_b_c". A
@@ -277,7 +277,7 @@ namespace SystemFrameworks.DataObject
 					{
 						ShowUserMessage("Error", "Invalid name: Name can not be a number");
 					}
-					else
+					else if (value != this.idText)
 					{
 						this.idText = value;
 						SetChangedDateTime();
@@ -658,9 +658,8 @@ namespace SystemFrameworks.DataObject
 				throw new System.IO.FileNotFoundException("File not found", fileName);
 			}
 
-			// Removes every occurrence of ".suffix", not only the last one. For example
-			// "a.dat.dat" gives "a".
-			return fileName.Replace("." + suffix, "");
+			// Removes only the trailing ".suffix". For example "a.dat.dat" gives "a.dat".
+			return fileName.EndsWith("." + suffix) ? fileName.Substring(0, fileName.Length - suffix.Length - 1) : fileName;
 		}
 
 		protected void RaiseObjectChangedEvent()

@@ -290,7 +290,7 @@ namespace SystemFrameworks.DataObject
         {
           NoiseXPos = CoordSysUtility.CalculateMiddleXRange(projectProperties.DTMProperties.CoordinateSystem, projectProperties.DTMProperties);
           NoiseYPos = CoordSysUtility.CalculateMiddleYRange(projectProperties.DTMProperties.CoordinateSystem, projectProperties.DTMProperties);
-          NoiseHeight = zPos;
+          NoiseHeight = DEFAULTNOISEHEIGHT;
           NoiseWindSpeedHeight = DEFAULTNOISEWINDSPEEDHEIGHT;
           NoiseCoordinateSystem = coord;
         }
@@ -528,9 +528,11 @@ namespace SystemFrameworks.DataObject
         {
           // Spaces and dots become underscores after trimming. A name that parses as a number is
           // rejected with a message and the old name is kept. A null value fails on Trim before
-          // the try block.
+          // the try block. A name that normalises to the current one changes nothing.
           value = value.Trim().Replace(" ", "_");
           value = value.Trim().Replace(".", "_");
+          if (value == idText)
+            return;
           try
           {
             double foo;
@@ -1442,9 +1444,8 @@ namespace SystemFrameworks.DataObject
         throw new FileNotFoundException("File not found", fileName);
       }
 
-      // Every occurrence of ".in" is removed, not just the suffix. For example, "a.inner.in"
-      // becomes "aner".
-      return fileName.Replace("." + suffix, "");
+      // Only the trailing suffix is removed. For example, "a.inner.in" becomes "a.inner".
+      return fileName.EndsWith("." + suffix) ? fileName.Substring(0, fileName.Length - suffix.Length - 1) : fileName;
     }
 
     public void GetExportOwsInfo(LayoutParameters layoutParameters)
