@@ -290,7 +290,7 @@ namespace SystemFrameworks.DataObject
         {
           NoiseXPos = CoordSysUtility.CalculateMiddleXRange(projectProperties.DTMProperties.CoordinateSystem, projectProperties.DTMProperties);
           NoiseYPos = CoordSysUtility.CalculateMiddleYRange(projectProperties.DTMProperties.CoordinateSystem, projectProperties.DTMProperties);
-          NoiseHeight = zPos;
+          NoiseHeight = DEFAULTNOISEHEIGHT;
           NoiseWindSpeedHeight = DEFAULTNOISEWINDSPEEDHEIGHT;
           NoiseCoordinateSystem = coord;
         }
@@ -350,7 +350,7 @@ namespace SystemFrameworks.DataObject
       }
 
       hubHeight = objectPointRow.IsHubHeightNull() ? DEFAULTHUBHEIGHT : objectPointRow.HubHeight;
-      zPos = (zPos == 0.0) ? objectPointRow.HubHeight : objectPointRow.Zpos;
+      zPos = (zPos == 0.0) ? hubHeight : objectPointRow.Zpos;
       if (objectPointRow.IsRotorDiameterNull())
       {
         SetHashCodeLastRun(HASHCODELASTRUN_UPGRADEVALUE);
@@ -419,7 +419,7 @@ namespace SystemFrameworks.DataObject
       // Copying happens only when a name is set and the project's object folder lacks "<name>.in".
       // An empty or blank name is left as it is. A failed copy falls back to the type's default
       // name, and SetDefaultObjectFileName calls back into this method to validate that default in
-      // turn.
+      // turn, unless the name was already the default.
       if (fileName.Trim() != "" && !File.Exists(visFolderForProject + @"\" + fileName + ".in"))
       {
         try
@@ -528,9 +528,11 @@ namespace SystemFrameworks.DataObject
         {
           // Spaces and dots become underscores after trimming. A name that parses as a number is
           // rejected with a message and the old name is kept. A null value fails on Trim before
-          // the try block.
+          // the try block. A name that normalises to the current one changes nothing.
           value = value.Trim().Replace(" ", "_");
           value = value.Trim().Replace(".", "_");
+          if (value == idText)
+            return;
           try
           {
             double foo;
@@ -1045,6 +1047,7 @@ namespace SystemFrameworks.DataObject
 
     protected void SetDefaultObjectFileName(ObjectType objType)
     {
+      string previousObjectFileName = objectFileName;
       switch (objType)
       {
         case ObjectType.Climatology:
@@ -1064,10 +1067,12 @@ namespace SystemFrameworks.DataObject
           break;
       }
 
-      // This validates the default just chosen, so it may copy it into the project folder. The
-      // default branch leaves objectFileName unchanged and still validates it. ValidateObjectFile
+      // This validates the default just chosen, so it may copy it into the project folder. A name
+      // left unchanged (no default for the type, or the default itself just failed validation) is
+      // not validated again, so a missing default does not loop back here. ValidateObjectFile
       // reads projectProperties, so it must be set before any call here.
-      ValidateObjectFile();
+      if (objectFileName != previousObjectFileName)
+        ValidateObjectFile();
     }
 
     protected override void UpdateDataSet(LayoutParameters layoutParameters)
@@ -1439,65 +1444,72 @@ namespace SystemFrameworks.DataObject
         throw new FileNotFoundException("File not found", fileName);
       }
 
-      // Every occurrence of ".in" is removed, not just the suffix. For example, "a.inner.in"
-      // becomes "aner".
-      return fileName.Replace("." + suffix, "");
+      // Only the trailing suffix is removed. For example, "a.inner.in" becomes "a.inner".
+      return fileName.EndsWith("." + suffix) ? fileName.Substring(0, fileName.Length - suffix.Length - 1) : fileName;
     }
 
     public void GetExportOwsInfo(LayoutParameters layoutParameters)
     {
       // This is done because some regions in Europe uses a "," as a decimal mark. Which can result in unreadable files.
+      // The user's culture is put back when the file is written.
+      System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
       System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-
-      // The writer is not in a using block. An exception in the loop leaves the file open until
-      // finalisation.
-      StreamWriter sw = new StreamWriter(projectProperties.LayoutFolder + @"\object\ExportOwsInfo.txt");
-      sw.WriteLine("EvbeRen version    :  510");
-      sw.WriteLine("object_point       :  type         name                           coord        x-pos        y-pos        z-pos        rotor        visualisation                  visible      .pws/.wws                      istws        numberofsectors numberofbins rot.speed    facingwinddir");
-      for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
+      try
       {
+        // The writer is not in a using block. An exception in the loop leaves the file open until
+        // finalisation.
+        StreamWriter sw = new StreamWriter(projectProperties.LayoutFolder + @"\object\ExportOwsInfo.txt");
+        sw.WriteLine("EvbeRen version    :  510");
+        sw.WriteLine("object_point       :  type         name                           coord        x-pos        y-pos        z-pos        rotor        visualisation                  visible      .pws/.wws                      istws        numberofsectors numberofbins rot.speed    facingwinddir");
+        for (int i = 0; i < layoutParameters.ObjectPoint.Count; i++)
+        {
 
-        sw.Write("                      ");
+          sw.Write("                      ");
 
-        int type = layoutParameters.ObjectPoint[i].Type;
-        sw.Write("{0,-12} ", type);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].IDText);
-        // The coord column is always written as "3", whatever the row's Coord is.
-        sw.Write("{0,-12} ", "3");
-        double x;
-        // Xpos
-        if (layoutParameters.ObjectPoint[i].Coord == 1) // global
-          x = layoutParameters.ObjectPoint[i].Xpos + projectProperties.DTMProperties.XMinMax.Min;
-        else
-          x = layoutParameters.ObjectPoint[i].Xpos;
-        sw.Write("{0,-12:#########0.0#########} ", x);
-        // Ypos
-        double y;
-        if (layoutParameters.ObjectPoint[i].Coord == 1)
-          y = layoutParameters.ObjectPoint[i].Ypos + projectProperties.DTMProperties.YMinMax.Min;
-        else
-          y = layoutParameters.ObjectPoint[i].Ypos;
-        sw.Write("{0,-12:#########0.0#########} ", y);
+          int type = layoutParameters.ObjectPoint[i].Type;
+          sw.Write("{0,-12} ", type);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].IDText);
+          // The coord column is always written as "3", whatever the row's Coord is.
+          sw.Write("{0,-12} ", "3");
+          double x;
+          // Xpos
+          if (layoutParameters.ObjectPoint[i].Coord == 1) // global
+            x = layoutParameters.ObjectPoint[i].Xpos + projectProperties.DTMProperties.XMinMax.Min;
+          else
+            x = layoutParameters.ObjectPoint[i].Xpos;
+          sw.Write("{0,-12:#########0.0#########} ", x);
+          // Ypos
+          double y;
+          if (layoutParameters.ObjectPoint[i].Coord == 1)
+            y = layoutParameters.ObjectPoint[i].Ypos + projectProperties.DTMProperties.YMinMax.Min;
+          else
+            y = layoutParameters.ObjectPoint[i].Ypos;
+          sw.Write("{0,-12:#########0.0#########} ", y);
 
-        // Z-Pos with HubHeight - We ignore the Zpos, because it has no meaning, until it becomes functional!
-        double z = layoutParameters.ObjectPoint[i].Type == 4 ? layoutParameters.ObjectPoint[i].HubHeight : layoutParameters.ObjectPoint[i].Zpos;
-        sw.Write("{0,-12} ", z);
-        sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotorDiameter);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].ObjectFileName);
-        sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsVisible) ? 1 : 0);
-        sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].WecsClimFileName);
-        sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsTwsFile) ? 1 : 0);
+          // Z-Pos with HubHeight - We ignore the Zpos, because it has no meaning, until it becomes functional!
+          double z = layoutParameters.ObjectPoint[i].Type == 4 ? layoutParameters.ObjectPoint[i].HubHeight : layoutParameters.ObjectPoint[i].Zpos;
+          sw.Write("{0,-12} ", z);
+          sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotorDiameter);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].ObjectFileName);
+          sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsVisible) ? 1 : 0);
+          sw.Write("{0,-30} ", layoutParameters.ObjectPoint[i].WecsClimFileName);
+          sw.Write("{0,-12} ", (layoutParameters.ObjectPoint[i].IsTwsFile) ? 1 : 0);
 
-        // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
-        sw.Write("{0,-15} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofSectors : 0);
-        // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
-        sw.Write("{0,-12} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofBins : 0);
+          // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
+          sw.Write("{0,-15} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofSectors : 0);
+          // Catching the value we'd like to print if type is Climatology (5) | TransferredClimatology (8) 
+          sw.Write("{0,-12} ", (type == 5 || type == 8) ? layoutParameters.ObjectPoint[i].NumberofBins : 0);
 
-        sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotationSpeed);
-        sw.Write("{0,-13} ", layoutParameters.ObjectPoint[i].FacingWindDirection);
-        sw.WriteLine("");
+          sw.Write("{0,-12} ", layoutParameters.ObjectPoint[i].RotationSpeed);
+          sw.Write("{0,-13} ", layoutParameters.ObjectPoint[i].FacingWindDirection);
+          sw.WriteLine("");
+        }
+        sw.Close();
       }
-      sw.Close();
+      finally
+      {
+        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+      }
     }
 
 

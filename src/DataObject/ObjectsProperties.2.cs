@@ -45,8 +45,8 @@ namespace SystemFrameworks.DataObject
             // the right format is parsed.
             this.tws = tws;
             SetValuesFromWWSFileIfChanged();
-            SetPropertyVisibility("NumberofSectors", true);
-            SetPropertyVisibility("NumberofBins", true);
+            SetPropertyVisibility("NumberofSectors", tws);
+            SetPropertyVisibility("NumberofBins", tws);
         }
 
         [StatefulProperty()]
@@ -218,7 +218,7 @@ namespace SystemFrameworks.DataObject
             {
                 if (value != wecsClimFileName)
                 {
-                    if (value.EndsWith(".wws"))
+                    if (value.ToLower().EndsWith(".wws"))
                     {
                         IsTwsFile = false;
                         SetPropertyVisibility("NumberofSectors", false);
@@ -410,6 +410,10 @@ namespace SystemFrameworks.DataObject
                     {
                         propertyChanged = true;
                     }
+                    coord = CoordinateSystemDefinition.GetCoordinateSystem(wwsData.Coordsys);
+                    xPos = wwsData.XPos;
+                    yPos = wwsData.YPos;
+                    zPos = wwsData.ZPos;
                     // For a wws file the bin and sector counts always come from the file. For a
                     // tws file they are left as the user set them through NumberofSectors and
                     // NumberofBins.

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.DataSet;
 using SystemFrameworks.Enums;
@@ -42,6 +44,40 @@ namespace SystemFrameworks.Tests
                 Assert.Equal((501000.0, 80.0, 12, 30.0), (mast.XPos, mast.ZPos, mast.NumberofSectors, mast.NumberofBins));
                 Assert.Equal((0.0, 0.0, 8.0, 270.0, 4.0, 10, 502500.0, Coord.Global), (mast.BackgroundNoise, mast.AttenuationCoefficient,
                     mast.NoiseWindSpeed, mast.NoiseWindDirection, mast.NoiseHeight, mast.NoiseWindSpeedHeight, mast.NoiseXPos, mast.NoiseCoordinateSystem));
+            }
+        }
+
+        [Fact]
+        public void OldRowsWithoutHubHeightOrWithAMissingVisualisationStillLoad()
+        {
+            var sample = new SampleProject();
+            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 0, "Mast").Replace("<HubHeight>80</HubHeight>", "")
+                + Point(9, "MP", 3, 503500, 6003500, 60, "Mast").Replace("climatology_80", "gone"));
+            using (sample.Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                Assert.Equal((double)ObjectProperties.DEFAULTHUBHEIGHT, ((ObjectTransferredClimatologyProperties)objects.GetItem(2)).ZPos);
+                Assert.Equal(("MP", "gone"), (((ObjectProperties)objects.GetItem(3)).Name, ((ObjectProperties)objects.GetItem(3)).Visualisation));
+            }
+        }
+
+        [Fact]
+        public void ExportingTheOwsInfoKeepsTheUsersCulture()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    ((ObjectProperties)sample.Project.ObjectsProperties.GetItem(1)).GetExportOwsInfo(sample.Caller.LayoutParameters);
+                    Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
+                    Assert.Contains(" 502000.0 ", File.ReadAllText(sample.File("Layout1", "object", "ExportOwsInfo.txt")));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
             }
         }
 
@@ -125,6 +161,37 @@ namespace SystemFrameworks.Tests
                 Assert.Equal(new object[] { hill, swept }, removed);
                 Assert.Equal(new[] { "Mast", "T1", "Turbine1", "Ground", "Cut", "Iso" },
                     Items(objects).Select(o => o is ObjectProperties p ? p.Name : ((ObjectPlaneProperties)o).Name));
+            }
+        }
+
+        [Fact]
+        public void ChoosingAClimatologyFileMovesTransferredAndMidPointsToItsPosition()
+        {
+            var sample = new SampleProject();
+            AddRows(sample, Point(8, "TC", 3, 503000, 6003000, 10, "Mast") + Point(9, "MP", 3, 503500, 6003500, 10, "Mast"));
+            using (sample.Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                var transferred = (ObjectTransferredClimatologyProperties)objects.GetItem(2);
+                var midPoint = (ObjectMidPointProperties)objects.GetItem(3);
+                Wws(sample.File("Hill.wws"), 502000, 6002000, 70, 16, 25);
+                Grid.Set(transferred, "Weather", sample.File("Hill.wws"));
+                Grid.Set(midPoint, "Weather", sample.File("climatology", "Hill.wws"));
+                Assert.Equal((502000.0, 6002000.0, 70.0), (transferred.XPos, transferred.YPos, transferred.ZPos));
+                Assert.Equal((502000.0, 6002000.0, 70.0), (midPoint.XPos, midPoint.YPos, midPoint.ZPos));
+            }
+        }
+
+        [Fact]
+        public void ANewPlaneTellsTheModuleOfItsChangesBeforeItIsAdded()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                ObjectsProperties objects = sample.Project.ObjectsProperties;
+                var cut = new ObjectCutPlaneProperties(objects, "Cut");
+                DateTime before = objects.GetChangedDateTime();
+                cut.MoveObject(100, 200);
+                Assert.True(objects.GetChangedDateTime() > before);
             }
         }
 
