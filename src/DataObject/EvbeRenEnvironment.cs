@@ -63,9 +63,9 @@ namespace SystemFrameworks.DataObject
                 throw new System.ArgumentNullException("environment", "Environment must not be null!");
 
             this.environment = environment;
-            // The raw setting is used here, so a "[[MyDocuments]]" placeholder is not expanded the
-            // way UserDataFolder expands it.
-            string userData = environment.Installation[0].UserDataFolder;
+            // Read through UserDataFolder, so a "[[MyDocuments]]" placeholder is expanded before the
+            // subfolders are made.
+            string userData = this.UserDataFolder;
             string userdataDataPath = userData + Path.DirectorySeparatorChar + "Data";
             string userdataDataClimatoloyPath = userdataDataPath + Path.DirectorySeparatorChar + "Climatology";
             string userdataDataClimatoloyPath_LForm = userdataDataClimatoloyPath + Path.DirectorySeparatorChar + "climatology";

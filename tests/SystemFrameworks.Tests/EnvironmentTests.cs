@@ -62,6 +62,30 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void UserDataSubfoldersAreMadeInTheExpandedDocumentsFolder()
+        {
+            SampleProject.StartEnvironment();
+            DataSet.Environment started = DataSetStore.Value.ReadEnvironment();
+            var moved = (DataSet.Environment)started.Copy();
+            string name = "systemframeworks-data-" + Guid.NewGuid().ToString("N");
+            moved.Installation[0].UserDataFolder = "[[MyDocuments]]" + Path.DirectorySeparatorChar + name;
+            string expanded = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), name);
+            try
+            {
+                EvbeRenEnvironment.Value.Initialize(moved, DataSetStore.Value.ReadLicenseInfo());
+                Assert.True(Directory.Exists(Path.Combine(expanded, "Data", "Objects", "Power Curves")));
+                Assert.False(Directory.Exists(Path.Combine("[[MyDocuments]]", name)));
+            }
+            finally
+            {
+                EvbeRenEnvironment.Value.Initialize(started, DataSetStore.Value.ReadLicenseInfo());
+                foreach (string folder in new[] { expanded, "[[MyDocuments]]" })
+                    if (Directory.Exists(folder))
+                        Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void LicenceExpiryDataIsStoredAndReadAsDates()
         {
             SampleProject.StartEnvironment();
