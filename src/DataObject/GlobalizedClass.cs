@@ -262,8 +262,8 @@ namespace SystemFrameworks.DataObject
         }
 
         /// <summary>
-        /// Changes the shared ReadOnlyAttribute instance through reflection, so the change can
-        /// reach every object of the type. Throws if the property has no such attribute.
+        /// Changes the property's ReadOnlyAttribute instance through reflection, so the change can
+        /// reach every object of the type. A property without one of its own is given a new one.
         /// </summary>
         public void SetPropertyReadOnly(string propertyName, bool readOnly)
         {
@@ -273,6 +273,15 @@ namespace SystemFrameworks.DataObject
             // Get the Attributes for the property
             ReadOnlyAttribute attrib =
                 (ReadOnlyAttribute)descriptor.Attributes[typeof(ReadOnlyAttribute)];
+            // A property without a ReadOnly attribute of its own gets the shared default instance,
+            // which must not change; the property is given a new attribute instead.
+            if (attrib == ReadOnlyAttribute.Default)
+            {
+                PropertyInfo attributeArray = typeof(MemberDescriptor).GetProperty("AttributeArray", BindingFlags.NonPublic | BindingFlags.Instance);
+                ArrayList attributes = new ArrayList((Attribute[])attributeArray.GetValue(descriptor, null));
+                attributes.Add(attrib = new ReadOnlyAttribute(readOnly));
+                attributeArray.SetValue(descriptor, attributes.ToArray(typeof(Attribute)), null);
+            }
             // Get the FieldInfo for isReadOnly field (Mono names it after the IsReadOnly property)
             FieldInfo isReadOnly = attrib.GetType().GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance)
                 ?? attrib.GetType().GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);

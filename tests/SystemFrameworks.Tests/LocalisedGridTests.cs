@@ -106,5 +106,24 @@ namespace SystemFrameworks.Tests
                     "DensityCorrectionMethod", "EnergyInterpolation", "EnergyWakeModel", "HeightsReferenceProductions", "UseRews" }, names);
             }
         }
+
+        [Fact]
+        public void ReadOnlySetForOnePropertyLeavesTheOtherPropertiesEditable()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                EnergyProperties energy = sample.Project.EnergyProperties;
+                try
+                {
+                    energy.SetPropertyReadOnly("EnergyWakeModel", true);
+                    Assert.True(TypeDescriptor.GetProperties(energy)["EnergyWakeModel"].IsReadOnly);
+                    Assert.False(TypeDescriptor.GetProperties(sample.Project.DTMProperties)["Roughness"].IsReadOnly);
+                }
+                finally
+                {
+                    energy.SetPropertyReadOnly("EnergyWakeModel", false);
+                }
+            }
+        }
     }
 }
