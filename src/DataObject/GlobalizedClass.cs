@@ -155,8 +155,9 @@ namespace SystemFrameworks.DataObject
 			        {
 			            // Associates resource names with the attributes
  
-			            resourceKey = ((GlobalizedPropertyAttribute) attribute).Name;
-			            // The attribute's Name is used as the category key here as well.
+			            // The attribute names no category key; its Name stands for the property's
+			            // name, so the key is Name plus "Category".
+			            resourceKey = ((GlobalizedPropertyAttribute) attribute).Name + "Category";
 			            resourceBaseName = ((GlobalizedPropertyAttribute) attribute).Table;
 			        }
 			    }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using EvbeRen.Complete.Common;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Editor;
 using SystemFrameworks.Enums;
@@ -124,6 +125,21 @@ namespace SystemFrameworks.Tests
                     energy.SetPropertyReadOnly("EnergyWakeModel", false);
                 }
             }
+        }
+
+        private class Mast : GlobalizedObject
+        {
+            [Category("Position"), GlobalizedProperty(Name = "MastHeight", Description = "MastHeightDesc", Table = "SystemFrameworks.Tests.GlobalizedTexts")]
+            public int Height { get; set; }
+        }
+
+        [Fact]
+        public void PropertyNamedByAttributeIsShownInItsOwnCategory()
+        {
+            SampleProject.StartEnvironment();
+            PropertyDescriptor height = new Mast().GetProperties()["Height"];
+            Assert.Equal("Height of the mast top above ground", height.Description);
+            Assert.Equal("Position", height.Category);
         }
     }
 }
