@@ -489,6 +489,9 @@ namespace SystemFrameworks.DataObject
 
 		private string GetHashCodeString(ModuleProperties mp)
 		{
+			// A module not assigned yet has no hash codes to show.
+			if (mp == null)
+				return "";
 			return "Last run: " + mp.GetHashCodeLastRun() +
 				"; Saved: " + mp.GetHashCodeSaved() +
 				"; Current: " + mp.GetHashCodeCurrent();

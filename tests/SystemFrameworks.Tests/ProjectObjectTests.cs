@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using SystemFrameworks.DataObject;
@@ -43,6 +44,14 @@ namespace SystemFrameworks.Tests
                 Assert.False(Directory.Exists(clone.WorkingFolder));
                 Assert.False(same.Active);
             }
+        }
+
+        [Fact]
+        public void HashCodeOfAModuleNotYetAssignedReadsEmpty()
+        {
+            using (var sample = new SampleProject())
+            using (var project = new ProjectProperties("EvbeRen AS", "", "Layout1", sample.ProjectFile, true, ProjectType.WindEnergy, 0))
+                Assert.Equal("", TypeDescriptor.GetProperties(project)["TerrainHashCode"].GetValue(project));
         }
 
         [Fact]
