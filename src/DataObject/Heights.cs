@@ -21,11 +21,11 @@ namespace SystemFrameworks.DataObject
         #region Constructors
         
         /// <summary>
-        /// Starts at 0, which the Height setter itself would reject, while the grid default is 100.
+        /// Starts at the grid default of 100, a value the Height setter accepts.
         /// </summary>
         public Heights()
         {
-            _height = 0;
+            _height = 100;
         }
         public Heights(int value)
         {
