@@ -183,7 +183,8 @@ namespace SystemFrameworks.DataObject
 
         public override string ToStringSaved()
         {
-            // This sets the thread's culture for the whole thread, not only for this method.
+            // The text is built under en-US; the thread's own culture is restored afterwards.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             StringBuilder sb = new StringBuilder(5000);
             sb.Append(base.ToStringSaved());
@@ -194,11 +195,13 @@ namespace SystemFrameworks.DataObject
             }
 
             sb.Append("</subitems>");
+            Thread.CurrentThread.CurrentCulture = culture;
             return sb.ToString();
         }
 
         public override String ToString()
         {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             StringBuilder sb = new StringBuilder(500);
             sb.Append(base.ToString());
@@ -208,6 +211,7 @@ namespace SystemFrameworks.DataObject
                 sb.Append(GetItem(i).ToString());
             }
             sb.Append("</subitems>");
+            Thread.CurrentThread.CurrentCulture = culture;
 
             return sb.ToString();
         }
