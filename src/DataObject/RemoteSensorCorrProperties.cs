@@ -238,10 +238,9 @@ namespace SystemFrameworks.DataObject
                 if (sourcePath != null && (sourcePath.Length > 0))
                 {
                     var targetPath = _projectPath + Path.DirectorySeparatorChar + "climatology";
-                    // Plain string comparison: a path to the climatology folder written with
-                    // different case or a trailing separator still counts as elsewhere, and the
-                    // file is copied onto itself.
-                    if (sourcePath != targetPath)
+                    // Full paths compared without regard to case, so the climatology folder
+                    // written with other case or separators is not taken for elsewhere.
+                    if (!string.Equals(Path.GetFullPath(sourcePath), Path.GetFullPath(targetPath), StringComparison.OrdinalIgnoreCase))
                     {
                         // Overwrites an existing file of the same name in the climatology folder
                         // without asking.
