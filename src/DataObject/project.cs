@@ -73,12 +73,12 @@ namespace SystemFrameworks.DataObject
 
 			if (workingFolder == null || workingFolder.Length == 0)
 			{
-				// The working folder is the temp folder plus a hash of the current time and the
-				// project name, e.g. temp "C:\T", hash 12345 and name "Site" give
-				// "C:\T\12345_Site". If that folder already exists it is wiped first, so every new
-				// instance starts with an empty folder.
+				// The working folder is the temp folder plus a new unique id and the project name,
+				// e.g. temp "C:\T", id 3f2a... and name "Site" give "C:\T\3f2a..._Site", so two
+				// instances made at the same moment do not share it. If that folder already exists
+				// it is wiped first, so every new instance starts with an empty folder.
 				this.workingFolder = EvbeRenEnvironment.Value.EvbeRenTempFolder + System.IO.Path.DirectorySeparatorChar + 
-					System.DateTime.Now.GetHashCode() + "_" + this.ProjectName;
+					Guid.NewGuid().ToString("N") + "_" + this.ProjectName;
 
 				if (Directory.Exists(this.workingFolder))
 				{
