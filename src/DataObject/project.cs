@@ -841,7 +841,7 @@ namespace SystemFrameworks.DataObject
 			for (int i=0;i<projects.Count; i++)
 			{
 				if(((string)projects[i]).ToLower().Trim().Equals(projectFileName.Trim().ToLower()))
-					projects.RemoveAt(i); 
+					projects.RemoveAt(i--); 
 			}
 		}
 
