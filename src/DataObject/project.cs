@@ -911,6 +911,7 @@ namespace SystemFrameworks.DataObject
 				}
 				System.Collections.IDictionaryEnumerator enumerator = reader.GetEnumerator ();
 				this.Clear();
+				reverse.Clear();
 				while (enumerator.MoveNext())
 				{
 					Add(enumerator.Key, enumerator.Value);
