@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using EvbeRen.Complete.Common;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Editor;
 using SystemFrameworks.Enums;
@@ -105,6 +106,40 @@ namespace SystemFrameworks.Tests
                 Assert.Equal(new[] { "AirDensityCorrection", "ExportPowerHistory", "IECCompliance", "ExportRotor", "TurbineAssessment", "VerticalProfiles",
                     "DensityCorrectionMethod", "EnergyInterpolation", "EnergyWakeModel", "HeightsReferenceProductions", "UseRews" }, names);
             }
+        }
+
+        [Fact]
+        public void ReadOnlySetForOnePropertyLeavesTheOtherPropertiesEditable()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                EnergyProperties energy = sample.Project.EnergyProperties;
+                try
+                {
+                    energy.SetPropertyReadOnly("EnergyWakeModel", true);
+                    Assert.True(TypeDescriptor.GetProperties(energy)["EnergyWakeModel"].IsReadOnly);
+                    Assert.False(TypeDescriptor.GetProperties(sample.Project.DTMProperties)["Roughness"].IsReadOnly);
+                }
+                finally
+                {
+                    energy.SetPropertyReadOnly("EnergyWakeModel", false);
+                }
+            }
+        }
+
+        private class Mast : GlobalizedObject
+        {
+            [Category("Position"), GlobalizedProperty(Name = "MastHeight", Description = "MastHeightDesc", Table = "SystemFrameworks.Tests.GlobalizedTexts")]
+            public int Height { get; set; }
+        }
+
+        [Fact]
+        public void PropertyNamedByAttributeIsShownInItsOwnCategory()
+        {
+            SampleProject.StartEnvironment();
+            PropertyDescriptor height = new Mast().GetProperties()["Height"];
+            Assert.Equal("Height of the mast top above ground", height.Description);
+            Assert.Equal("Position", height.Category);
         }
     }
 }
