@@ -130,8 +130,9 @@ namespace SystemFrameworks.Common {
                 }
                 _dsEnvironment.WriteXml(userSettingsFile, XmlWriteMode.IgnoreSchema);
 
-                // Make sure the current user folder exists
-                string userFolder = insRow.UserDataFolder;
+                // Make sure the current user folder exists, with a "[[MyDocuments]]" placeholder
+                // expanded as EvbeRenEnvironment.UserDataFolder expands it
+                string userFolder = insRow.UserDataFolder.Replace("[[MyDocuments]]", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
                 if (!Directory.Exists(userFolder))
                 {
                     Directory.CreateDirectory(userFolder);

@@ -202,9 +202,9 @@ namespace SystemFrameworks.DataObject {
                     return;
                 }
 
-                // Any value not ending in ".wws" is handled as a tws file, including an empty
-                // string.
-                if(value.EndsWith(".wws"))
+                // Any value not ending in ".wws" (in any case) is handled as a tws file, including
+                // an empty string.
+                if(value.ToLower().EndsWith(".wws"))
                 {
                     IsTwsFile = false;
 

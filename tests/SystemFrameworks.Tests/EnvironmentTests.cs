@@ -69,17 +69,30 @@ namespace SystemFrameworks.Tests
             FieldInfo cached = typeof(DataSetStore).GetField("_dsEnvironment", BindingFlags.NonPublic | BindingFlags.Static);
             object started = cached.GetValue(null);
             string config = Path.Combine(SampleProject.TestRoot, "config-new-user");
+            string name = "systemframeworks-data-" + Guid.NewGuid().ToString("N");
+            string expanded = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), name);
             try
             {
                 System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
                 cached.SetValue(null, null);
                 Assert.Equal("9.0.0", DataSetStore.Value.ReadEnvironment().Installation[0].Version);
                 Assert.True(File.Exists(Path.Combine(config, "EvbeRen", "900", "Environment.xml")));
+
+                // A later start with the documents-folder placeholder in the settings makes the expanded folder.
+                DataSetStore.Value.ReadEnvironment().Installation[0].UserDataFolder = Path.Combine("[[MyDocuments]]", name);
+                DataSetStore.Value.WriteEnvironment();
+                cached.SetValue(null, null);
+                DataSetStore.Value.ReadEnvironment();
+                Assert.True(Directory.Exists(expanded));
+                Assert.False(Directory.Exists("[[MyDocuments]]"));
             }
             finally
             {
                 System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(SampleProject.TestRoot, "config"));
                 cached.SetValue(null, started);
+                foreach (string folder in new[] { expanded, "[[MyDocuments]]" })
+                    if (Directory.Exists(folder))
+                        Directory.Delete(folder, true);
             }
         }
 
