@@ -2339,12 +2339,11 @@ namespace SystemFrameworks.DataObject
             projectParameters.WindField[0].HeightReducedWindData = this.heightReduced;
             projectParameters.WindField[0].TurbMod = this.turbulenceModel;
             projectParameters.WindField[0].MonitoringSpotValueCoordSys = SystemFrameworks.Enums.CoordinateSystemDefinition.GetCoordinateSystem(this.monitoringSpotValueCoord);
-            // Positions are written with the current culture, while the constructor reads them
-            // with the invariant culture; the two only agree when the culture uses '.' for
-            // decimals.
-            projectParameters.WindField[0].MonitoringSpotValueXpos = this.monitoringSpotValueXpos.ToString(); 
-            projectParameters.WindField[0].MonitoringSpotValueYpos = this.monitoringSpotValueYpos.ToString(); 
-            projectParameters.WindField[0].MonitoringSpotValueZpos = this.monitoringSpotValueZpos.ToString(); 
+            // Positions are written with the invariant culture, as the constructor reads them, so
+            // a culture with ',' for decimals reads back the same values.
+            projectParameters.WindField[0].MonitoringSpotValueXpos = this.monitoringSpotValueXpos.ToString(NumberFormatInfo.InvariantInfo); 
+            projectParameters.WindField[0].MonitoringSpotValueYpos = this.monitoringSpotValueYpos.ToString(NumberFormatInfo.InvariantInfo); 
+            projectParameters.WindField[0].MonitoringSpotValueZpos = this.monitoringSpotValueZpos.ToString(NumberFormatInfo.InvariantInfo); 
             projectParameters.WindField[0].MonitoringFieldValue = this.monitoringFieldValue;
             projectParameters.WindField[0].Solver = this.solver;
             projectParameters.WindField[0].IsCoriolis = this.isCoriolis;

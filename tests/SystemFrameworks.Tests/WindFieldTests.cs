@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.DataSet;
@@ -121,6 +123,28 @@ namespace SystemFrameworks.Tests
                 w = sample.Open().Project.WindFieldProperties;
                 Assert.Equal(edited, w.ToString() + w.TemperatureGradient + w.RadialDistribution + w.KeSource);
                 Assert.Equal(new[] { "Local", "1000", "2500", "80" }, new[] { w.MonitoringSpotValueCoord.ToString(), w.MonitoringSpotValueXpos, w.MonitoringSpotValueYpos, w.MonitoringSpotValueZpos });
+            }
+        }
+
+        [Fact]
+        public void ASpotSavedUnderACommaCultureIsReadBack()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                using (var sample = new SampleProject().Open())
+                {
+                    // Opening sets the thread's culture (en-US), so the comma culture is set after it.
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    Set(sample.Project.WindFieldProperties, "MonitoringSpotValueYpos", "6001000,5", "MonitoringSpotValueZpos", "70,5");
+                    sample.Caller.Save();
+                    WindFieldProperties w = sample.Open().Project.WindFieldProperties;
+                    Assert.Equal(new[] { 6001000.5f, 70.5f }, new[] { float.Parse(w.MonitoringSpotValueYpos), float.Parse(w.MonitoringSpotValueZpos) });
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
