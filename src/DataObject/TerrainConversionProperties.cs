@@ -125,9 +125,8 @@ namespace SystemFrameworks.DataObject
 				if (ValidateValue(value, xPosMinInitial, XPosMax))
 				{	
 					xPosMin = value;
-					// The delegate is invoked without a null check, so a null urd at construction
-					// makes these setters throw.
-					updateRegionDelegate.Invoke();
+					// The delegate is optional: a null urd at construction is skipped here.
+					if (null != updateRegionDelegate) updateRegionDelegate.Invoke();
 					NotifyPropertiesChangedProgramatically();
 				}
 			}
@@ -148,7 +147,7 @@ namespace SystemFrameworks.DataObject
 				if (ValidateValue(value, XPosMin, xPosMaxInitial))
 				{
 					xPosMax = value;
-					updateRegionDelegate.Invoke();
+					if (null != updateRegionDelegate) updateRegionDelegate.Invoke();
 					NotifyPropertiesChangedProgramatically();
 				}
 			}
@@ -169,7 +168,7 @@ namespace SystemFrameworks.DataObject
 				if (ValidateValue(value, yPosMinInitial, YPosMax))
 				{
 					yPosMin = value;
-					updateRegionDelegate.Invoke();
+					if (null != updateRegionDelegate) updateRegionDelegate.Invoke();
 					NotifyPropertiesChangedProgramatically();
 				}
 			}
@@ -190,7 +189,7 @@ namespace SystemFrameworks.DataObject
 				if (ValidateValue(value, YPosMin, yPosMaxInitial))
 				{
 					yPosMax = value;
-					updateRegionDelegate.Invoke();
+					if (null != updateRegionDelegate) updateRegionDelegate.Invoke();
 					NotifyPropertiesChangedProgramatically();
 				}
 			}

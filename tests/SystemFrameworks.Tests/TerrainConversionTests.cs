@@ -47,5 +47,16 @@ namespace SystemFrameworks.Tests
             conversion.SetMaxCellsX(-5);
             Assert.Equal(0, conversion.ResolutionXY);
         }
+
+        [Fact]
+        public void TheAreaIsEditedWithoutARegionUpdate()
+        {
+            var conversion = new TerrainConversionProperties(0, 1000, 0, 500, 100, null);
+            conversion.XPosMin = 100;
+            conversion.XPosMax = 900;
+            conversion.YPosMin = 50;
+            conversion.YPosMax = 450;
+            Assert.Equal("100 900 50 450", conversion.XPosMin + " " + conversion.XPosMax + " " + conversion.YPosMin + " " + conversion.YPosMax);
+        }
     }
 }
