@@ -181,12 +181,12 @@ namespace SystemFrameworks.DataObject
                 refinementAreaXMinMax = new MinMax(
                     dsProjectParameters.CFD[0].SimpleRefinementXMin,
                     dsProjectParameters.CFD[0].SimpleRefinementXMax,
-                    new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                    new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaXRangeWithinTerrain));
 
                 refinementAreaYMinMax = new MinMax(
                     dsProjectParameters.CFD[0].SimpleRefinementYMin,
                     dsProjectParameters.CFD[0].SimpleRefinementYMax,
-                    new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
+                    new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaYRangeWithinTerrain));
             }
             else
             {
@@ -519,9 +519,11 @@ namespace SystemFrameworks.DataObject
             {
                 if (value != this.refinementAreaXMinMax)
                 {
-                    if (ValidateXRangeWithinTerrain(value.Min, value.Max))
+                    if (ValidateRefinementAreaXRangeWithinTerrain(value.Min, value.Max))
                     {
-                        value.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                        // The area is kept clamped to the terrain, as the check warned.
+                        value = new MinMax(fileParserGWS.ValidateX(value.Min), fileParserGWS.ValidateX(value.Max));
+                        value.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaXRangeWithinTerrain));
                         this.refinementAreaXMinMax = value;
                         SetChangedDateTime();
                     }
@@ -539,9 +541,10 @@ namespace SystemFrameworks.DataObject
             {
                 if (value != this.refinementAreaYMinMax)
                 {
-                    if (ValidateYRangeWithinTerrain(value.Min, value.Max))
+                    if (ValidateRefinementAreaYRangeWithinTerrain(value.Min, value.Max))
                     {
-                        value.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
+                        value = new MinMax(fileParserGWS.ValidateY(value.Min), fileParserGWS.ValidateY(value.Max));
+                        value.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaYRangeWithinTerrain));
                         this.refinementAreaYMinMax = value;
                         SetChangedDateTime();
                     }
@@ -1263,9 +1266,9 @@ namespace SystemFrameworks.DataObject
             int xDelta = (int)Math.Floor((xMinMax.Max - xMinMax.Min) / 3);
             int yDelta = (int)Math.Floor((yMinMax.Max - yMinMax.Min) / 3);
             this.refinementAreaXMinMax = new MinMax(xMinMax.Min + xDelta, xMinMax.Max - xDelta,
-                new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaXRangeWithinTerrain));
             this.refinementAreaYMinMax = new MinMax(yMinMax.Min + yDelta, yMinMax.Max - yDelta,
-                new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
+                new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaYRangeWithinTerrain));
         }
 
         private void SetPropertyVisibilities()
@@ -1385,6 +1388,20 @@ namespace SystemFrameworks.DataObject
         /// <returns>true or false</returns>
         public bool ValidateXRangeWithinTerrain(double min, double max)
         {
+            return ValidateXRangeWithinTerrain(min, max, false);
+        }
+
+        /// <summary>
+        /// The refinement area's X check: a clamped range becomes the refinement area, and XMinMax
+        /// and the monitoring spot are left as they are.
+        /// </summary>
+        private bool ValidateRefinementAreaXRangeWithinTerrain(double min, double max)
+        {
+            return ValidateXRangeWithinTerrain(min, max, true);
+        }
+
+        private bool ValidateXRangeWithinTerrain(double min, double max, bool refinementArea)
+        {
             if (!fileParserGWS.GwsFileExists)
             {
                 ShowGWSError();
@@ -1403,12 +1420,21 @@ namespace SystemFrameworks.DataObject
                 ShowUserMessage("Warning", "The allowed range as defined in the GWS file for this project is \n" +
                     "X from " + fileParserGWS.XMin + " to " + fileParserGWS.XMax + "!\n\n" +
                     "By default the minimum or maximum X value will be set.");
-                    // When clamping occurs, the clamped range becomes XMinMax.
-                    xMinMax = newValue;
-                    xMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                    // When clamping occurs, the clamped range becomes the range checked: XMinMax
+                    // or the refinement area.
+                    if (refinementArea)
+                    {
+                        refinementAreaXMinMax = newValue;
+                        refinementAreaXMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaXRangeWithinTerrain));
+                    }
+                    else
+                    {
+                        xMinMax = newValue;
+                        xMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateXRangeWithinTerrain));
+                    }
             }
                  
-            UpdateSpotXValueInWindFields();
+            if (!refinementArea) UpdateSpotXValueInWindFields();
             NotifyPropertiesChangedProgramatically();
             return true;
         }
@@ -1422,6 +1448,20 @@ namespace SystemFrameworks.DataObject
         /// <param name="max">Y-Max position</param>
         /// <returns>true or false</returns>
         public bool ValidateYRangeWithinTerrain(double min, double max)
+        {
+            return ValidateYRangeWithinTerrain(min, max, false);
+        }
+
+        /// <summary>
+        /// The refinement area's Y check: a clamped range becomes the refinement area, and YMinMax
+        /// and the monitoring spot are left as they are.
+        /// </summary>
+        private bool ValidateRefinementAreaYRangeWithinTerrain(double min, double max)
+        {
+            return ValidateYRangeWithinTerrain(min, max, true);
+        }
+
+        private bool ValidateYRangeWithinTerrain(double min, double max, bool refinementArea)
         {
             if (!fileParserGWS.GwsFileExists)
             {
@@ -1443,11 +1483,19 @@ namespace SystemFrameworks.DataObject
                 ShowUserMessage("Warning", "The allowed range as defined in the GWS file for this project is \n" +
                     "Y from " + fileParserGWS.YMin + " to " + fileParserGWS.YMax + "!\n\n" +
                     "By default the minimum or maximum Y value will be set.");
-                yMinMax = newValue;
-                yMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
+                if (refinementArea)
+                {
+                    refinementAreaYMinMax = newValue;
+                    refinementAreaYMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateRefinementAreaYRangeWithinTerrain));
+                }
+                else
+                {
+                    yMinMax = newValue;
+                    yMinMax.SetValidateRangeDelegate(new MinMax.ValidateRangeDelegate(this.ValidateYRangeWithinTerrain));
+                }
             }
 
-            UpdateSpotYValueInWindFields();
+            if (!refinementArea) UpdateSpotYValueInWindFields();
             NotifyPropertiesChangedProgramatically();
             return true;
         }

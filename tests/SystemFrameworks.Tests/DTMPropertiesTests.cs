@@ -125,6 +125,26 @@ namespace SystemFrameworks.Tests
         }
 
         [Fact]
+        public void ARefinementAreaPastTheTerrainIsClampedAndLeavesTheRangeAndSpotAlone()
+        {
+            using (var sample = new SampleProject().Open())
+            {
+                DTMProperties dtm = sample.Project.DTMProperties;
+                dtm.RefinementType = RefinementTypeEnum.SimpleRefinement;
+                sample.Project.WindFieldProperties.MonitoringSpotValueXpos = "501000";
+                Grid.Set(dtm, "RefinementAreaXMinMax", "499000; 502000");
+                dtm.RefinementAreaYMinMax.Max = 6009000;
+
+                Assert.Equal("500000; 505000", dtm.XMinMax.ToString());
+                Assert.Equal("6000000; 6005000", dtm.YMinMax.ToString());
+                Assert.Equal("500000; 502000", dtm.RefinementAreaXMinMax.ToString());
+                Assert.Equal("6001666; 6005000", dtm.RefinementAreaYMinMax.ToString());
+                Assert.Equal("501000 6002500", Spot(sample));
+                Assert.Equal(2, sample.Messages.Count(message => message.StartsWith("Warning: The allowed range")));
+            }
+        }
+
+        [Fact]
         public void InvalidValuesAreRefusedWithTheCodesMessage()
         {
             using (var sample = new SampleProject().Open())
