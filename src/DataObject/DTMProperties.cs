@@ -582,6 +582,8 @@ namespace SystemFrameworks.DataObject
                     try
                     {
                         tmpNum = int.Parse(value);
+                        // A negative height is refused as text that does not parse.
+                        if (tmpNum < 0) throw new FormatException();
                         // The shared forest height is updated as soon as the text parses, before
                         // the change check below.
                         Forest.DtmHeight = tmpNum;
@@ -1409,6 +1411,7 @@ namespace SystemFrameworks.DataObject
             }
             if (min > max)
             {
+                ShowUserMessage("Invalid input", "Minimum value must be less than the maximum value!");
                 return false;
             }
 

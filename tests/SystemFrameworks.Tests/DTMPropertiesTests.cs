@@ -186,6 +186,7 @@ namespace SystemFrameworks.Tests
                 Assert.Equal(new[] {
                     "Invalid input: Minimum value must be less than the maximum value!",
                     "Invalid input: Minimum value must be less than the maximum value!",
+                    "Invalid input: Minimum value must be less than the maximum value!",
                     "Invalid input: Roughness must be within range [0,10]; Typical values are 0,01 to 0,1.",
                     "Invalid input: Roughness must be within range [0,10]; Typical values are 0,01 to 0,1.",
                     "Warning: Only positive integer values are allowed!",
@@ -193,6 +194,7 @@ namespace SystemFrameworks.Tests
                     "Error: " + Resource.Translate("DTM.NumberSpacingsMustBeMoreThan0"),
                     "Error: Limit  must be within range [0,1]",
                     "Error: Weighting  must be within range [0,1]",
+                    "Invalid input: Minimum value must be less than the maximum value!",
                     "Invalid input: Minimum value must be less than the maximum value!",
                     adAndForest, adAndForest }, sample.Messages);
             }
