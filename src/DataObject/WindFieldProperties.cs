@@ -154,13 +154,6 @@ namespace SystemFrameworks.DataObject
             }               
             
             useMesoInput = projectParameters.WindField[0].UseMesoInput;            
-            // Runs while doNesting still has its field initializer value of 0, so neither branch
-            // can match here; doNesting is only read from the row a few lines below.
-            if ((doNesting == 1) && (mesoProjectName.Length == 0 || mesoProjectName==null) || (doNesting == 2) && (mesoscaleDataFolder.Length == 0 || mesoscaleDataFolder==null))
-            {
-                useMesoInput = false;
-                doNesting = 0;
-            }
             // A null DoNesting column means the project was saved before this setting existed. The
             // last-run hash is set to the upgrade value so that the stored results count as out of
             // date.
@@ -177,6 +170,13 @@ namespace SystemFrameworks.DataObject
             // nesting type is discarded and set to 0.
             if (!useMesoInput)
                 doNesting = 0;
+            // Nesting without its project name or data folder is switched off, once doNesting
+            // has been read from the row above.
+            if ((doNesting == 1) && (mesoProjectName.Length == 0 || mesoProjectName==null) || (doNesting == 2) && (mesoscaleDataFolder.Length == 0 || mesoscaleDataFolder==null))
+            {
+                useMesoInput = false;
+                doNesting = 0;
+            }
             heightBoundaryLayer = projectParameters.WindField[0].HeightBoundaryLayer;
             velocityBoundaryLayer = projectParameters.WindField[0].VelocityBoundaryLayer;
             useInputPreviousRun = projectParameters.WindField[0].UseInputPreviousRun;
@@ -1337,17 +1337,17 @@ namespace SystemFrameworks.DataObject
                 {
                     try
                     {
-                        // An empty entry falls back to 80. A non-numeric entry is not caught here,
-                        // because float.Parse sits outside the try.
+                        // An empty entry falls back to 80. A non-numeric entry is shown to the
+                        // user and the old value stays.
                         if (value == "")
                             value = "80";
+                        monitoringSpotValueZpos = float.Parse(value);
                     }
                     catch (Exception e)
                     {
                         ShowUserMessage("Error", e.Message);
                         return;
                     }
-                    monitoringSpotValueZpos = float.Parse(value);
                     SetChangedDateTime();
                 }
             }
@@ -2219,12 +2219,14 @@ namespace SystemFrameworks.DataObject
             SetPropertyVisibility("NumberOfCoresPerSector", isParallel);
             SetPropertyReadOnly("MonitoringFieldValue", isParallel);
             // Before switching to a parallel solver, the monitored field value is saved and then
-            // cleared. Switching back restores it once. This runs on every visibility refresh,
+            // cleared. It is saved only once, so a switch between the two parallel solvers keeps
+            // it. Switching back restores it once. This runs on every visibility refresh,
             // including from the constructors, so a loaded parallel setup also ends up with no
             // field value.
             if (isParallel)
             {
-                _monitoringFieldLastValue = monitoringFieldValue;
+                if (_monitoringFieldLastValue == null)
+                    _monitoringFieldLastValue = monitoringFieldValue;
                 MonitoringFieldValue = MonitoringFieldValueEnum.NoFieldValueChosen;
             }
             else
