@@ -1041,11 +1041,12 @@ namespace SystemFrameworks.DataObject
                 viewLimits = null;
                 return;
             }
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             try
             {
                 // The current thread's culture is switched to en-US so that double.Parse reads '.'
-                // as the decimal separator in the XML values. The switch is not undone, so later
-                // parsing and formatting on this thread also use en-US.
+                // as the decimal separator in the XML values. The user's culture is put back once
+                // the file is read.
                 Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
                 XDocument doc = XDocument.Load(viewLimits.FullName);
@@ -1066,6 +1067,7 @@ namespace SystemFrameworks.DataObject
             {
                 ShowUserMessage("Error", "Error reading the file ViewLimits.xml, error: " + e.Message);
             }
+            Thread.CurrentThread.CurrentCulture = culture;
 
             // On the first call both ranges are null. They are seeded from the terrain limits, or
             // with 0/0 when the file could not be read. Assigning through the properties, not the

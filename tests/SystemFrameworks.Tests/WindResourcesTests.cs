@@ -112,8 +112,11 @@ namespace SystemFrameworks.Tests
             {
                 using (var sample = new SampleProject())
                 {
+                    WriteViewLimits(sample);
                     Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     sample.Open();
+                    // Reading the terrain extent on open leaves the user's culture as it was.
+                    Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
                     WindResourcesProperties wr = sample.Project.WindResourcesProperties;
                     wr.WindResourcesWakeDecayFactor = "0.075";
                     wr.WindResourcesWakeRoughness = "0,5";
