@@ -1,8 +1,6 @@
 using System.ComponentModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.Enums;
 using Xunit;
@@ -104,28 +102,20 @@ namespace SystemFrameworks.Tests
         [Fact]
         public void UnderADecimalCommaTheDecayFactorKeepsItsPointAndIsReadBackAndTheRoughnessKeepsTheComma()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            try
+            Grid.UnderCulture("de-DE", () =>
             {
-                using (var sample = new SampleProject())
+                using (var sample = new SampleProject().Open())
                 {
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                    sample.Open();
                     EnergyProperties energy = sample.Project.EnergyProperties;
                     energy.EnergyWakeDecayFactor = "0.075";
                     energy.EnergyWakeRoughness = "0,5";
                     Assert.Equal("0,5", energy.EnergyWakeRoughness);
                     sample.Caller.Save();
 
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     sample.Open();
                     Assert.Equal("0.075", sample.Project.EnergyProperties.EnergyWakeDecayFactor);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using SystemFrameworks.DataObject;
 using Xunit;
@@ -52,6 +54,21 @@ namespace SystemFrameworks.Tests
                 Set(module, edit[0], edit[1]);
             Assert.Equal(before, State(module));
             Assert.Equal(messages, sample.Messages);
+        }
+
+        /// <summary> Runs the action with the thread's culture set to the named one, then puts the previous culture back. </summary>
+        public static void UnderCulture(string name, Action action)
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         /// <summary> Writes the reduced results (.phi) that a wind field run leaves for these sectors. </summary>

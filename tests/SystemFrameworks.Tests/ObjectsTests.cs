@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -66,18 +65,12 @@ namespace SystemFrameworks.Tests
         {
             using (var sample = new SampleProject().Open())
             {
-                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-                try
+                Grid.UnderCulture("de-DE", () =>
                 {
                     ((ObjectProperties)sample.Project.ObjectsProperties.GetItem(1)).GetExportOwsInfo(sample.Caller.LayoutParameters);
                     Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
                     Assert.Contains(" 502000.0 ", File.ReadAllText(sample.File("Layout1", "object", "ExportOwsInfo.txt")));
-                }
-                finally
-                {
-                    Thread.CurrentThread.CurrentCulture = culture;
-                }
+                });
             }
         }
 

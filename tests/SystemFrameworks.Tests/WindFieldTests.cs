@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using SystemFrameworks.DataObject;
 using SystemFrameworks.DataSet;
@@ -129,23 +127,16 @@ namespace SystemFrameworks.Tests
         [Fact]
         public void ASpotSavedUnderACommaCultureIsReadBack()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            try
+            Grid.UnderCulture("de-DE", () =>
             {
                 using (var sample = new SampleProject().Open())
                 {
-                    // Opening sets the thread's culture (en-US), so the comma culture is set after it.
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     Set(sample.Project.WindFieldProperties, "MonitoringSpotValueYpos", "6001000,5", "MonitoringSpotValueZpos", "70,5");
                     sample.Caller.Save();
                     WindFieldProperties w = sample.Open().Project.WindFieldProperties;
                     Assert.Equal(new[] { 6001000.5f, 70.5f }, new[] { float.Parse(w.MonitoringSpotValueYpos), float.Parse(w.MonitoringSpotValueZpos) });
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]

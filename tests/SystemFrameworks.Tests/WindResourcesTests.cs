@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -107,13 +106,11 @@ namespace SystemFrameworks.Tests
         [Fact]
         public void UnderADecimalCommaTheDecayFactorKeepsItsPointAndIsReadBackAndTheRoughnessKeepsTheComma()
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            try
+            Grid.UnderCulture("de-DE", () =>
             {
                 using (var sample = new SampleProject())
                 {
                     WriteViewLimits(sample);
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     sample.Open();
                     // Reading the terrain extent on open leaves the user's culture as it was.
                     Assert.Equal("de-DE", Thread.CurrentThread.CurrentCulture.Name);
@@ -123,15 +120,10 @@ namespace SystemFrameworks.Tests
                     Assert.Equal("0,5", wr.WindResourcesWakeRoughness);
                     sample.Caller.Save();
 
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     sample.Open();
                     Assert.Equal("0.075", sample.Project.WindResourcesProperties.WindResourcesWakeDecayFactor);
                 }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]
