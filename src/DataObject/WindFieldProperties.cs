@@ -100,7 +100,7 @@ namespace SystemFrameworks.DataObject
         protected float referenceHeight = 0.0f;
         protected float windspeedInReferenceHeight = 0.0f;
         protected SectorInputEnum _sectorInputType;
-        private bool flag = true;
+        private bool askAboutMissingFolder = true;
         protected const bool _sectorsReadOnly = false;
         private int _parallelSectors = 1;
         private short _numberOfCoresPerSector = 2;
@@ -1816,14 +1816,14 @@ namespace SystemFrameworks.DataObject
             {
                 // A missing folder prompts the user once per object. Answering Yes clears the
                 // flag, so later checks skip the folder silently. Answering No throws.
-                if (flag)
+                if (askAboutMissingFolder)
                 {
                     System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show("The nesting project folder: " + folder +
                         " in WindField module does not exist or name of this folder has been changed." +
                         "\n\nDo you want to ignore it and continue?", "Warning", System.Windows.Forms.MessageBoxButtons.YesNo);
                     if (answer == System.Windows.Forms.DialogResult.Yes)
                     {
-                        flag = false;
+                        askAboutMissingFolder = false;
                         return null;
                     }
                     throw new System.ApplicationException("Trying to verify the existence of phi files in the folder '" +
@@ -2017,14 +2017,14 @@ namespace SystemFrameworks.DataObject
             // The folder may not exists, jump out if this is the case
             if (!System.IO.Directory.Exists(folder))
             {
-                if (flag)
+                if (askAboutMissingFolder)
                 {
                     System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show("The nesting mesoscale data folder: " + folder +
                         " in WindField module does not exist or name of this folder has been changed." +
                         "\n\nDo you want to ignore it and continue?", "Warning", System.Windows.Forms.MessageBoxButtons.YesNo);
                     if (answer == System.Windows.Forms.DialogResult.Yes)
                     {
-                        flag = false;
+                        askAboutMissingFolder = false;
                         return null;
                     }
                     throw new System.ApplicationException("Trying to verify the existence of mesoscale files in the folder '" +
