@@ -1853,7 +1853,7 @@ namespace SystemFrameworks.DataObject
             if (missingFileNames.Count > 0)
             {
                 missingFileNames.Sort();
-                int[] missing = new int[(int)missingFileNames.Count];
+                int[] missing = new int[missingFileNames.Count];
                 missingFileNames.CopyTo(missing);
                 return missing;
             }
@@ -2053,7 +2053,7 @@ namespace SystemFrameworks.DataObject
             if (missingFileNames.Count > 0)
             {
                 missingFileNames.Sort();
-                int[] missing = new int[(int)missingFileNames.Count];
+                int[] missing = new int[missingFileNames.Count];
                 missingFileNames.CopyTo(missing);
                 return missing;
             }

@@ -346,23 +346,23 @@ namespace SystemFrameworks.DataObject
                 this.crossCheckingSpeedStDev = layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDev;
 
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedRefMinNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMin = (double)3;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMin = 3;
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedRefMaxNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMax = (double)25;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMax = 25;
             if (layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMax < layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMin)
             {
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMin = (double)3;
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMax = (double)25;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMin = 3;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedRefMax = 25;
             }
 
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedTargetMinNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMin = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMin = 0;
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedTargetMaxNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMax = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMax = 0;
             if (layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMax < layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMin)
             {
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMin = (double)0;
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMax = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMin = 0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedTargetMax = 0;
             }
 
 
@@ -377,13 +377,13 @@ namespace SystemFrameworks.DataObject
             }
             
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedStDevRefMinNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMin = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMin = 0;
             if (layoutParameters.WindResources[0].IsWindResourcesCrossCheckingSpeedStDevRefMaxNull())
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMax = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMax = 0;
             if (layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMax < layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMin)
             {
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMin = (double)0;
-                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMax = (double)0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMin = 0;
+                layoutParameters.WindResources[0].WindResourcesCrossCheckingSpeedStDevRefMax = 0;
             }
             
 
@@ -1841,7 +1841,7 @@ namespace SystemFrameworks.DataObject
             layoutParameters.Bin.Clear();
             for (int i = 0; i < _bin.GetLength(0); i++)
             {
-                layoutParameters.Bin.AddBinRow((double)(_bin[i]), layoutParameters.WindResources[0]);
+                layoutParameters.Bin.AddBinRow(_bin[i], layoutParameters.WindResources[0]);
             }
             #endregion
             #region Area
