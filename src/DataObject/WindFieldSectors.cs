@@ -48,23 +48,23 @@ namespace SystemFrameworks.DataObject
         {
             _sectorsEachCore = new int[parallelSectors][];
 
-            var t1 = _sectorsBeingRun.Length / parallelSectors;
-            var t2 = _sectorsBeingRun.Length % parallelSectors;
-            // sum is 1 while a core still takes one extra sector, and drops to 0 once the
+            var sectorsPerCore = _sectorsBeingRun.Length / parallelSectors;
+            var remainder = _sectorsBeingRun.Length % parallelSectors;
+            // extra is 1 while a core still takes one extra sector, and drops to 0 once the
             // remainder is used up.
-            var sum = 1;
+            var extra = 1;
             var pSec = 1;
 
             for (var s = 0; s < parallelSectors; s++)
             {
-                if (t2 > 0)
-                    t2--;
+                if (remainder > 0)
+                    remainder--;
                 else
-                    sum = 0;
+                    extra = 0;
 
-                var secList = new int[t1 + sum];
+                var secList = new int[sectorsPerCore + extra];
 
-                for (var p = 0; p < t1 + sum; p++)
+                for (var p = 0; p < sectorsPerCore + extra; p++)
                 {
                     // Entries are numbered 1..N in order; they are not the values stored in
                     // _sectorsBeingRun.
