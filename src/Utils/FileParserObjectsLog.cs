@@ -17,23 +17,23 @@ namespace SystemFrameworks.Utils
         {
             StreamReader SR = new StreamReader(logFile, true);
 
-            string idText = null;
+            string line = null;
             zPos = -1;
             try
             {
-                idText = SR.ReadLine();
-                while (idText != null)
+                line = SR.ReadLine();
+                while (line != null)
                 {
-                    if (idText.StartsWith("z (sea)"))
+                    if (line.StartsWith("z (sea)"))
                     {
-                        string[] splittedZ = idText.Split('=');
+                        string[] splittedZ = line.Split('=');
                         // Throws when the line has no '=', and the catch below then returns false.
                         zPos = double.Parse(splittedZ[1], CultureInfo.InvariantCulture);
                     }
                     // The path from root object and down must correspond with the IDText for the object
-                    else if (idText.StartsWith("ID_text"))
+                    else if (line.StartsWith("ID_text"))
                     {
-                        string[] splitted = idText.Split('=');
+                        string[] splitted = line.Split('=');
                         if (splitted[1].Trim() == IDText)
                         {
                             SR.Close();
@@ -41,7 +41,7 @@ namespace SystemFrameworks.Utils
                         }
                     }
 
-                    idText = SR.ReadLine();
+                    line = SR.ReadLine();
                 }
 
                 SR.Close();
