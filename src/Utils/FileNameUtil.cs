@@ -29,9 +29,7 @@ namespace SystemFrameworks.Utils
 
         public static string GetLayoutFileName(string projectPath, string layout)
         {
-            string fileName;
-            fileName = projectPath + Path.DirectorySeparatorChar + layout + ".lws";
-            return fileName;
+            return projectPath + Path.DirectorySeparatorChar + layout + ".lws";
         }
 
         public static string GetLayoutFromLayoutFileName(string fileName)

@@ -44,8 +44,7 @@ namespace SystemFrameworks.Utils
                                 "Expected only one ':' on the hub height line "
                                 + "in the power curve file '" + pwcFile + "'");
                         // Throws FormatException for a non-integer value, e.g. "hub height: 80.5".
-                        int num = int.Parse(lineBits[1].Trim());
-                        return num;
+                        return int.Parse(lineBits[1].Trim());
                     }
                     line = reader.ReadLine();
                 }
