@@ -241,8 +241,8 @@ namespace SystemFrameworks.Common {
                 if (!dsProjectList.Projects[0].IsLastOpenedNull() && dsProjectList.Projects[0].LastOpened > DateTime.MinValue)
                 {
                     // Sort descending
-                    string sortSortOrder = "LASTOPENED DESC";
-                    DataRow[] selectedRows = dsProjectList.Projects.Select("", sortSortOrder);
+                    string sortOrder = "LASTOPENED DESC";
+                    DataRow[] selectedRows = dsProjectList.Projects.Select("", sortOrder);
 
                     // Create new table with correct sort order
                     dsProjectList = new ProjectList();
