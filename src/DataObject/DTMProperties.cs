@@ -110,7 +110,7 @@ namespace SystemFrameworks.DataObject
 
             // Stored values outside [0,1] are clamped here, while the property setter rejects them
             // with a message instead.
-            distributionFactor = (float)dsProjectParameters.CFD[0].DistributionFactor;
+            distributionFactor = dsProjectParameters.CFD[0].DistributionFactor;
             if (distributionFactor > 1) distributionFactor = 1;
             if (distributionFactor < 0) distributionFactor = 0;
 
@@ -369,10 +369,10 @@ namespace SystemFrameworks.DataObject
                 }
                 else
                 {
-                    float tmpNum = 0;
+                    float newRoughness = 0;
                     try
                     {
-                        tmpNum = float.Parse(value);
+                        newRoughness = float.Parse(value);
                     }
                     catch
                     {
@@ -381,13 +381,13 @@ namespace SystemFrameworks.DataObject
                     }
                     // An unchanged value returns before the range check and does not mark the
                     // settings changed.
-                    if (roughness == tmpNum) return;
-                    else if (tmpNum < 0.0 || tmpNum > 10)
+                    if (roughness == newRoughness) return;
+                    else if (newRoughness < 0.0 || newRoughness > 10)
                     {
                         ShowUserMessage("Invalid input", "Roughness must be within range [0,10]; Typical values are 0,01 to 0,1.");
                         return;
                     }
-                    roughness = tmpNum;
+                    roughness = newRoughness;
                 }
                 SetChangedDateTime();
             }
@@ -578,15 +578,15 @@ namespace SystemFrameworks.DataObject
                 }
                 else
                 {
-                    int tmpNum;
+                    int newHeight;
                     try
                     {
-                        tmpNum = int.Parse(value);
+                        newHeight = int.Parse(value);
                         // A negative height is refused as text that does not parse.
-                        if (tmpNum < 0) throw new FormatException();
+                        if (newHeight < 0) throw new FormatException();
                         // The shared forest height is updated as soon as the text parses, before
                         // the change check below.
-                        Forest.DtmHeight = tmpNum;
+                        Forest.DtmHeight = newHeight;
                     }
                     catch
                     {
@@ -594,7 +594,7 @@ namespace SystemFrameworks.DataObject
                         return;
                     }
 
-                    if (this.height != tmpNum) this.height = tmpNum;
+                    if (this.height != newHeight) this.height = newHeight;
                 }
                 SetChangedDateTime();
             }
@@ -1329,7 +1329,7 @@ namespace SystemFrameworks.DataObject
             SetPropertyVisibility("GradualSmoothingType", smoothingType != SmoothingTypeEnum.NoSmoothing);
         }
 
-        private void SetPropertyVisibilities(GradualSmoothingTypeEnum _gradualSmoothingType)
+        private void SetPropertyVisibilities(GradualSmoothingTypeEnum gradualSmoothingType)
         {
         }
 
