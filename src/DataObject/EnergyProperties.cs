@@ -91,9 +91,8 @@ namespace SystemFrameworks.DataObject {
                 try {
                     // If the project or its objects cannot be read, an empty list is returned, so
                     // the drop-down stays usable instead of throwing inside the grid.
-                    List<string> theList = _projectProperties.ObjectsProperties.GetWecsPws();
-                    StandardValuesCollection svc = new StandardValuesCollection(theList);
-                    return svc;
+                    List<string> powerCurves = _projectProperties.ObjectsProperties.GetWecsPws();
+                    return new StandardValuesCollection(powerCurves);
                 }
                 catch (Exception) {
                     return new StandardValuesCollection(new List<string>());
@@ -606,23 +605,23 @@ namespace SystemFrameworks.DataObject {
                     wakeRoughnessEnergy = -1d;
                 }
                 else {
-                    float res = 0.0f;
+                    float roughness = 0.0f;
                     try {
-                        res = float.Parse(value);
+                        roughness = float.Parse(value);
                     }
                     catch {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
                     }
 
-                    if (wakeRoughnessEnergy == res)
+                    if (wakeRoughnessEnergy == roughness)
                         return;
                     // Values must lie strictly between 0 and 10, as the message says.
-                    if (res <= 0 || res >= 10) {
+                    if (roughness <= 0 || roughness >= 10) {
                         ShowUserMessage("Invalid input", "Roughness height must be a value greater than 0 and less than 10; Typical values are 0,01 to 0,1.");
                         return;
                     }
-                    wakeRoughnessEnergy = res;
+                    wakeRoughnessEnergy = roughness;
                 }
                 SetChangedDateTime();
             }
@@ -653,23 +652,23 @@ namespace SystemFrameworks.DataObject {
                     wakeTIEnergy = -1d;
                 }
                 else {
-                    float res = 0.0f;
+                    float turbulenceIntensity = 0.0f;
                     try {
-                        res = float.Parse(value);
+                        turbulenceIntensity = float.Parse(value);
                     }
                     catch {
                         ShowUserMessage("Invalid input", "Ambient turblent intensity must be a value greater than 0 and less than 100; Typical values are 5 to 15.");
                         return;
                     }
 
-                    if (wakeTIEnergy == res)
+                    if (wakeTIEnergy == turbulenceIntensity)
                         return;
                     // Here both ends are excluded: values must lie strictly between 0 and 100.
-                    if (res <= 0 || res >= 100) {
+                    if (turbulenceIntensity <= 0 || turbulenceIntensity >= 100) {
                         ShowUserMessage("Invalid input", "Ambient turblent intensity  must be a value greater than 0 and less than 100; Typical values are 5 to 15.");
                         return;
                     }
-                    wakeTIEnergy = res;
+                    wakeTIEnergy = turbulenceIntensity;
                 }
                 SetChangedDateTime();
             }
