@@ -109,10 +109,10 @@ namespace SystemFrameworks.DataObject
 					return;
 				}
 
-				int i;
+				int newVar;
 				try
 				{ 
-					i = ResultsVarEnum2IntConverter.Convert(value);
+					newVar = ResultsVarEnum2IntConverter.Convert(value);
 				}
 				catch (Exception exc)
 				{
@@ -122,9 +122,9 @@ namespace SystemFrameworks.DataObject
 		
 				// Only a real change stamps the changed time, so reselecting the same value does
 				// not mark the module as modified.
-				if ( i != var )
+				if ( newVar != var )
 				{	
-					var = i;
+					var = newVar;
 					SetChangedDateTime();
 				}
 			}
@@ -142,10 +142,10 @@ namespace SystemFrameworks.DataObject
 			}
 			set
 			{
-				int i;
+				int newType;
 				try
 				{ 
-					i = ResultsTypeEnum2IntConverter.Convert(value);
+					newType = ResultsTypeEnum2IntConverter.Convert(value);
 				}
 				catch (Exception exc)
 				{
@@ -153,7 +153,7 @@ namespace SystemFrameworks.DataObject
 					return;
 				}
 		
-				if (i != type)
+				if (newType != type)
 				{	
 					// Normalising to a reference object needs an active climatology point, so the
 					// switch is refused here rather than left to fail at save time.
@@ -169,7 +169,7 @@ namespace SystemFrameworks.DataObject
 					// The Scalar row is shown only while the type is NormaliseScalar.
 					SetPropertyVisibility("Scalar", (value == ResultsTypeEnum.NormaliseScalar) );
 
-					type = i;
+					type = newType;
 					SetChangedDateTime();
 				}
 			}
@@ -536,19 +536,19 @@ namespace SystemFrameworks.DataObject
 			// Writes one item row linked to the single NormalisedResults parent row, then child
 			// rows for each height and sector.
 			LayoutParameters.NormalisedResultsItemRow itemRow = layoutParameters.NormalisedResultsItem.AddNormalisedResultsItemRow(GetChangedDateTime(), this.var, this.type, this.norm, legend.From, legend.To, GetHashCodeLastRun(), layoutParameters.NormalisedResults[0]);
-			int[] h;
+			int[] values;
 			// heights
-			h = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.heights);
-			for (int i = 0; (h != null) && (i < h.GetLength(0)); i++)
+			values = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.heights);
+			for (int i = 0; (values != null) && (i < values.GetLength(0)); i++)
 			{	
-				layoutParameters.NormalisedResultsHeight.AddNormalisedResultsHeightRow( h[i], itemRow);
+				layoutParameters.NormalisedResultsHeight.AddNormalisedResultsHeightRow( values[i], itemRow);
 			}
 
 			// sectors
-			h = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.sectors);
-			for (int i = 0; (h != null) && (i < h.GetLength(0)); i++)
+			values = EvbeRen.Complete.Common.WsConvert.ToIntArray(this.sectors);
+			for (int i = 0; (values != null) && (i < values.GetLength(0)); i++)
 			{	
-				layoutParameters.NormalisedResultsSector.AddNormalisedResultsSectorRow(h[i], itemRow);
+				layoutParameters.NormalisedResultsSector.AddNormalisedResultsSectorRow(values[i], itemRow);
 			}
 		}
 
@@ -636,9 +636,7 @@ namespace SystemFrameworks.DataObject
 
 			// Picks a variable not yet used by any item; the converter may throw when none is
 			// left.
-			ResultsVarEnum ret  = ResultsVarEnum2IntConverter.GetNextDefaultValue( variables );
-
-			return ret;
+			return ResultsVarEnum2IntConverter.GetNextDefaultValue( variables );
 		}
   
 		public override void AddItem(object key)
