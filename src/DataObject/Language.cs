@@ -38,8 +38,8 @@ namespace SystemFrameworks.DataObject
             }
         }
 
-        private static string[] _ls;
-        private static readonly Hashtable Ll = new Hashtable();
+        private static string[] _languages;
+        private static readonly Hashtable ResourceFileCounts = new Hashtable();
         private Language()
             : base()
         {
@@ -51,49 +51,49 @@ namespace SystemFrameworks.DataObject
         /// </summary>
         public static string[] GetAvailableLanguages()
         {
-            var director = new DirectoryInfo(EvbeRenEnvironment.Value.EvbeRenFolder);
-            string l = "en";
-            Ll.Clear();
-            Ll.Add(l, 0);
-            foreach (FileInfo f in director.GetFiles("*.resources"))
+            var directory = new DirectoryInfo(EvbeRenEnvironment.Value.EvbeRenFolder);
+            string language = "en";
+            ResourceFileCounts.Clear();
+            ResourceFileCounts.Add(language, 0);
+            foreach (FileInfo f in directory.GetFiles("*.resources"))
             {
                 // Files with no language part, such as "gui.resources", are counted under "en".
-                l = "en";
-                String s = f.Name;
-                int i = s.IndexOf(".resources");
-                string s1 = s.Substring(0, i);
-                i = s1.IndexOf(".");
+                language = "en";
+                String fileName = f.Name;
+                int i = fileName.IndexOf(".resources");
+                string baseName = fileName.Substring(0, i);
+                i = baseName.IndexOf(".");
                 if (i > 0)
                 {
-                    l = s1.Substring(i + 1);
+                    language = baseName.Substring(i + 1);
                     // The "zh" suffix is reported as "zh-CHS", so the returned code differs from
                     // the file-name part.
-                    if (l == "zh") l += "-CHS";
-                    if (!Ll.ContainsKey(l)) Ll.Add(l, 0);
+                    if (language == "zh") language += "-CHS";
+                    if (!ResourceFileCounts.ContainsKey(language)) ResourceFileCounts.Add(language, 0);
                 }
-                Ll[l] = (int)Ll[l] + 1;
+                ResourceFileCounts[language] = (int)ResourceFileCounts[language] + 1;
 
             }
-            IDictionaryEnumerator enumerator = Ll.GetEnumerator();
-            int j = 0;
+            IDictionaryEnumerator enumerator = ResourceFileCounts.GetEnumerator();
+            int languageCount = 0;
             while (enumerator.MoveNext())
             {
                 // The first pass sizes the result array; the second pass must apply the same
                 // equality test or the array is under- or over-filled.
-                if ((int)Ll["en"] == (int)enumerator.Value) { j++; }
+                if ((int)ResourceFileCounts["en"] == (int)enumerator.Value) { languageCount++; }
             }
 
-            int i1 = 0;
+            int index = 0;
             enumerator.Reset();
-            _ls = new string[j];
+            _languages = new string[languageCount];
             while (enumerator.MoveNext())
             {
-                if ((int)Ll["en"] != (int)enumerator.Value)
+                if ((int)ResourceFileCounts["en"] != (int)enumerator.Value)
                     System.Console.WriteLine(@"Not all of the resource files are available for: " + enumerator.Key);
                 else
-                    _ls[i1++] = (string)enumerator.Key;
+                    _languages[index++] = (string)enumerator.Key;
             }
-            return _ls;
+            return _languages;
         }
     }
 }
