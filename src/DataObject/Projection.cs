@@ -82,25 +82,25 @@ namespace SystemFrameworks.DataObject
                 projStruct.mNumAttrs = 1;
                 projStruct.mAttr1 = new EvbeRen.GM.API.GM_ProjAttrValue_t() { mAttr = EvbeRen.GM.API.PROJATTR.ZONE, mValue = this._zone };
             
-                IntPtr metadata = EvbeRen.GM.API.GlobalMapperDLL.GM_CreateCustomVectorLayer("test", ref projStruct);
-                IntPtr ptrLayerInfo = EvbeRen.GM.API.GlobalMapperDLL.GM_GetLayerInfo(metadata);
+                IntPtr layer = EvbeRen.GM.API.GlobalMapperDLL.GM_CreateCustomVectorLayer("test", ref projStruct);
+                IntPtr ptrLayerInfo = EvbeRen.GM.API.GlobalMapperDLL.GM_GetLayerInfo(layer);
                 EvbeRen.GM.API.GM_LayerInfo_t layerInfo = (EvbeRen.GM.API.GM_LayerInfo_t)Marshal.PtrToStructure(ptrLayerInfo, typeof(EvbeRen.GM.API.GM_LayerInfo_t));
                 int size = Marshal.SizeOf(typeof(EvbeRen.GM.API.GM_AttrValue_t));
                 // The loop index is a byte offset, stepped by the size of one attribute structure
                 // across mMetadataListSize entries.
                 for (int i = 0; i < size * (int)layerInfo.mMetadataListSize; i += size)
                 {
-                    EvbeRen.GM.API.GM_AttrValue_t GmData = (EvbeRen.GM.API.GM_AttrValue_t)Marshal.PtrToStructure(layerInfo.mMetadataList + i, typeof(EvbeRen.GM.API.GM_AttrValue_t));
-                    if (GmData.mName == "EPSG_CODE")
+                    EvbeRen.GM.API.GM_AttrValue_t attrValue = (EvbeRen.GM.API.GM_AttrValue_t)Marshal.PtrToStructure(layerInfo.mMetadataList + i, typeof(EvbeRen.GM.API.GM_AttrValue_t));
+                    if (attrValue.mName == "EPSG_CODE")
                     {
                         // Going through the setter also reloads the projection, datum and zone
                         // from that code. Because _EPSGCode was just emptied, the setter always
                         // sees the value as new.
-                        this.EPSGCode = GmData.mVal; 
+                        this.EPSGCode = attrValue.mVal; 
                     }
                     
                 }
-                EvbeRen.GM.API.GlobalMapperDLL.GM_CloseLayer(metadata);
+                EvbeRen.GM.API.GlobalMapperDLL.GM_CloseLayer(layer);
             }
             catch( Exception )
             {
