@@ -24,9 +24,9 @@ namespace SystemFrameworks.DataObject
         /// </summary>
         protected override object SetItems(object editValue, object[] value)
         {
-            foreach(var he in value)
+            foreach(var item in value)
             {
-                ((ModuleProperties)he).SetPropertyVisibility("ForestCellsZ", !Forest.IsAutomaticGridding);
+                ((ModuleProperties)item).SetPropertyVisibility("ForestCellsZ", !Forest.IsAutomaticGridding);
             }
             return base.SetItems(editValue, value);
         }
