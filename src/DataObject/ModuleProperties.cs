@@ -31,7 +31,7 @@ namespace SystemFrameworks.DataObject
         /// initial field value is int.MinValue, which is one lower and is not replaced.
         /// </summary>
         public const int HASHCODELASTRUN_UPGRADEVALUE = -2147483647;
-        private int hashCodeLastRun = -2147483648;
+        private int hashCodeLastRun = int.MinValue;
         private bool foundNullParametersOnInit = false;
         protected ModuleProperties()
             : base()
