@@ -777,8 +777,7 @@ namespace SystemFrameworks.DataObject
 				if (excludeCurrent)
 					projects.RemoveAt(0);
 
-				string[] list =  (string[])projects.ToArray(typeof(string));
-				return list;
+				return (string[])projects.ToArray(typeof(string));
 			}
 			catch
 			{
