@@ -71,7 +71,7 @@ namespace SystemFrameworks.DataObject
         #region Levels
         [StatefulProperty]
         [Description ("NoOfLevelsDesc")]
-        [Category ("Levels")]
+        [Category (LevelsCat)]
         public int NoOfLevels
         {
             get
@@ -86,7 +86,7 @@ namespace SystemFrameworks.DataObject
         [Editor (typeof (HeightCollectionEditor), typeof (UITypeEditor))]
         [Browsable (true)]
         [Description ("MeasurmentHeightsDesc")]
-        [Category ("Levels")]
+        [Category (LevelsCat)]
         public List<Heights> MeasurmentHeights
         {
             get
@@ -103,7 +103,7 @@ namespace SystemFrameworks.DataObject
         #region Angle
         [Browsable (true)]
         [Description ("ElevationAngleDesc")]
-        [Category ("Angles")]
+        [Category (AnglesCat)]
         public float ElevationAngle
         {
             get { return _elevationAngle; }
@@ -118,7 +118,7 @@ namespace SystemFrameworks.DataObject
 
         [Browsable (true)]
         [Description ("TurningAngleDesc")]
-        [Category ("Angles")]
+        [Category (AnglesCat)]
         public float TurningAngle
         {
             get
@@ -137,7 +137,7 @@ namespace SystemFrameworks.DataObject
 
         [Browsable(true)]
         [Description ("NumberOfSectorsDesc")]
-        [Category ("Windfield")]
+        [Category (WindfieldCat)]
         public int NumberOfSectors
         {
             get { return _numberOfSectors; }
@@ -149,7 +149,7 @@ namespace SystemFrameworks.DataObject
         [TypeConverter (typeof (CoordinateSystemEnumConverter))]
         [StatefulProperty]
         [Description ("ObjectProperties.CoordinateSystem")]
-        [Category ("Position")]
+        [Category (PositionCat)]
         public virtual CoordinateSystemDefinition.CoordinateSystem CoordinateSystem
         {
             get
@@ -170,7 +170,7 @@ namespace SystemFrameworks.DataObject
 
         [StatefulProperty]
         [Description ("XPosDesc")]
-        [Category ("Position")]
+        [Category (PositionCat)]
         [DefaultValue (0.0f)]
         public virtual double XPos
         {
@@ -180,7 +180,7 @@ namespace SystemFrameworks.DataObject
 
         [StatefulProperty]
         [Description ("YPosDesc")]
-        [Category ("Position")]
+        [Category (PositionCat)]
         [DefaultValue (0.0f)]
         public virtual double YPos
         {
@@ -193,7 +193,7 @@ namespace SystemFrameworks.DataObject
 
         [StatefulProperty]
         [Editor (typeof (RawDataFileNameEditor), typeof (UITypeEditor))]
-        [Category ("Files")]
+        [Category (FilesCat)]
         public string RawDataFileName
         {
             get { return _rawDataFileName; }
@@ -203,7 +203,7 @@ namespace SystemFrameworks.DataObject
         [DefaultValue ("mean_data.sta")]
         [StatefulProperty]
         [Editor (typeof (MeanDataFileNameEditor), typeof (UITypeEditor))]
-        [Category ("Files")]
+        [Category (FilesCat)]
         [Browsable(false)]
         public string MeanDataFileName
         {
@@ -272,7 +272,7 @@ namespace SystemFrameworks.DataObject
         [Editor (typeof (HeightCollectionEditor2), typeof (UITypeEditor))]
         [Browsable (true)]
         [Description ("ATimeSerieHeightsDesc")]
-        [Category ("Output")]
+        [Category (OutputCat)]
         public List<Heights> ATimeSerieHeights
         {
             get
@@ -293,7 +293,7 @@ namespace SystemFrameworks.DataObject
         }
 
         [Description ("CorrectedDataFileNameDesc")]
-        [Category ("Output")]
+        [Category (OutputCat)]
         public string CorrectedDataFileName
         {
             get
