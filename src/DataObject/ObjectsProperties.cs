@@ -25,14 +25,14 @@ namespace SystemFrameworks.DataObject
         private static readonly Resource Resource = Resource.Get();
         // background noise parameters
         public NoiseCalculationEnum enableNoise = NoiseCalculationEnum.Disregard;
-        public double backgroundNoise = 30.0;
-        public double temperature = 15;
-        public double relativeHumidity = 70;
-        public double attenuationCoefficient = 0.005000f;
-        public double noiseWindSpeed = 10, noiseWindDirection = 0;
-        public int noiseWindSpeedHeight = 30;
-        public double noiseHeight = 2.0, noiseXPos = 327362.0, noiseYPos = 7186191.0;
-        public CoordinateSystemDefinition.CoordinateSystem noiseCoord = CoordinateSystemDefinition.CoordinateSystem.Global;
+        public double backgroundNoise = ObjectProperties.DEFAULTBACKGROUNDNOISE;
+        public double temperature = ObjectProperties.DEFAULTNOISETEMPERATURE;
+        public double relativeHumidity = ObjectProperties.DEFAULTRELATIVEHUMIDITY;
+        public double attenuationCoefficient = ObjectProperties.DEFAULTATTENUATIONCOEFFICIENT;
+        public double noiseWindSpeed = ObjectProperties.DEFAULTNOISEWINDSPEED, noiseWindDirection = ObjectProperties.DEFAULTNOISEWINDDIRECTION;
+        public int noiseWindSpeedHeight = ObjectProperties.DEFAULTNOISEWINDSPEEDHEIGHT;
+        public double noiseHeight = ObjectProperties.DEFAULTNOISEHEIGHT, noiseXPos = ObjectProperties.DEFAULTNOISEXPOS, noiseYPos = ObjectProperties.DEFAULTNOISEYPOS;
+        public CoordinateSystemDefinition.CoordinateSystem noiseCoord = ObjectProperties.DEFAULTNOISECOORD;
 
         public event EventHandler<ObjectPropertiesChanged> TerrainPlaneAdded;
 
