@@ -180,12 +180,12 @@ namespace SystemFrameworks.DataObject
             {
                 // Then warn about objects outside the model, and get the complete list
                 String objectsOutsideModel = Resource.Translate("objectsOutsideModel") + ": \n\n";
-                foreach (LayoutParameters.ObjectPointRow x in outsiderLayoutParameters)
+                foreach (LayoutParameters.ObjectPointRow outsider in outsiderLayoutParameters)
                 {
-                    objectsOutsideModel = objectsOutsideModel + " - " + x.IDText + "\n";
+                    objectsOutsideModel = objectsOutsideModel + " - " + outsider.IDText + "\n";
                     // The row is removed from the caller's dataset itself, not only from this
                     // collection, so a later save will not bring it back.
-                    layoutParameters.ObjectPoint.RemoveObjectPointRow(x);
+                    layoutParameters.ObjectPoint.RemoveObjectPointRow(outsider);
                 }
                 UserInfoQueue.PushMessage(new UserInfo(objectsOutsideModel, UserInfoLevel.Warning));
             }
@@ -263,9 +263,7 @@ namespace SystemFrameworks.DataObject
                     nameArray[index++] = ((ObjectProperties)objectProperties).Name;
                 }
             }
-            String newName = NameCreator.GetName(nameArray, baseName);
-
-            return newName;
+            return NameCreator.GetName(nameArray, baseName);
         }
 
         ObjectProperties GetObjectCopy(String copyFromName)
@@ -316,8 +314,7 @@ namespace SystemFrameworks.DataObject
 
         public override ModuleProperties GetItem(int index)
         {
-            ModuleProperties mop = base.GetItem(index);
-            return mop;
+            return base.GetItem(index);
         }
 
         public override void AddItem(object key)
@@ -442,10 +439,10 @@ namespace SystemFrameworks.DataObject
 
         public override void RemoveItem(int index)
         {
-            ModuleProperties obj = GetItem(index);
+            ModuleProperties item = GetItem(index);
             // Items that are neither points nor planes are ignored and stay in the collection.
-            if (obj is ObjectProperties) RemoveObjectPointItem(index);
-            else if (obj is ObjectPlaneProperties) RemoveObjectPlaneItem(index);
+            if (item is ObjectProperties) RemoveObjectPointItem(index);
+            else if (item is ObjectPlaneProperties) RemoveObjectPlaneItem(index);
         }
 
         void RemoveObjectPointItem(int index)
@@ -456,10 +453,10 @@ namespace SystemFrameworks.DataObject
             base.RemoveItem(index);
             // The handler is copied to a local so that an unsubscribe between the null check and
             // the call cannot cause a null invocation.
-            EventHandler<ObjectPropertiesChanged> temp = ObjectRemoved;
-            if (temp != null)
+            EventHandler<ObjectPropertiesChanged> handler = ObjectRemoved;
+            if (handler != null)
             {
-                temp(this, new ObjectPropertiesChanged(removedObject));
+                handler(this, new ObjectPropertiesChanged(removedObject));
             }
             // Removing a climatology can leave dependent results without input, so they are
             // revalidated after the removal.
@@ -473,10 +470,10 @@ namespace SystemFrameworks.DataObject
         {
             ObjectPlaneProperties removedObject = (ObjectPlaneProperties)GetItem(index);
             base.RemoveItem(index);
-            EventHandler<ObjectPlanePropertiesChanged> temp = ObjectPlaneRemoved;
-            if (temp != null)
+            EventHandler<ObjectPlanePropertiesChanged> handler = ObjectPlaneRemoved;
+            if (handler != null)
             {
-                temp(this, new ObjectPlanePropertiesChanged(removedObject));
+                handler(this, new ObjectPlanePropertiesChanged(removedObject));
             }
         }
 
@@ -527,12 +524,12 @@ namespace SystemFrameworks.DataObject
         {
             for (int i = 0; i < GetCount(); i++)
             {
-                ModuleProperties objectProperties2 = GetItem(i);
-                if (objectProperties2 is ObjectProperties)
+                ModuleProperties objectProperties = GetItem(i);
+                if (objectProperties is ObjectProperties)
                 {
                     // Transferred climatologies do not count as active here. Weather is used
                     // untrimmed, so a whitespace-only name still counts.
-                    if (((ObjectProperties)objectProperties2).Type == ObjectType.Climatology && ((ObjectClimatologyProperties)objectProperties2).Visible && ((ObjectClimatologyProperties)objectProperties2).Weather.Length > 0)
+                    if (((ObjectProperties)objectProperties).Type == ObjectType.Climatology && ((ObjectClimatologyProperties)objectProperties).Visible && ((ObjectClimatologyProperties)objectProperties).Weather.Length > 0)
                     {
                         return true;
                     }
@@ -546,12 +543,12 @@ namespace SystemFrameworks.DataObject
         {
             for (int i = 0; i < GetCount(); i++)
             {
-                ModuleProperties objectProperties2 = GetItem(i);
-                if (objectProperties2 is ObjectProperties)
+                ModuleProperties objectProperties = GetItem(i);
+                if (objectProperties is ObjectProperties)
                 {
                     // The cast to ObjectWECSProperties relies on every object whose Type is WECS
                     // being of that class.
-                    if (((ObjectProperties)objectProperties2).Type == ObjectType.WECS && ((ObjectProperties)objectProperties2).Visible && ((ObjectWECSProperties)objectProperties2).PowerCurve.Trim().Length > 0)
+                    if (((ObjectProperties)objectProperties).Type == ObjectType.WECS && ((ObjectProperties)objectProperties).Visible && ((ObjectWECSProperties)objectProperties).PowerCurve.Trim().Length > 0)
                     {
                         return true;
                     }
@@ -787,33 +784,33 @@ namespace SystemFrameworks.DataObject
             ArrayList wwsArray = new ArrayList();
             for (int i = 0; i < GetCount(); i++)
             {
-                ModuleProperties objectProperties1 = GetItem(i);
-                if (objectProperties1 is ObjectProperties)
+                ModuleProperties objectProperties = GetItem(i);
+                if (objectProperties is ObjectProperties)
                 {
-                    if (((ObjectProperties)objectProperties1).Type == ObjectType.Climatology)
+                    if (((ObjectProperties)objectProperties).Type == ObjectType.Climatology)
                     {
-                        if (((ObjectClimatologyProperties)objectProperties1).Visible && ((ObjectClimatologyProperties)objectProperties1).Weather.Trim().Length > 0)
+                        if (((ObjectClimatologyProperties)objectProperties).Visible && ((ObjectClimatologyProperties)objectProperties).Weather.Trim().Length > 0)
                         {
                             // The stored Weather value has no extension. The suffix is chosen from
                             // IsTwsFile.
-                            if (((ObjectClimatologyProperties)objectProperties1).IsTwsFile)
+                            if (((ObjectClimatologyProperties)objectProperties).IsTwsFile)
                             {
-                                wwsArray.Add(((ObjectClimatologyProperties)objectProperties1).Weather + ".tws");
+                                wwsArray.Add(((ObjectClimatologyProperties)objectProperties).Weather + ".tws");
                             }
                             else
-                                wwsArray.Add(((ObjectClimatologyProperties)objectProperties1).Weather + ".wws");
+                                wwsArray.Add(((ObjectClimatologyProperties)objectProperties).Weather + ".wws");
                         }
                     }
-                    if (((ObjectProperties)objectProperties1).Type == ObjectType.TransferredClimatology)
+                    if (((ObjectProperties)objectProperties).Type == ObjectType.TransferredClimatology)
                     {
-                        if (((ObjectTransferredClimatologyProperties)objectProperties1).Visible && ((ObjectTransferredClimatologyProperties)objectProperties1).Weather.Trim().Length > 0)
+                        if (((ObjectTransferredClimatologyProperties)objectProperties).Visible && ((ObjectTransferredClimatologyProperties)objectProperties).Weather.Trim().Length > 0)
                         {
-                            if (((ObjectTransferredClimatologyProperties)objectProperties1).IsTwsFile)
+                            if (((ObjectTransferredClimatologyProperties)objectProperties).IsTwsFile)
                             {
-                                wwsArray.Add(((ObjectTransferredClimatologyProperties)objectProperties1).Weather + ".tws");
+                                wwsArray.Add(((ObjectTransferredClimatologyProperties)objectProperties).Weather + ".tws");
                             }
                             else
-                                wwsArray.Add(((ObjectTransferredClimatologyProperties)objectProperties1).Weather + ".wws");
+                                wwsArray.Add(((ObjectTransferredClimatologyProperties)objectProperties).Weather + ".wws");
                         }
                     }
                 }
