@@ -67,7 +67,7 @@ namespace SystemFrameworks.DataObject {
         /// <summary>
         /// The read/Writeable rotation speed of the climatology object.
         /// </summary>
-        [StatefulProperty, Description("RotationSpeedDesc"), Category("CharacteristicsCat"), DefaultValue(25)]
+        [StatefulProperty, Description("RotationSpeedDesc"), Category("CharacteristicsCat"), DefaultValue(DEFAULT_CLIMATOLOGY_ROTSPEED)]
         public int RotationSpeed {
             get { return rotationSpeed; }
             set {
@@ -128,7 +128,7 @@ namespace SystemFrameworks.DataObject {
         /// Gets or sets the number of sectors.
         /// </summary>
         /// <value>The number of sectors.</value>
-        [StatefulProperty, Category("CharacteristicsCat"), DefaultValue(12)]
+        [StatefulProperty, Category("CharacteristicsCat"), DefaultValue(DEFAULTNUMBEROFSECTORS)]
         public int NumberofSectors {
             get { return numberOfSectors; }
             set {

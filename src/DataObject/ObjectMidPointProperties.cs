@@ -77,7 +77,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty]
 		[Description("RotationSpeedDesc")]                
 		[Category("CharacteristicsCat")]
-		[DefaultValue(25)]
+		[DefaultValue(DEFAULT_CLIMATOLOGY_ROTSPEED)]
 		public int RotationSpeed 
 		{ 
 			get
@@ -161,7 +161,7 @@ namespace SystemFrameworks.DataObject
 		
 		[StatefulProperty]
 		[Category("CharacteristicsCat")]
-		[DefaultValue(12)]
+		[DefaultValue(DEFAULTNUMBEROFSECTORS)]
 		public int NumberofSectors 
 		{ 
 			get

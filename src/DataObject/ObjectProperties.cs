@@ -76,7 +76,7 @@ namespace SystemFrameworks.DataObject
     protected int facingWindDirection = DEFAULTFACINGDIRECT;
     protected int numberOfSectors = DEFAULTNUMBEROFSECTORS;
     protected double numberOfBins = DEFAULTNUMBEROFBINS;
-    protected double planeHeight = 0;
+    protected double planeHeight = DEFAULTPLANEHEIGHT;
     protected string objectFileName;
     protected string idHtml;
     protected bool isVisible;

@@ -52,7 +52,7 @@ namespace SystemFrameworks.DataObject
         [StatefulProperty()]
         [Description("RotationSpeedDesc")]
         [Category("CharacteristicsCat")]
-        [DefaultValue(25)]
+        [DefaultValue(DEFAULT_CLIMATOLOGY_ROTSPEED)]
         public int RotationSpeed
         {
             get { return rotationSpeed; }
@@ -120,7 +120,7 @@ namespace SystemFrameworks.DataObject
 
         [StatefulProperty()]
         [Category("CharacteristicsCat")]
-        [DefaultValue(12)]
+        [DefaultValue(DEFAULTNUMBEROFSECTORS)]
         public int NumberofSectors
         {
             get { return numberOfSectors; }
@@ -694,7 +694,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty()]
         [Description("RotationSpeedDesc")]
 		[Category("CharacteristicsCat")]
-		[DefaultValue(10)]
+		[DefaultValue(DEFAULT_WECS_ROTSPEED)]
 		public int RotationSpeed
 		{
 		    get {return rotationSpeed;}
@@ -717,7 +717,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty()]
 		[Description("FacingWindDirectionDesc")]
 		[Category("CharacteristicsCat")]
-		[DefaultValue(180)]
+		[DefaultValue(DEFAULTFACINGDIRECT)]
 		public int FacingWindDirection
 		{
 		    get {return facingWindDirection;}
