@@ -241,7 +241,7 @@ namespace SystemFrameworks.DataObject {
                     string fileName = "";
                     // An empty name leaves fileName empty, and the read below then clears the
                     // position.
-                    if(((string)newFileName).Trim().Length > 0) {
+                    if(newFileName.Trim().Length > 0) {
                         fileName = desPath + Path.DirectorySeparatorChar + newFileName + ".wws";
                     }
                     else {
@@ -304,7 +304,7 @@ namespace SystemFrameworks.DataObject {
                     wecsClimFileName = newFileName;
 
                     string fileName = "";
-                    if (((string)newFileName).Trim().Length > 0)
+                    if (newFileName.Trim().Length > 0)
                     {
                         fileName = desPath + Path.DirectorySeparatorChar + newFileName + ".tws";
                     }

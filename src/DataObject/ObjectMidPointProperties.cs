@@ -549,13 +549,13 @@ namespace SystemFrameworks.DataObject
             string errorMessage = "";
             // The lowest allowed height is read from dtm/dtm.log. If that file cannot be read,
             // running is refused.
-            float dtmMinHeight=0;
+            float minHeight=0;
             try
             {
                 string dtmLogFile = this.projectProperties.Folder + Path.DirectorySeparatorChar + "dtm" + Path.DirectorySeparatorChar + "dtm.log";
                 FileParserDtmLog parserDtmLog = new FileParserDtmLog(dtmLogFile);
                 FileParserDtmLog.DtmLogData dldata = parserDtmLog.GetDtmLogData();
-                dtmMinHeight = dldata.MinHeight; 
+                minHeight = dldata.MinHeight; 
             }
             catch (Exception e)
             {
@@ -563,7 +563,6 @@ namespace SystemFrameworks.DataObject
                 return false;
             }
 
-            float minHeight = dtmMinHeight;
             int heightReducedDataBase = projectProperties.WindFieldProperties.HeightReducedDataBase;
 
                     

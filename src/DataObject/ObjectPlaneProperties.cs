@@ -24,7 +24,7 @@ namespace SystemFrameworks.DataObject
 		/// </summary>
 		public event EventHandler<ObjectPlanePropertiesChanged> _objectPropertiesChanged;
 
-		public const float DEFAULTPLANEHEIGHT = (float)0;
+		public const float DEFAULTPLANEHEIGHT = 0f;
 
 		protected ObjectType type;
 
@@ -238,12 +238,10 @@ namespace SystemFrameworks.DataObject
 				// failure there is swallowed so that the changed time is still stamped.
 				if (value != this.type)
 				{
-					ObjectPlaneProperties temp = this;
-
 					try
 					{
 						if (this.GetModulePropertiesMonitor() != null)
-							this.GetModulePropertiesMonitor().ObjectTypeChanged(temp, value);
+							this.GetModulePropertiesMonitor().ObjectTypeChanged(this, value);
 					}
 					catch (System.Exception)
 					{

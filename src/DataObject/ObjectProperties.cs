@@ -482,8 +482,6 @@ namespace SystemFrameworks.DataObject
               break;
           }
 
-          var objProps = this;
-
           // Exceptions from the monitor's reaction are swallowed, so the rest of the type change
           // still runs.
           try
@@ -491,7 +489,7 @@ namespace SystemFrameworks.DataObject
             // If we don't have an IModulePropertiesMonitor then we don't react on
             // the change of the type.
             if (GetModulePropertiesMonitor() != null)
-              GetModulePropertiesMonitor().ObjectTypeChanged(objProps, value);
+              GetModulePropertiesMonitor().ObjectTypeChanged(this, value);
           }
           catch (Exception)
           {

@@ -149,7 +149,7 @@ namespace SystemFrameworks.DataObject
 
         [StatefulProperty()]
         [Category("CharacteristicsCat")]
-        [DefaultValue((float)50.0)]
+        [DefaultValue(50f)]
         public double NumberofBins
         {
             get { return numberOfBins; }
@@ -740,7 +740,7 @@ namespace SystemFrameworks.DataObject
         [Browsable(false)]
 		public virtual float ZPos
 		{
-		    get {return (float)99;}
+		    get {return 99f;}
 
 		    set 
 		    {
