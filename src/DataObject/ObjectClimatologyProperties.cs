@@ -338,7 +338,7 @@ namespace SystemFrameworks.DataObject {
         public void SetValuesFromWwsFileIfChanged() {
             // The path is empty if the file is missing, and a warning has already been shown in
             // that case.
-            string fileName = GetFullGwsPath();
+            string fileName = GetFullWwsPath();
             string climFileName = this.climFileName == null ? "" : this.climFileName.Trim();
 
             // The file is re-read only if it was written after the last recorded change. A missing
@@ -356,7 +356,7 @@ namespace SystemFrameworks.DataObject {
         /// events without reading anything.
         /// </summary>
         public void SetValuesFromWwsFile(DateTime changed) {
-            string fileName = GetFullGwsPath();
+            string fileName = GetFullWwsPath();
 
             if (fileName.Length > 0)
                 SetValuesFromWwsFile(fileName, changed);
@@ -376,7 +376,7 @@ namespace SystemFrameworks.DataObject {
         /// Returns an empty string, after a warning, when the name is empty or the file does not
         /// exist.
         /// </summary>
-        private string GetFullGwsPath() {
+        private string GetFullWwsPath() {
             string fileName = "";
             if (wecsClimFileName != null && wecsClimFileName.Trim().Length > 0) {
                 if (_isTws)

@@ -309,12 +309,12 @@ namespace SystemFrameworks.DataObject
                         }
                         else
 						{
-                            string xxe = "You must specify a climatology file or you must remove the climatology object.";
+                            string message = "You must specify a climatology file or you must remove the climatology object.";
 
                             if (!projectProperties.ObjectsProperties.HasActiveClimatologyPoint() && projectProperties.ResultsProperties.IsNormalisingReferenceObject())
-                                xxe += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
+                                message += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
 
-                            ShowUserMessage("Warning", xxe);
+                            ShowUserMessage("Warning", message);
                         }
                         // The flag must be set before loading, because the parser reads the file
                         // differently for tws and wws.
@@ -358,12 +358,12 @@ namespace SystemFrameworks.DataObject
                         }
                         else
 						{
-                            string xxe = "You must specify a climatology file or you must remove the climatology object.";
+                            string message = "You must specify a climatology file or you must remove the climatology object.";
 
                             if (!projectProperties.ObjectsProperties.HasActiveClimatologyPoint() && projectProperties.ResultsProperties.IsNormalisingReferenceObject())
-                                xxe += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
+                                message += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
 
-                            ShowUserMessage("Warning", xxe);
+                            ShowUserMessage("Warning", message);
 						}
                         tws = true;
                         SetValuesFromWWSFile(absolutWeatherFileName.Trim(), DateTime.Now);

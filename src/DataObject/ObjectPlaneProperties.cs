@@ -100,10 +100,10 @@ namespace SystemFrameworks.DataObject
 		/// </summary>
 		/// <param name="projectProperties"></param>
 		/// <param name="modulePropertiesMonitor"></param>
-		public ObjectPlaneProperties(ProjectProperties projectProperties, ObjectsProperties modulePropertiesMonitor, LayoutParameters.ObjectPlaneRow objectPlanetRow, DateTime lastSaved, bool istws)
+		public ObjectPlaneProperties(ProjectProperties projectProperties, ObjectsProperties modulePropertiesMonitor, LayoutParameters.ObjectPlaneRow objectPlaneRow, DateTime lastSaved, bool istws)
 		{
 			Parent = modulePropertiesMonitor;
-			InitializeComponent(projectProperties, modulePropertiesMonitor, objectPlanetRow, lastSaved, istws);
+			InitializeComponent(projectProperties, modulePropertiesMonitor, objectPlaneRow, lastSaved, istws);
 		}
 
 		/// <summary>

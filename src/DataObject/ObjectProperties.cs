@@ -412,7 +412,7 @@ namespace SystemFrameworks.DataObject
     private void ValidateObjectFile()
     {
 
-      string visFolderFormProgram = EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
+      string visFolderForProgram = EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
       string visFolderForProject = projectProperties.LayoutFolder + @"\" + "object";
       string fileName = objectFileName;
 
@@ -424,7 +424,7 @@ namespace SystemFrameworks.DataObject
       {
         try
         {
-          fileName = CopyObjectFile_ReturnName(fileName, "in", visFolderFormProgram, visFolderForProject);
+          fileName = CopyObjectFile_ReturnName(fileName, "in", visFolderForProgram, visFolderForProject);
         }
         catch (System.IO.FileNotFoundException)
         {
@@ -533,8 +533,8 @@ namespace SystemFrameworks.DataObject
             return;
           try
           {
-            double foo;
-            bool isNumber = double.TryParse(value, out foo);
+            double parsed;
+            bool isNumber = double.TryParse(value, out parsed);
 
             if (isNumber)
             {
