@@ -67,7 +67,7 @@ namespace SystemFrameworks.DataObject {
         /// <summary>
         /// The read/Writeable rotation speed of the climatology object.
         /// </summary>
-        [StatefulProperty, Description("RotationSpeedDesc"), Category("CharacteristicsCat"), DefaultValue(25)]
+        [StatefulProperty, Description("RotationSpeedDesc"), Category("CharacteristicsCat"), DefaultValue(DEFAULT_CLIMATOLOGY_ROTSPEED)]
         public int RotationSpeed {
             get { return rotationSpeed; }
             set {
@@ -128,7 +128,7 @@ namespace SystemFrameworks.DataObject {
         /// Gets or sets the number of sectors.
         /// </summary>
         /// <value>The number of sectors.</value>
-        [StatefulProperty, Category("CharacteristicsCat"), DefaultValue(12)]
+        [StatefulProperty, Category("CharacteristicsCat"), DefaultValue(DEFAULTNUMBEROFSECTORS)]
         public int NumberofSectors {
             get { return numberOfSectors; }
             set {
@@ -241,7 +241,7 @@ namespace SystemFrameworks.DataObject {
                     string fileName = "";
                     // An empty name leaves fileName empty, and the read below then clears the
                     // position.
-                    if(((string)newFileName).Trim().Length > 0) {
+                    if(newFileName.Trim().Length > 0) {
                         fileName = desPath + Path.DirectorySeparatorChar + newFileName + ".wws";
                     }
                     else {
@@ -304,7 +304,7 @@ namespace SystemFrameworks.DataObject {
                     wecsClimFileName = newFileName;
 
                     string fileName = "";
-                    if (((string)newFileName).Trim().Length > 0)
+                    if (newFileName.Trim().Length > 0)
                     {
                         fileName = desPath + Path.DirectorySeparatorChar + newFileName + ".tws";
                     }
@@ -338,7 +338,7 @@ namespace SystemFrameworks.DataObject {
         public void SetValuesFromWwsFileIfChanged() {
             // The path is empty if the file is missing, and a warning has already been shown in
             // that case.
-            string fileName = GetFullGwsPath();
+            string fileName = GetFullWwsPath();
             string climFileName = this.climFileName == null ? "" : this.climFileName.Trim();
 
             // The file is re-read only if it was written after the last recorded change. A missing
@@ -356,7 +356,7 @@ namespace SystemFrameworks.DataObject {
         /// events without reading anything.
         /// </summary>
         public void SetValuesFromWwsFile(DateTime changed) {
-            string fileName = GetFullGwsPath();
+            string fileName = GetFullWwsPath();
 
             if (fileName.Length > 0)
                 SetValuesFromWwsFile(fileName, changed);
@@ -376,7 +376,7 @@ namespace SystemFrameworks.DataObject {
         /// Returns an empty string, after a warning, when the name is empty or the file does not
         /// exist.
         /// </summary>
-        private string GetFullGwsPath() {
+        private string GetFullWwsPath() {
             string fileName = "";
             if (wecsClimFileName != null && wecsClimFileName.Trim().Length > 0) {
                 if (_isTws)

@@ -77,7 +77,7 @@ namespace SystemFrameworks.DataObject
 		[StatefulProperty]
 		[Description("RotationSpeedDesc")]                
 		[Category("CharacteristicsCat")]
-		[DefaultValue(25)]
+		[DefaultValue(DEFAULT_CLIMATOLOGY_ROTSPEED)]
 		public int RotationSpeed 
 		{ 
 			get
@@ -161,7 +161,7 @@ namespace SystemFrameworks.DataObject
 		
 		[StatefulProperty]
 		[Category("CharacteristicsCat")]
-		[DefaultValue(12)]
+		[DefaultValue(DEFAULTNUMBEROFSECTORS)]
 		public int NumberofSectors 
 		{ 
 			get
@@ -309,12 +309,12 @@ namespace SystemFrameworks.DataObject
                         }
                         else
 						{
-                            string xxe = "You must specify a climatology file or you must remove the climatology object.";
+                            string message = "You must specify a climatology file or you must remove the climatology object.";
 
                             if (!projectProperties.ObjectsProperties.HasActiveClimatologyPoint() && projectProperties.ResultsProperties.IsNormalisingReferenceObject())
-                                xxe += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
+                                message += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
 
-                            ShowUserMessage("Warning", xxe);
+                            ShowUserMessage("Warning", message);
                         }
                         // The flag must be set before loading, because the parser reads the file
                         // differently for tws and wws.
@@ -358,12 +358,12 @@ namespace SystemFrameworks.DataObject
                         }
                         else
 						{
-                            string xxe = "You must specify a climatology file or you must remove the climatology object.";
+                            string message = "You must specify a climatology file or you must remove the climatology object.";
 
                             if (!projectProperties.ObjectsProperties.HasActiveClimatologyPoint() && projectProperties.ResultsProperties.IsNormalisingReferenceObject())
-                                xxe += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
+                                message += "\n\nYour Results module is specifying that one of the variables should normalise with respect to reference objects (i.e. a climatology object).\n\nYou must either update the Results module so that no results variables normalise with respect to reference objects, or you must define a visible climatology object again!";
 
-                            ShowUserMessage("Warning", xxe);
+                            ShowUserMessage("Warning", message);
 						}
                         tws = true;
                         SetValuesFromWWSFile(absolutWeatherFileName.Trim(), DateTime.Now);
@@ -549,13 +549,13 @@ namespace SystemFrameworks.DataObject
             string errorMessage = "";
             // The lowest allowed height is read from dtm/dtm.log. If that file cannot be read,
             // running is refused.
-            float dtmMinHeight=0;
+            float minHeight=0;
             try
             {
                 string dtmLogFile = this.projectProperties.Folder + Path.DirectorySeparatorChar + "dtm" + Path.DirectorySeparatorChar + "dtm.log";
                 FileParserDtmLog parserDtmLog = new FileParserDtmLog(dtmLogFile);
                 FileParserDtmLog.DtmLogData dldata = parserDtmLog.GetDtmLogData();
-                dtmMinHeight = dldata.MinHeight; 
+                minHeight = dldata.MinHeight; 
             }
             catch (Exception e)
             {
@@ -563,7 +563,6 @@ namespace SystemFrameworks.DataObject
                 return false;
             }
 
-            float minHeight = dtmMinHeight;
             int heightReducedDataBase = projectProperties.WindFieldProperties.HeightReducedDataBase;
 
                     

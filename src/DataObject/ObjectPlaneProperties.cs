@@ -24,7 +24,7 @@ namespace SystemFrameworks.DataObject
 		/// </summary>
 		public event EventHandler<ObjectPlanePropertiesChanged> _objectPropertiesChanged;
 
-		public const float DEFAULTPLANEHEIGHT = (float)0;
+		public const float DEFAULTPLANEHEIGHT = 0f;
 
 		protected ObjectType type;
 
@@ -100,10 +100,10 @@ namespace SystemFrameworks.DataObject
 		/// </summary>
 		/// <param name="projectProperties"></param>
 		/// <param name="modulePropertiesMonitor"></param>
-		public ObjectPlaneProperties(ProjectProperties projectProperties, ObjectsProperties modulePropertiesMonitor, LayoutParameters.ObjectPlaneRow objectPlanetRow, DateTime lastSaved, bool istws)
+		public ObjectPlaneProperties(ProjectProperties projectProperties, ObjectsProperties modulePropertiesMonitor, LayoutParameters.ObjectPlaneRow objectPlaneRow, DateTime lastSaved, bool istws)
 		{
 			Parent = modulePropertiesMonitor;
-			InitializeComponent(projectProperties, modulePropertiesMonitor, objectPlanetRow, lastSaved, istws);
+			InitializeComponent(projectProperties, modulePropertiesMonitor, objectPlaneRow, lastSaved, istws);
 		}
 
 		/// <summary>
@@ -238,12 +238,10 @@ namespace SystemFrameworks.DataObject
 				// failure there is swallowed so that the changed time is still stamped.
 				if (value != this.type)
 				{
-					ObjectPlaneProperties temp = this;
-
 					try
 					{
 						if (this.GetModulePropertiesMonitor() != null)
-							this.GetModulePropertiesMonitor().ObjectTypeChanged(temp, value);
+							this.GetModulePropertiesMonitor().ObjectTypeChanged(this, value);
 					}
 					catch (System.Exception)
 					{

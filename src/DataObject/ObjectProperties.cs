@@ -76,7 +76,7 @@ namespace SystemFrameworks.DataObject
     protected int facingWindDirection = DEFAULTFACINGDIRECT;
     protected int numberOfSectors = DEFAULTNUMBEROFSECTORS;
     protected double numberOfBins = DEFAULTNUMBEROFBINS;
-    protected double planeHeight = 0;
+    protected double planeHeight = DEFAULTPLANEHEIGHT;
     protected string objectFileName;
     protected string idHtml;
     protected bool isVisible;
@@ -412,7 +412,7 @@ namespace SystemFrameworks.DataObject
     private void ValidateObjectFile()
     {
 
-      string visFolderFormProgram = EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
+      string visFolderForProgram = EvbeRenEnvironment.Value.ObjectsFolder + @"\" + "Visualisation";
       string visFolderForProject = projectProperties.LayoutFolder + @"\" + "object";
       string fileName = objectFileName;
 
@@ -424,7 +424,7 @@ namespace SystemFrameworks.DataObject
       {
         try
         {
-          fileName = CopyObjectFile_ReturnName(fileName, "in", visFolderFormProgram, visFolderForProject);
+          fileName = CopyObjectFile_ReturnName(fileName, "in", visFolderForProgram, visFolderForProject);
         }
         catch (System.IO.FileNotFoundException)
         {
@@ -482,8 +482,6 @@ namespace SystemFrameworks.DataObject
               break;
           }
 
-          var objProps = this;
-
           // Exceptions from the monitor's reaction are swallowed, so the rest of the type change
           // still runs.
           try
@@ -491,7 +489,7 @@ namespace SystemFrameworks.DataObject
             // If we don't have an IModulePropertiesMonitor then we don't react on
             // the change of the type.
             if (GetModulePropertiesMonitor() != null)
-              GetModulePropertiesMonitor().ObjectTypeChanged(objProps, value);
+              GetModulePropertiesMonitor().ObjectTypeChanged(this, value);
           }
           catch (Exception)
           {
@@ -535,8 +533,8 @@ namespace SystemFrameworks.DataObject
             return;
           try
           {
-            double foo;
-            bool isNumber = double.TryParse(value, out foo);
+            double parsed;
+            bool isNumber = double.TryParse(value, out parsed);
 
             if (isNumber)
             {
